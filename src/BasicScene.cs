@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using SmartFoxClientAPI;
 using SmartFoxClientAPI.Data;
-using FacebookAccess;
 
 public class BasicScene : MonoBehaviour {
 	

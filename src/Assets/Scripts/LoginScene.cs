@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using SmartFoxClientAPI.Data;
 using SmartFoxClientAPI;
-using LitJson;
-using DarkTonic.MasterAudio;
 
 public class LoginScene : MonoBehaviour
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using P31RestKit;
 
 
 public class SitView : MonoBehaviour

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
-using Facebook.MiniJSON;
-using RestKit;
 
 
 public class OnlineFriendsPanel : BasicBar 
