@@ -1,0 +1,169 @@
+// Stands in for Unity's Application, Screen, SleepTimeout, Handheld, SystemInfo, TouchScreenKeyboard, Security and
+// Social: an Android phone whose device actions (open URL, quit, vibrate, leaderboard) go to Engine.Device.
+using System;
+using System.Runtime.InteropServices;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace UnityEngine
+{
+	public enum RuntimePlatform
+	{
+		OSXEditor = 0,
+		OSXPlayer = 1,
+		WindowsPlayer = 2,
+		OSXWebPlayer = 3,
+		WindowsWebPlayer = 5,
+		WindowsEditor = 7,
+		IPhonePlayer = 8,
+		Android = 11
+	}
+
+	public static class Application
+	{
+		internal static string _loadedLevelName = "";
+		static bool _runInBackground;
+
+		public static RuntimePlatform platform
+		{
+			get { return RuntimePlatform.Android; }
+		}
+
+		public static string loadedLevelName
+		{
+			get { return _loadedLevelName; }
+		}
+
+		public static bool runInBackground
+		{
+			get { return _runInBackground; }
+			set { _runInBackground = value; }
+		}
+
+		public static void LoadLevel(string name)
+		{
+			Engine.LoadLevel(name);
+		}
+
+		public static void OpenURL(string url)
+		{
+			Engine.Device("open URL " + url);
+		}
+
+		public static void Quit()
+		{
+			Engine.Device("quit");
+		}
+	}
+
+	public static class SleepTimeout
+	{
+		public const int NeverSleep = -1;
+		public const int SystemSetting = -2;
+	}
+
+	public static class Screen
+	{
+		static int _sleepTimeout = SleepTimeout.SystemSetting;
+
+		public static int width
+		{
+			get { return Engine.ScreenWidth; }
+		}
+
+		public static int height
+		{
+			get { return Engine.ScreenHeight; }
+		}
+
+		public static int sleepTimeout
+		{
+			get { return _sleepTimeout; }
+			set { _sleepTimeout = value; }
+		}
+	}
+
+	public static class Handheld
+	{
+		public static void Vibrate()
+		{
+			Engine.Device("vibrate");
+		}
+	}
+
+	public static class SystemInfo
+	{
+		static string _id;
+
+		public static string deviceUniqueIdentifier
+		{
+			get
+			{
+				if (_id == null)
+				{
+					byte[] hash = MD5.HashData(Encoding.UTF8.GetBytes(Environment.MachineName + "/" + Environment.UserName));
+					_id = Convert.ToHexString(hash).ToLowerInvariant();
+				}
+				return _id;
+			}
+		}
+
+		public static string deviceModel
+		{
+			get { return "Poker Mafia stand-in phone"; }
+		}
+
+		public static string operatingSystem
+		{
+			get { return "Android OS (stand-in on " + RuntimeInformation.OSDescription + ")"; }
+		}
+
+		public static bool supportsVibration
+		{
+			get { return true; }
+		}
+	}
+
+	public class TouchScreenKeyboard
+	{
+		static bool _hideInput;
+
+		// the stand-in device shows no on-screen keyboard: text comes typed by the host
+		public static bool visible
+		{
+			get { return false; }
+		}
+
+		public static Rect area
+		{
+			get { return new Rect(0, 0, 0, 0); }
+		}
+
+		public static bool hideInput
+		{
+			get { return _hideInput; }
+			set { _hideInput = value; }
+		}
+	}
+
+	public static class Security
+	{
+		public static bool PrefetchSocketPolicy(string ip, int atPort)
+		{
+			return true;
+		}
+
+		public static bool PrefetchSocketPolicy(string ip, int atPort, int timeout)
+		{
+			return true;
+		}
+	}
+
+	public static class Social
+	{
+		public static void ShowLeaderboardUI()
+		{
+			Engine.Device("show Google Play leaderboard");
+		}
+	}
+}

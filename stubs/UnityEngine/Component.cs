@@ -1,0 +1,354 @@
+// Stands in for UnityEngine.Component, Behaviour and MonoBehaviour (Invoke by name, coroutines), Coroutine and the
+// yield instructions, and the serialization attributes.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class SerializeField : Attribute
+	{
+	}
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class HideInInspector : Attribute
+	{
+	}
+
+	public class Component : Object
+	{
+		internal GameObject _gameObject;
+
+		public GameObject gameObject
+		{
+			get { return _gameObject; }
+		}
+
+		public Transform transform
+		{
+			get { return _gameObject.transform; }
+		}
+
+		public override string name
+		{
+			get { return _gameObject.name; }
+			set { _gameObject.name = value; }
+		}
+
+		public string tag
+		{
+			get { return _gameObject.tag; }
+			set { _gameObject.tag = value; }
+		}
+
+		public bool CompareTag(string tag)
+		{
+			return _gameObject.tag == tag;
+		}
+
+		public AudioSource audio
+		{
+			get { return _gameObject.audio; }
+		}
+
+		public Renderer renderer
+		{
+			get { return _gameObject.renderer; }
+		}
+
+		public Collider collider
+		{
+			get { return _gameObject.collider; }
+		}
+
+		public Camera camera
+		{
+			get { return _gameObject.camera; }
+		}
+
+		public Component GetComponent(Type type)
+		{
+			return _gameObject.GetComponent(type);
+		}
+
+		public T GetComponent<T>()
+		{
+			return _gameObject.GetComponent<T>();
+		}
+
+		public Component GetComponent(string type)
+		{
+			return _gameObject.GetComponent(type);
+		}
+
+		public Component[] GetComponents(Type type)
+		{
+			return _gameObject.GetComponents(type);
+		}
+
+		public T[] GetComponents<T>()
+		{
+			return _gameObject.GetComponents<T>();
+		}
+
+		public Component GetComponentInChildren(Type type)
+		{
+			return _gameObject.GetComponentInChildren(type);
+		}
+
+		public T GetComponentInChildren<T>()
+		{
+			return _gameObject.GetComponentInChildren<T>();
+		}
+
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+		{
+			return _gameObject.GetComponentsInChildren(type, includeInactive);
+		}
+
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+		{
+			return _gameObject.GetComponentsInChildren<T>(includeInactive);
+		}
+
+		public void SendMessage(string methodName)
+		{
+			_gameObject.SendMessage(methodName);
+		}
+
+		public void SendMessage(string methodName, object value)
+		{
+			_gameObject.SendMessage(methodName, value);
+		}
+
+		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		{
+			_gameObject.SendMessage(methodName, value, options);
+		}
+
+		public void SendMessage(string methodName, SendMessageOptions options)
+		{
+			_gameObject.SendMessage(methodName, options);
+		}
+
+		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		{
+			_gameObject.BroadcastMessage(methodName, value, options);
+		}
+	}
+
+	public class Behaviour : Component
+	{
+		internal bool _enabled = true;
+
+		public bool enabled
+		{
+			get { return _enabled; }
+			set
+			{
+				if (_enabled == value)
+					return;
+				_enabled = value;
+				MonoBehaviour b = this as MonoBehaviour;
+				if (b != null && b._awoken && !_destroyed && _gameObject.activeInHierarchy)
+				{
+					if (value)
+						Engine.Activate(b);
+					else
+						Engine.Deactivate(b, false);
+				}
+			}
+		}
+	}
+
+	public class MonoBehaviour : Behaviour
+	{
+		internal bool _awoken;
+		internal bool _onEnabled;
+		internal bool _started;
+		public bool useGUILayout = true;
+
+		public static void print(object message)
+		{
+			Debug.Log(message);
+		}
+
+		public void Invoke(string methodName, float time)
+		{
+			Engine.Invokes.Add(new Invocation { Target = this, Method = methodName, Time = Time._time + time, Repeat = -1 });
+		}
+
+		public void InvokeRepeating(string methodName, float time, float repeatRate)
+		{
+			Engine.Invokes.Add(new Invocation { Target = this, Method = methodName, Time = Time._time + time, Repeat = repeatRate });
+		}
+
+		public void CancelInvoke()
+		{
+			Engine.Invokes.RemoveAll(i => i.Target == (object)this);
+		}
+
+		public void CancelInvoke(string methodName)
+		{
+			Engine.Invokes.RemoveAll(i => i.Target == (object)this && i.Method == methodName);
+		}
+
+		public bool IsInvoking(string methodName)
+		{
+			return Engine.Invokes.Any(i => i.Target == (object)this && i.Method == methodName);
+		}
+
+		public bool IsInvoking()
+		{
+			return Engine.Invokes.Any(i => i.Target == (object)this);
+		}
+
+		public Coroutine StartCoroutine(IEnumerator routine)
+		{
+			return StartCoroutine(routine, null);
+		}
+
+		public Coroutine StartCoroutine(string methodName, object value = null)
+		{
+			System.Reflection.MethodInfo m = GetType().GetMethod(methodName, System.Reflection.BindingFlags.Instance
+				| System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+			if (m == null)
+			{
+				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+				return null;
+			}
+			object[] args = m.GetParameters().Length == 1 ? new object[] { value } : null;
+			return StartCoroutine((IEnumerator)m.Invoke(this, args), methodName);
+		}
+
+		Coroutine StartCoroutine(IEnumerator routine, string methodName)
+		{
+			if (routine == null)
+				throw new NullReferenceException("routine is null");
+			if (_destroyed || !_gameObject.activeInHierarchy)
+			{
+				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+				return null;
+			}
+			Coroutine c = new Coroutine(this, routine, methodName);
+			Engine.Coroutines.Add(c);
+			c.Advance();
+			return c;
+		}
+
+		public void StopCoroutine(string methodName)
+		{
+			foreach (Coroutine c in Engine.Coroutines.ToArray())
+				if (c.Owner == (object)this && c.Method == methodName)
+					c.Stop();
+		}
+
+		public void StopCoroutine(IEnumerator routine)
+		{
+			foreach (Coroutine c in Engine.Coroutines.ToArray())
+				if (c.Owner == (object)this && c.Routine == routine)
+					c.Stop();
+		}
+
+		public void StopCoroutine(Coroutine routine)
+		{
+			if (routine != null && routine.Owner == (object)this)
+				routine.Stop();
+		}
+
+		public void StopAllCoroutines()
+		{
+			foreach (Coroutine c in Engine.Coroutines.ToArray())
+				if (c.Owner == (object)this)
+					c.Stop();
+		}
+	}
+
+	public class YieldInstruction
+	{
+	}
+
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal readonly float seconds;
+
+		public WaitForSeconds(float seconds)
+		{
+			this.seconds = seconds;
+		}
+	}
+
+	public sealed class WaitForEndOfFrame : YieldInstruction
+	{
+	}
+
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal readonly MonoBehaviour Owner;
+		internal readonly IEnumerator Routine;
+		internal readonly string Method;
+		internal bool Done;
+		object _wait;
+		int _frame;
+		double _until;
+
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string method)
+		{
+			Owner = owner;
+			Routine = routine;
+			Method = method;
+		}
+
+		internal void Stop()
+		{
+			Done = true;
+			Engine.Coroutines.Remove(this);
+		}
+
+		internal bool Ready()
+		{
+			if (Time.frameCount <= _frame)
+				return false;
+			Coroutine inner = _wait as Coroutine;
+			if (inner != null)
+				return inner.Done;
+			WWW www = _wait as WWW;
+			if (www != null)
+				return www.isDone;
+			return Time._time >= _until - 1e-6;
+		}
+
+		internal void Advance()
+		{
+			_wait = null;
+			_until = 0;
+			bool more;
+			try
+			{
+				more = Routine.MoveNext();
+			}
+			catch (Exception e)
+			{
+				Engine.Report(e);
+				more = false;
+			}
+			if (!more || Done)
+			{
+				Stop();
+				return;
+			}
+			object y = Routine.Current;
+			_frame = Time.frameCount;
+			IEnumerator nested = y as IEnumerator;
+			if (nested != null)
+				y = Owner.StartCoroutine(nested);
+			else if (y is WaitForSeconds)
+				_until = Time._time + ((WaitForSeconds)y).seconds;
+			else if (y is int || y is float || y is double)
+				_until = Time._time + Convert.ToDouble(y);
+			_wait = y;
+		}
+	}
+}

@@ -1,0 +1,256 @@
+// Stands in for UnityEngine.GameObject: components, activation (Awake/OnEnable/OnDisable), Find by path, messages.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum SendMessageOptions
+	{
+		RequireReceiver,
+		DontRequireReceiver
+	}
+
+	public sealed class GameObject : Object
+	{
+		internal readonly List<Component> _components = new List<Component>();
+		internal bool _activeSelf = true;
+		internal bool _keep;
+		readonly Transform _transform;
+		string _tag = "Untagged";
+		public int layer;
+
+		public GameObject() : this("New Game Object")
+		{
+		}
+
+		public GameObject(string name, params Type[] components)
+		{
+			this.name = name;
+			_transform = new Transform();
+			_transform._gameObject = this;
+			_components.Add(_transform);
+			Engine.Objects.Add(this);
+			foreach (Type t in components)
+				AddComponent(t);
+		}
+
+		public Transform transform
+		{
+			get { return _transform; }
+		}
+
+		public GameObject gameObject
+		{
+			get { return this; }
+		}
+
+		public string tag
+		{
+			get { return _tag; }
+			set { _tag = value; }
+		}
+
+		public AudioSource audio
+		{
+			get { return GetComponent<AudioSource>(); }
+		}
+
+		public Renderer renderer
+		{
+			get { return GetComponent<Renderer>(); }
+		}
+
+		public Collider collider
+		{
+			get { return GetComponent<Collider>(); }
+		}
+
+		public Camera camera
+		{
+			get { return GetComponent<Camera>(); }
+		}
+
+		public bool activeSelf
+		{
+			get { return _activeSelf; }
+		}
+
+		public bool activeInHierarchy
+		{
+			get { return _activeSelf && (_transform._parent is null || _transform._parent._gameObject.activeInHierarchy); }
+		}
+
+		public bool active
+		{
+			get { return activeInHierarchy; }
+			set { SetActive(value); }
+		}
+
+		public void SetActive(bool value)
+		{
+			if (_activeSelf == value || _destroyed)
+				return;
+			bool was = activeInHierarchy;
+			_activeSelf = value;
+			if (was != activeInHierarchy)
+				Engine.ApplyActive(this, !was);
+		}
+
+		public void SetActiveRecursively(bool state)
+		{
+			foreach (Transform t in _transform._children.ToArray())
+				t._gameObject.SetActiveRecursively(state);
+			SetActive(state);
+		}
+
+		public Component AddComponent(Type type)
+		{
+			Component c = AddComponentQuietly(type);
+			MonoBehaviour b = c as MonoBehaviour;
+			if (b != null && activeInHierarchy)
+				Engine.Activate(b);
+			return c;
+		}
+
+		public T AddComponent<T>() where T : Component
+		{
+			return (T)AddComponent(typeof(T));
+		}
+
+		internal Component AddComponentQuietly(Type type)
+		{
+			Component c = (Component)Activator.CreateInstance(type, true);
+			c._gameObject = this;
+			_components.Add(c);
+			MonoBehaviour b = c as MonoBehaviour;
+			if (b != null)
+				Engine.Behaviours.Add(b);
+			return c;
+		}
+
+		public Component GetComponent(Type type)
+		{
+			foreach (Component c in _components)
+				if (type.IsInstanceOfType(c) && !c._destroyed)
+					return c;
+			return null;
+		}
+
+		public T GetComponent<T>()
+		{
+			return (T)(object)GetComponent(typeof(T));
+		}
+
+		public Component GetComponent(string type)
+		{
+			return _components.FirstOrDefault(c => c.GetType().Name == type && !c._destroyed);
+		}
+
+		public Component[] GetComponents(Type type)
+		{
+			return _components.Where(c => type.IsInstanceOfType(c) && !c._destroyed).ToArray();
+		}
+
+		public T[] GetComponents<T>()
+		{
+			return GetComponents(typeof(T)).Cast<T>().ToArray();
+		}
+
+		public Component GetComponentInChildren(Type type)
+		{
+			return GetComponentsInChildren(type, false).FirstOrDefault();
+		}
+
+		public T GetComponentInChildren<T>()
+		{
+			return (T)(object)GetComponentInChildren(typeof(T));
+		}
+
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+		{
+			List<Component> found = new List<Component>();
+			Collect(this, type, includeInactive, found);
+			return found.ToArray();
+		}
+
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+		{
+			return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
+		}
+
+		static void Collect(GameObject g, Type type, bool includeInactive, List<Component> found)
+		{
+			if (!includeInactive && !g.activeInHierarchy)
+				return;
+			found.AddRange(g.GetComponents(type));
+			foreach (Transform child in g._transform._children)
+				Collect(child._gameObject, type, includeInactive, found);
+		}
+
+		public void SendMessage(string methodName)
+		{
+			Send(methodName, null, false, SendMessageOptions.RequireReceiver);
+		}
+
+		public void SendMessage(string methodName, object value)
+		{
+			Send(methodName, value, true, SendMessageOptions.RequireReceiver);
+		}
+
+		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		{
+			Send(methodName, value, true, options);
+		}
+
+		public void SendMessage(string methodName, SendMessageOptions options)
+		{
+			Send(methodName, null, false, options);
+		}
+
+		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		{
+			bool received = false;
+			foreach (Component c in GetComponentsInChildren(typeof(MonoBehaviour)))
+				received |= Engine.Call(c, methodName, value, value != null);
+			if (!received && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+		}
+
+		internal void Send(string methodName, object value, bool hasArg, SendMessageOptions options)
+		{
+			bool received = false;
+			foreach (Component c in _components.ToArray())
+				if (c is MonoBehaviour && !c._destroyed)
+					received |= Engine.Call(c, methodName, value, hasArg);
+			if (!received && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+		}
+
+		public static GameObject Find(string name)
+		{
+			string[] parts = name.Trim('/').Split('/');
+			foreach (GameObject g in Engine.Objects.ToArray())
+			{
+				if (g._destroyed || !g.activeInHierarchy || g.name != parts[parts.Length - 1])
+					continue;
+				Transform t = g._transform;
+				int i = parts.Length - 2;
+				for (; i >= 0; i--)
+				{
+					t = t._parent;
+					if (t is null || t._gameObject.name != parts[i])
+						break;
+				}
+				if (i < 0 && (!name.StartsWith("/") || t._parent is null))
+					return g;
+			}
+			return null;
+		}
+
+		public static GameObject FindWithTag(string tag)
+		{
+			return Engine.Objects.FirstOrDefault(g => !g._destroyed && g.activeInHierarchy && g._tag == tag);
+		}
+	}
+}

@@ -1,0 +1,79 @@
+// Stands in for Unity's Input (keys pressed by Engine.PressKey for one frame, the pointer at Engine.PointerPosition,
+// no touches), Touch and KeyCode.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum KeyCode
+	{
+		None = 0,
+		Backspace = 8,
+		Tab = 9,
+		Return = 13,
+		Escape = 27,
+		Space = 32,
+		Menu = 319
+	}
+
+	public enum TouchPhase
+	{
+		Began,
+		Moved,
+		Stationary,
+		Ended,
+		Canceled
+	}
+
+	public struct Touch
+	{
+		public int fingerId;
+		public Vector2 position;
+		public Vector2 deltaPosition;
+		public TouchPhase phase;
+	}
+
+	public static class Input
+	{
+		internal static readonly HashSet<KeyCode> Pressed = new HashSet<KeyCode>();
+		static HashSet<KeyCode> _down = new HashSet<KeyCode>();
+		static HashSet<KeyCode> _up = new HashSet<KeyCode>();
+
+		internal static void NextFrame()
+		{
+			_up = _down;
+			_down = new HashSet<KeyCode>(Pressed);
+			Pressed.Clear();
+		}
+
+		public static bool GetKey(KeyCode key)
+		{
+			return _down.Contains(key);
+		}
+
+		public static bool GetKeyDown(KeyCode key)
+		{
+			return _down.Contains(key);
+		}
+
+		public static bool GetKeyUp(KeyCode key)
+		{
+			return _up.Contains(key) && !_down.Contains(key);
+		}
+
+		public static Vector3 mousePosition
+		{
+			get { return Engine.PointerPosition; }
+		}
+
+		public static int touchCount
+		{
+			get { return 0; }
+		}
+
+		public static Touch GetTouch(int index)
+		{
+			throw new ArgumentException("Index out of bounds.");
+		}
+	}
+}

@@ -1,0 +1,279 @@
+// Stands in for UnityEngine.Object: destroyed objects compare equal to null; Destroy, Instantiate (deep copy of the
+// object tree, inner references pointing at the copies), DontDestroyOnLoad, FindObjectOfType.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public class Object
+	{
+		internal bool _destroyed;
+		string _name = "";
+		static int _nextId;
+		readonly int _id = ++_nextId;
+
+		public virtual string name
+		{
+			get { return _name; }
+			set { _name = value; }
+		}
+
+		public int GetInstanceID()
+		{
+			return _id;
+		}
+
+		public override string ToString()
+		{
+			return name + " (" + GetType().FullName + ")";
+		}
+
+		public override bool Equals(object other)
+		{
+			Object o = other as Object;
+			if (other != null && o is null)
+				return false;
+			return this == o;
+		}
+
+		public override int GetHashCode()
+		{
+			return _id;
+		}
+
+		public static implicit operator bool(Object o)
+		{
+			return !(o is null) && !o._destroyed;
+		}
+
+		public static bool operator ==(Object a, Object b)
+		{
+			bool aNull = a is null || a._destroyed;
+			bool bNull = b is null || b._destroyed;
+			if (aNull || bNull)
+				return aNull && bNull;
+			return ReferenceEquals(a, b);
+		}
+
+		public static bool operator !=(Object a, Object b)
+		{
+			return !(a == b);
+		}
+
+		public static void Destroy(Object obj)
+		{
+			if (obj)
+				Engine.QueueDestroy(obj);
+		}
+
+		public static void Destroy(Object obj, float t)
+		{
+			if (!obj)
+				return;
+			if (t <= 0)
+			{
+				Engine.QueueDestroy(obj);
+				return;
+			}
+			GameObject timer = new GameObject("Destroy timer");
+			timer.AddComponent<DestroyTimer>().Begin(obj, t);
+		}
+
+		public static void DestroyImmediate(Object obj)
+		{
+			Engine.DestroyNow(obj);
+		}
+
+		public static void DontDestroyOnLoad(Object target)
+		{
+			GameObject g = target as GameObject ?? (target as Component)?.gameObject;
+			if (!(g is null))
+				g.transform.root.gameObject._keep = true;
+		}
+
+		public static Object FindObjectOfType(Type type)
+		{
+			return FindObjectsOfType(type).FirstOrDefault();
+		}
+
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			List<Object> found = new List<Object>();
+			foreach (GameObject g in Engine.Objects)
+			{
+				if (g._destroyed || !g.activeInHierarchy)
+					continue;
+				if (type.IsInstanceOfType(g))
+					found.Add(g);
+				foreach (Component c in g._components)
+					if (type.IsInstanceOfType(c))
+						found.Add(c);
+			}
+			return found.ToArray();
+		}
+
+		public static T FindObjectOfType<T>() where T : Object
+		{
+			return (T)FindObjectOfType(typeof(T));
+		}
+
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+		{
+			return Instantiate(original, position, rotation, true);
+		}
+
+		public static Object Instantiate(Object original)
+		{
+			return Instantiate(original, Vector3.zero, Quaternion.identity, false);
+		}
+
+		public static T Instantiate<T>(T original) where T : Object
+		{
+			return (T)Instantiate((Object)original);
+		}
+
+		static Object Instantiate(Object original, Vector3 position, Quaternion rotation, bool place)
+		{
+			if (!original)
+				throw new ArgumentException("The Object you want to instantiate is null.");
+			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
+			if (source is null)
+				return original;
+			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
+			GameObject copy = CopyTree(source, map);
+			foreach (KeyValuePair<Object, Object> pair in map.ToArray())
+				if (pair.Key is Component && !(pair.Key is Transform))
+					CopyFields(pair.Key, pair.Value, pair.Key.GetType(), map);
+			copy.name = source.name + "(Clone)";
+			if (place)
+			{
+				copy.transform.localPosition = position;
+				copy.transform.localRotation = rotation;
+			}
+			if (copy.activeInHierarchy)
+				Engine.ApplyActive(copy, true);
+			return map[original];
+		}
+
+		static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map)
+		{
+			GameObject copy = new GameObject(source.name);
+			copy._activeSelf = false;
+			copy.tag = source.tag;
+			copy.layer = source.layer;
+			map[source] = copy;
+			map[source.transform] = copy.transform;
+			copy.transform._localPosition = source.transform._localPosition;
+			copy.transform._localRotation = source.transform._localRotation;
+			copy.transform._localScale = source.transform._localScale;
+			foreach (Component c in source._components)
+			{
+				if (c is Transform)
+					continue;
+				Component cc = copy.AddComponentQuietly(c.GetType());
+				Behaviour b = c as Behaviour;
+				if (b != null)
+					((Behaviour)cc)._enabled = b._enabled;
+				map[c] = cc;
+			}
+			foreach (Transform child in source.transform._children)
+			{
+				GameObject childCopy = CopyTree(child._gameObject, map);
+				childCopy.transform._parent = copy.transform;
+				copy.transform._children.Add(childCopy.transform);
+			}
+			copy._activeSelf = source._activeSelf;
+			return copy;
+		}
+
+		// Copies what Unity serializes: public and [SerializeField] fields, not [NonSerialized] ones nor delegates.
+		internal static void CopyFields(object from, object to, Type type, Dictionary<Object, Object> map)
+		{
+			for (Type t = type; t != null && t != typeof(object) && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsNotSerialized || f.IsInitOnly)
+						continue;
+					object value;
+					if (TryCopyValue(f.GetValue(from), f.FieldType, map, out value))
+						f.SetValue(to, value);
+				}
+			}
+		}
+
+		static bool TryCopyValue(object value, Type type, Dictionary<Object, Object> map, out object result)
+		{
+			result = value;
+			if (typeof(Delegate).IsAssignableFrom(type))
+				return false;
+			if (value == null || type.IsValueType || type == typeof(string))
+				return true;
+			Object o = value as Object;
+			if (!(o is null))
+			{
+				Object mapped;
+				if (map.TryGetValue(o, out mapped))
+					result = mapped;
+				return true;
+			}
+			if (type.IsArray)
+			{
+				Array a = (Array)value;
+				Type et = type.GetElementType();
+				Array copy = Array.CreateInstance(et, a.Length);
+				for (int i = 0; i < a.Length; i++)
+				{
+					object item;
+					TryCopyValue(a.GetValue(i), et, map, out item);
+					copy.SetValue(item, i);
+				}
+				result = copy;
+				return true;
+			}
+			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				Type et = type.GetGenericArguments()[0];
+				IList copy = (IList)Activator.CreateInstance(type);
+				foreach (object element in (IList)value)
+				{
+					object item;
+					TryCopyValue(element, et, map, out item);
+					copy.Add(item);
+				}
+				result = copy;
+				return true;
+			}
+			if (type.IsSerializable && type.Namespace != null && type.Namespace.StartsWith("System"))
+				return false;
+			if (type.IsSerializable || value.GetType().IsSerializable)
+			{
+				object copy = Activator.CreateInstance(value.GetType(), true);
+				CopyFields(value, copy, value.GetType(), map);
+				result = copy;
+				return true;
+			}
+			return false;
+		}
+	}
+
+	sealed class DestroyTimer : MonoBehaviour
+	{
+		Object _target;
+
+		public void Begin(Object target, float t)
+		{
+			_target = target;
+			Invoke("Fire", t);
+		}
+
+		void Fire()
+		{
+			Destroy(_target);
+			Destroy(gameObject);
+		}
+	}
+}

@@ -1,0 +1,102 @@
+// Stands in for Unity's WWW and WWWForm: a request is answered at the next frame by the in-process web host registered
+// with Engine.RegisterWebHost for the URL's host; an unknown host fails as an offline device does. Nothing leaves the machine.
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Text;
+
+namespace UnityEngine
+{
+	public sealed class WWWForm
+	{
+		internal readonly Dictionary<string, string> Fields = new Dictionary<string, string>();
+
+		public void AddField(string fieldName, string value)
+		{
+			Fields[fieldName] = value ?? "";
+		}
+
+		public void AddField(string fieldName, int i)
+		{
+			Fields[fieldName] = i.ToString();
+		}
+	}
+
+	public sealed class WWW : IDisposable
+	{
+		readonly string _url;
+		readonly Dictionary<string, string> _form;
+		bool _isDone;
+		byte[] _bytes = new byte[0];
+		string _error;
+		Texture2D _texture;
+
+		public WWW(string url)
+		{
+			_url = url;
+			Engine.Requests.Add(this);
+		}
+
+		public WWW(string url, WWWForm form) : this(url)
+		{
+			_form = form == null ? null : new Dictionary<string, string>(form.Fields);
+		}
+
+		public string url { get { return _url; } }
+		public bool isDone { get { return _isDone; } }
+		public float progress { get { return _isDone ? 1 : 0; } }
+		public string error { get { return _error; } }
+		public byte[] bytes { get { return _bytes; } }
+		public string text { get { return Encoding.UTF8.GetString(_bytes); } }
+
+		public Texture2D texture
+		{
+			get
+			{
+				if (_texture is null)
+				{
+					_texture = new Texture2D(8, 8);
+					if (!_texture.LoadImage(_bytes))
+						_texture = new Texture2D(8, 8);
+				}
+				return _texture;
+			}
+		}
+
+		public static string EscapeURL(string s)
+		{
+			return WebUtility.UrlEncode(s);
+		}
+
+		public void Dispose()
+		{
+		}
+
+		internal void Complete()
+		{
+			Uri uri;
+			Func<string, IDictionary<string, string>, byte[]> handler = null;
+			if (!Uri.TryCreate(_url, UriKind.Absolute, out uri))
+				_error = "Could not resolve host: " + _url;
+			else if (!Engine.WebHosts.TryGetValue(uri.Authority, out handler) && !Engine.WebHosts.TryGetValue(uri.Host, out handler))
+				_error = "Could not resolve host: " + uri.Host;
+			if (handler != null)
+			{
+				try
+				{
+					byte[] body = handler(_url, _form);
+					if (body == null)
+						_error = "404 Not Found";
+					else
+						_bytes = body;
+				}
+				catch (Exception e)
+				{
+					Engine.Report(e);
+					_error = "500 Internal Server Error";
+				}
+			}
+			_isDone = true;
+		}
+	}
+}
