@@ -323,6 +323,26 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
+		public int cullingMask = -1;
+		public bool orthographic;
+		public float orthographicSize = 5;
+		public float fieldOfView = 60;
+
+		public bool isOrthoGraphic
+		{
+			get { return orthographic; }
+			set { orthographic = value; }
+		}
+
+		// viewport (0..1 on the screen, z the distance ahead of the camera) to world space
+		public Vector3 ViewportToWorldPoint(Vector3 p)
+		{
+			float aspect = (float)Screen.width / Screen.height;
+			float halfHeight = orthographic ? orthographicSize : (float)Math.Tan(fieldOfView * Math.PI / 360) * p.z;
+			Vector3 local = new Vector3((p.x * 2 - 1) * halfHeight * aspect, (p.y * 2 - 1) * halfHeight, p.z);
+			return transform.position + transform.rotation * local;
+		}
+
 		public static Camera main
 		{
 			get

@@ -142,7 +142,7 @@ namespace UnityEngine
 		}
 	}
 
-	public static class Time
+	public class Time
 	{
 		internal static double _time;
 		internal static int _frameCount;
