@@ -262,12 +262,6 @@ namespace UnityEngine
 			_shader = shader;
 		}
 
-		public Shader shader
-		{
-			get { return _shader; }
-			set { _shader = value; }
-		}
-
 		public Texture mainTexture
 		{
 			get { return GetTexture("_MainTex"); }
@@ -294,12 +288,6 @@ namespace UnityEngine
 		public void SetFloat(string propertyName, float value)
 		{
 			_floats[propertyName] = value;
-		}
-
-		public float GetFloat(string propertyName)
-		{
-			float f;
-			return _floats.TryGetValue(propertyName, out f) ? f : 0;
 		}
 	}
 
@@ -343,16 +331,6 @@ namespace UnityEngine
 			return transform.position + transform.rotation * local;
 		}
 
-		public static Camera main
-		{
-			get
-			{
-				foreach (Camera c in Object.FindObjectsOfType(typeof(Camera)))
-					if (c.CompareTag("MainCamera") && c.enabled)
-						return c;
-				return null;
-			}
-		}
 	}
 
 	public class AudioClip : Object
@@ -363,7 +341,6 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1;
-		public bool mute;
 
 		public void Play()
 		{

@@ -24,15 +24,8 @@ namespace UnityEngine
 		}
 
 		public static Color white { get { return new Color(1, 1, 1, 1); } }
-		public static Color black { get { return new Color(0, 0, 0, 1); } }
-		public static Color red { get { return new Color(1, 0, 0, 1); } }
-		public static Color green { get { return new Color(0, 1, 0, 1); } }
-		public static Color blue { get { return new Color(0, 0, 1, 1); } }
 		public static Color yellow { get { return new Color(1, 0.92156863f, 0.015686275f, 1); } }
-		public static Color cyan { get { return new Color(0, 1, 1, 1); } }
-		public static Color magenta { get { return new Color(1, 0, 1, 1); } }
-		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
-		public static Color grey { get { return gray; } }
+		public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
 		public static Color clear { get { return new Color(0, 0, 0, 0); } }
 
 		public static Color Lerp(Color a, Color b, float t)
@@ -83,10 +76,6 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public const float PI = (float)Math.PI;
-		public const float Infinity = float.PositiveInfinity;
-		public const float Epsilon = float.Epsilon;
-		public const float Deg2Rad = PI / 180f;
-		public const float Rad2Deg = 180f / PI;
 
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static int Abs(int i) { return Math.Abs(i); }
@@ -101,15 +90,10 @@ namespace UnityEngine
 		public static int RoundToInt(float f) { return (int)Math.Round(f); }
 		public static float Floor(float f) { return (float)Math.Floor(f); }
 		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
 		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
-		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
-		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
 		public static float Sin(float f) { return (float)Math.Sin(f); }
-		public static float Cos(float f) { return (float)Math.Cos(f); }
 		public static float Sign(float f) { return f >= 0 ? 1 : -1; }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-		public static bool Approximately(float a, float b) { return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), 1.1e-44f); }
 
 		public static float InverseLerp(float a, float b, float value)
 		{
@@ -120,16 +104,6 @@ namespace UnityEngine
 	public static class Random
 	{
 		static System.Random _random = new System.Random();
-
-		public static int seed
-		{
-			set { _random = new System.Random(value); }
-		}
-
-		public static float value
-		{
-			get { return (float)_random.NextDouble(); }
-		}
 
 		public static int Range(int min, int max)
 		{
@@ -146,19 +120,9 @@ namespace UnityEngine
 	{
 		internal static double _time;
 		internal static int _frameCount;
-		static float _timeScale = 1;
-
 		public static float time { get { return (float)_time; } }
-		public static float deltaTime { get { return Engine.FrameTime * _timeScale; } }
-		public static float fixedDeltaTime { get { return Engine.FrameTime; } }
+		public static float deltaTime { get { return Engine.FrameTime; } }
 		public static int frameCount { get { return _frameCount; } }
-		public static float realtimeSinceStartup { get { return (float)_time; } }
-
-		public static float timeScale
-		{
-			get { return _timeScale; }
-			set { _timeScale = value; }
-		}
 	}
 
 	public static class Debug
@@ -171,19 +135,9 @@ namespace UnityEngine
 				Console.Error.WriteLine(message);
 		}
 
-		public static void Log(object message, Object context)
-		{
-			Log(message);
-		}
-
 		public static void LogWarning(object message)
 		{
 			Console.Error.WriteLine("Warning: " + message);
-		}
-
-		public static void LogWarning(object message, Object context)
-		{
-			LogWarning(message);
 		}
 
 		public static void LogError(object message)
@@ -191,14 +145,5 @@ namespace UnityEngine
 			Console.Error.WriteLine("Error: " + message);
 		}
 
-		public static void LogError(object message, Object context)
-		{
-			LogError(message);
-		}
-
-		public static void LogException(Exception exception)
-		{
-			Engine.Report(exception);
-		}
 	}
 }

@@ -12,11 +12,6 @@ namespace UnityEngine
 	{
 	}
 
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class HideInInspector : Attribute
-	{
-	}
-
 	public class Component : Object
 	{
 		internal GameObject _gameObject;
@@ -41,11 +36,6 @@ namespace UnityEngine
 		{
 			get { return _gameObject.tag; }
 			set { _gameObject.tag = value; }
-		}
-
-		public bool CompareTag(string tag)
-		{
-			return _gameObject.tag == tag;
 		}
 
 		public AudioSource audio
@@ -78,19 +68,9 @@ namespace UnityEngine
 			return _gameObject.GetComponent<T>();
 		}
 
-		public Component GetComponent(string type)
-		{
-			return _gameObject.GetComponent(type);
-		}
-
 		public Component[] GetComponents(Type type)
 		{
 			return _gameObject.GetComponents(type);
-		}
-
-		public T[] GetComponents<T>()
-		{
-			return _gameObject.GetComponents<T>();
 		}
 
 		public Component GetComponentInChildren(Type type)
@@ -132,11 +112,6 @@ namespace UnityEngine
 		{
 			_gameObject.SendMessage(methodName, options);
 		}
-
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			_gameObject.BroadcastMessage(methodName, value, options);
-		}
 	}
 
 	public class Behaviour : Component
@@ -168,12 +143,6 @@ namespace UnityEngine
 		internal bool _awoken;
 		internal bool _onEnabled;
 		internal bool _started;
-		public bool useGUILayout = true;
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
-		}
 
 		public void Invoke(string methodName, float time)
 		{
@@ -200,30 +169,7 @@ namespace UnityEngine
 			return Engine.Invokes.Any(i => i.Target == (object)this && i.Method == methodName);
 		}
 
-		public bool IsInvoking()
-		{
-			return Engine.Invokes.Any(i => i.Target == (object)this);
-		}
-
 		public Coroutine StartCoroutine(IEnumerator routine)
-		{
-			return StartCoroutine(routine, null);
-		}
-
-		public Coroutine StartCoroutine(string methodName, object value = null)
-		{
-			System.Reflection.MethodInfo m = GetType().GetMethod(methodName, System.Reflection.BindingFlags.Instance
-				| System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-			if (m == null)
-			{
-				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-				return null;
-			}
-			object[] args = m.GetParameters().Length == 1 ? new object[] { value } : null;
-			return StartCoroutine((IEnumerator)m.Invoke(this, args), methodName);
-		}
-
-		Coroutine StartCoroutine(IEnumerator routine, string methodName)
 		{
 			if (routine == null)
 				throw new NullReferenceException("routine is null");
@@ -232,17 +178,10 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
 				return null;
 			}
-			Coroutine c = new Coroutine(this, routine, methodName);
+			Coroutine c = new Coroutine(this, routine);
 			Engine.Coroutines.Add(c);
 			c.Advance();
 			return c;
-		}
-
-		public void StopCoroutine(string methodName)
-		{
-			foreach (Coroutine c in Engine.Coroutines.ToArray())
-				if (c.Owner == (object)this && c.Method == methodName)
-					c.Stop();
 		}
 
 		public void StopCoroutine(IEnumerator routine)
@@ -250,12 +189,6 @@ namespace UnityEngine
 			foreach (Coroutine c in Engine.Coroutines.ToArray())
 				if (c.Owner == (object)this && c.Routine == routine)
 					c.Stop();
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null && routine.Owner == (object)this)
-				routine.Stop();
 		}
 
 		public void StopAllCoroutines()
@@ -280,25 +213,19 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction
-	{
-	}
-
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly MonoBehaviour Owner;
 		internal readonly IEnumerator Routine;
-		internal readonly string Method;
 		internal bool Done;
 		object _wait;
 		int _frame;
 		double _until;
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string method)
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			Owner = owner;
 			Routine = routine;
-			Method = method;
 		}
 
 		internal void Stop()
@@ -317,7 +244,7 @@ namespace UnityEngine
 			WWW www = _wait as WWW;
 			if (www != null)
 				return www.isDone;
-			return Time._time >= _until - 1e-6;
+			return Time._time >= _until - 1e-5;
 		}
 
 		internal void Advance()

@@ -69,7 +69,7 @@ namespace UnityEngine
 			try
 			{
 				Time._frameCount++;
-				Time._time += FrameTime * Time.timeScale;
+				Time._time += FrameTime;
 				Input.NextFrame();
 				foreach (WWW www in Requests.ToArray())
 					www.Complete();
@@ -361,7 +361,7 @@ namespace UnityEngine
 		{
 			foreach (Invocation inv in Invokes.ToArray())
 			{
-				if (!Invokes.Contains(inv) || inv.Time > Time._time)
+				if (!Invokes.Contains(inv) || inv.Time > Time._time + 1e-5)
 					continue;
 				if (inv.Repeat > 0)
 					inv.Time += inv.Repeat;

@@ -97,13 +97,6 @@ namespace UnityEngine
 				Engine.ApplyActive(this, !was);
 		}
 
-		public void SetActiveRecursively(bool state)
-		{
-			foreach (Transform t in _transform._children.ToArray())
-				t._gameObject.SetActiveRecursively(state);
-			SetActive(state);
-		}
-
 		public Component AddComponent(Type type)
 		{
 			Component c = AddComponentQuietly(type);
@@ -142,19 +135,9 @@ namespace UnityEngine
 			return (T)(object)GetComponent(typeof(T));
 		}
 
-		public Component GetComponent(string type)
-		{
-			return _components.FirstOrDefault(c => c.GetType().Name == type && !c._destroyed);
-		}
-
 		public Component[] GetComponents(Type type)
 		{
 			return _components.Where(c => type.IsInstanceOfType(c) && !c._destroyed).ToArray();
-		}
-
-		public T[] GetComponents<T>()
-		{
-			return GetComponents(typeof(T)).Cast<T>().ToArray();
 		}
 
 		public Component GetComponentInChildren(Type type)
@@ -208,16 +191,7 @@ namespace UnityEngine
 			Send(methodName, null, false, options);
 		}
 
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool received = false;
-			foreach (Component c in GetComponentsInChildren(typeof(MonoBehaviour)))
-				received |= Engine.Call(c, methodName, value, value != null);
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-
-		internal void Send(string methodName, object value, bool hasArg, SendMessageOptions options)
+		void Send(string methodName, object value, bool hasArg, SendMessageOptions options)
 		{
 			bool received = false;
 			foreach (Component c in _components.ToArray())
@@ -246,11 +220,6 @@ namespace UnityEngine
 					return g;
 			}
 			return null;
-		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			return Engine.Objects.FirstOrDefault(g => !g._destroyed && g.activeInHierarchy && g._tag == tag);
 		}
 	}
 }

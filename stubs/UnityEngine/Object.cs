@@ -21,11 +21,6 @@ namespace UnityEngine
 			set { _name = value; }
 		}
 
-		public int GetInstanceID()
-		{
-			return _id;
-		}
-
 		public override string ToString()
 		{
 			return name + " (" + GetType().FullName + ")";
@@ -94,11 +89,6 @@ namespace UnityEngine
 				g.transform.root.gameObject._keep = true;
 		}
 
-		public static Object FindObjectOfType(Type type)
-		{
-			return FindObjectsOfType(type).FirstOrDefault();
-		}
-
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			List<Object> found = new List<Object>();
@@ -115,27 +105,7 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			return (T)FindObjectOfType(typeof(T));
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Instantiate(original, position, rotation, true);
-		}
-
 		public static Object Instantiate(Object original)
-		{
-			return Instantiate(original, Vector3.zero, Quaternion.identity, false);
-		}
-
-		public static T Instantiate<T>(T original) where T : Object
-		{
-			return (T)Instantiate((Object)original);
-		}
-
-		static Object Instantiate(Object original, Vector3 position, Quaternion rotation, bool place)
 		{
 			if (!original)
 				throw new ArgumentException("The Object you want to instantiate is null.");
@@ -148,11 +118,6 @@ namespace UnityEngine
 				if (pair.Key is Component && !(pair.Key is Transform))
 					CopyFields(pair.Key, pair.Value, pair.Key.GetType(), map);
 			copy.name = source.name + "(Clone)";
-			if (place)
-			{
-				copy.transform.localPosition = position;
-				copy.transform.localRotation = rotation;
-			}
 			if (copy.activeInHierarchy)
 				Engine.ApplyActive(copy, true);
 			return map[original];
@@ -196,7 +161,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsNotSerialized || f.IsInitOnly)
+					if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly)
 						continue;
 					object value;
 					if (TryCopyValue(f.GetValue(from), f.FieldType, map, out value))
@@ -247,9 +212,7 @@ namespace UnityEngine
 				result = copy;
 				return true;
 			}
-			if (type.IsSerializable && type.Namespace != null && type.Namespace.StartsWith("System"))
-				return false;
-			if (type.IsSerializable || value.GetType().IsSerializable)
+			if (value.GetType().IsDefined(typeof(SerializableAttribute), false) && !(value.GetType().Namespace ?? "").StartsWith("System"))
 			{
 				object copy = Activator.CreateInstance(value.GetType(), true);
 				CopyFields(value, copy, value.GetType(), map);

@@ -35,22 +35,10 @@ namespace UnityEngine
 			set { _localScale = value; }
 		}
 
-		public Vector3 localEulerAngles
-		{
-			get { return _localRotation.eulerAngles; }
-			set { _localRotation = Quaternion.Euler(value); }
-		}
-
 		public Quaternion rotation
 		{
 			get { return _parent is null ? _localRotation : _parent.rotation * _localRotation; }
 			set { _localRotation = _parent is null ? value : Quaternion.Inverse(_parent.rotation) * value; }
-		}
-
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
 		}
 
 		public Vector3 lossyScale
@@ -76,18 +64,13 @@ namespace UnityEngine
 			return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
 		}
 
-		public void Translate(Vector3 translation)
-		{
-			_localPosition += translation;
-		}
-
 		public Transform parent
 		{
 			get { return _parent; }
 			set { SetParent(value, true); }
 		}
 
-		public void SetParent(Transform newParent, bool worldPositionStays = true)
+		void SetParent(Transform newParent, bool worldPositionStays)
 		{
 			if (newParent is null && _parent is null || !(newParent is null) && ReferenceEquals(newParent, _parent))
 				return;
@@ -115,7 +98,7 @@ namespace UnityEngine
 				Engine.ApplyActive(_gameObject, now);
 		}
 
-		public Transform root
+		internal Transform root
 		{
 			get { return _parent is null ? this : _parent.root; }
 		}
@@ -147,25 +130,6 @@ namespace UnityEngine
 				t = next;
 			}
 			return t;
-		}
-
-		public Transform FindChild(string name)
-		{
-			return Find(name);
-		}
-
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; !(t is null); t = t._parent)
-				if (ReferenceEquals(t, parent))
-					return true;
-			return false;
-		}
-
-		public void DetachChildren()
-		{
-			foreach (Transform child in _children.ToArray())
-				child.parent = null;
 		}
 
 		public IEnumerator GetEnumerator()

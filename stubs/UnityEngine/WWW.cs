@@ -29,7 +29,6 @@ namespace UnityEngine
 		bool _isDone;
 		byte[] _bytes = new byte[0];
 		string _error;
-		Texture2D _texture;
 
 		public WWW(string url)
 		{
@@ -42,34 +41,18 @@ namespace UnityEngine
 			_form = form == null ? null : new Dictionary<string, string>(form.Fields);
 		}
 
-		public string url { get { return _url; } }
 		public bool isDone { get { return _isDone; } }
-		public float progress { get { return _isDone ? 1 : 0; } }
 		public string error { get { return _error; } }
 		public byte[] bytes { get { return _bytes; } }
 		public string text { get { return Encoding.UTF8.GetString(_bytes); } }
 
-		public Texture2D texture
+		public void Dispose()
 		{
-			get
-			{
-				if (_texture is null)
-				{
-					_texture = new Texture2D(8, 8);
-					if (!_texture.LoadImage(_bytes))
-						_texture = new Texture2D(8, 8);
-				}
-				return _texture;
-			}
 		}
 
 		public static string EscapeURL(string s)
 		{
 			return WebUtility.UrlEncode(s);
-		}
-
-		public void Dispose()
-		{
 		}
 
 		internal void Complete()
