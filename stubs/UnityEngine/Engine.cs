@@ -115,6 +115,8 @@ namespace UnityEngine
 			Input.NextFrame();
 			Input.NextFrame();
 			Application._loadedLevelName = "";
+			DeviceLog.Clear();
+			Exceptions.Clear();
 		}
 
 		// ---- scene loading ----
@@ -195,6 +197,8 @@ namespace UnityEngine
 			foreach (Component c in g._components.ToArray())
 			{
 				MonoBehaviour b = c as MonoBehaviour;
+				if (now && !g.activeInHierarchy)
+					return;
 				if (b is null || b._destroyed)
 					continue;
 				if (now)
@@ -203,7 +207,7 @@ namespace UnityEngine
 					Deactivate(b, true);
 			}
 			foreach (Transform child in g.transform._children.ToArray())
-				if (child._gameObject._activeSelf && !child._destroyed)
+				if (child._gameObject._activeSelf && !child._destroyed && (!now || g.activeInHierarchy))
 					ApplyActive(child._gameObject, now);
 		}
 
@@ -367,8 +371,8 @@ namespace UnityEngine
 					inv.Time += inv.Repeat;
 				else
 					Invokes.Remove(inv);
-				if (!inv.Target._destroyed)
-					Call(inv.Target, inv.Method);
+				if (!inv.Target._destroyed && !Call(inv.Target, inv.Method))
+					Debug.LogError("Trying to Invoke method: " + inv.Target.GetType().Name + "." + inv.Method + " couldn't be called.");
 			}
 		}
 

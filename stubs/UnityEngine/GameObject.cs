@@ -81,12 +81,6 @@ namespace UnityEngine
 			get { return _activeSelf && (_transform._parent is null || _transform._parent._gameObject.activeInHierarchy); }
 		}
 
-		public bool active
-		{
-			get { return activeInHierarchy; }
-			set { SetActive(value); }
-		}
-
 		public void SetActive(bool value)
 		{
 			if (_activeSelf == value || _destroyed)
@@ -191,12 +185,14 @@ namespace UnityEngine
 			Send(methodName, null, false, options);
 		}
 
+		// as in Unity, an inactive object receives no message; its disabled behaviours do
 		void Send(string methodName, object value, bool hasArg, SendMessageOptions options)
 		{
 			bool received = false;
-			foreach (Component c in _components.ToArray())
-				if (c is MonoBehaviour && !c._destroyed)
-					received |= Engine.Call(c, methodName, value, hasArg);
+			if (activeInHierarchy)
+				foreach (Component c in _components.ToArray())
+					if (c is MonoBehaviour && !c._destroyed)
+						received |= Engine.Call(c, methodName, value, hasArg);
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}

@@ -64,19 +64,6 @@ namespace UnityEngine
 				Engine.QueueDestroy(obj);
 		}
 
-		public static void Destroy(Object obj, float t)
-		{
-			if (!obj)
-				return;
-			if (t <= 0)
-			{
-				Engine.QueueDestroy(obj);
-				return;
-			}
-			GameObject timer = new GameObject("Destroy timer");
-			timer.AddComponent<DestroyTimer>().Begin(obj, t);
-		}
-
 		public static void DestroyImmediate(Object obj)
 		{
 			Engine.DestroyNow(obj);
@@ -118,6 +105,8 @@ namespace UnityEngine
 				if (pair.Key is Component && !(pair.Key is Transform))
 					CopyFields(pair.Key, pair.Value, pair.Key.GetType(), map);
 			copy.name = source.name + "(Clone)";
+			copy.transform._localPosition = source.transform.position;
+			copy.transform._localRotation = source.transform.rotation;
 			if (copy.activeInHierarchy)
 				Engine.ApplyActive(copy, true);
 			return map[original];
@@ -220,23 +209,6 @@ namespace UnityEngine
 				return true;
 			}
 			return false;
-		}
-	}
-
-	sealed class DestroyTimer : MonoBehaviour
-	{
-		Object _target;
-
-		public void Begin(Object target, float t)
-		{
-			_target = target;
-			Invoke("Fire", t);
-		}
-
-		void Fire()
-		{
-			Destroy(_target);
-			Destroy(gameObject);
 		}
 	}
 }

@@ -69,9 +69,15 @@ namespace UnityEngine
 				string value = Convert.ToString(pair.Value, CultureInfo.InvariantCulture);
 				sb.Append(Escape(pair.Key)).Append('\t').Append(type).Append('\t').Append(Escape(value)).Append('\n');
 			}
-			string dir = Path.GetDirectoryName(Path.GetFullPath(_loadedFrom));
-			Directory.CreateDirectory(dir);
-			File.WriteAllText(_loadedFrom, sb.ToString());
+			try
+			{
+				Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(_loadedFrom)));
+				File.WriteAllText(_loadedFrom, sb.ToString());
+			}
+			catch (Exception e)
+			{
+				Debug.LogWarning("PlayerPrefs could not be written to " + _loadedFrom + ": " + e.Message);
+			}
 		}
 
 		static void Set(string key, object value)
