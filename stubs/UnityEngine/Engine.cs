@@ -71,9 +71,10 @@ namespace UnityEngine
 				Time._frameCount++;
 				Time._time += FrameTime;
 				Input.NextFrame();
-				foreach (WWW www in Requests.ToArray())
+				WWW[] answered = Requests.ToArray();
+				Requests.RemoveRange(0, answered.Length);
+				foreach (WWW www in answered)
 					www.Complete();
-				Requests.Clear();
 				RunStarts();
 				CallAll("FixedUpdate");
 				RunStarts();

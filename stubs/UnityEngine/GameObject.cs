@@ -134,6 +134,11 @@ namespace UnityEngine
 			return _components.Where(c => type.IsInstanceOfType(c) && !c._destroyed).ToArray();
 		}
 
+		public T[] GetComponents<T>()
+		{
+			return GetComponents(typeof(T)).Cast<T>().ToArray();
+		}
+
 		public Component GetComponentInChildren(Type type)
 		{
 			return GetComponentsInChildren(type, false).FirstOrDefault();
