@@ -1,0 +1,143 @@
+// The engine's part of loading a level: Unity's scenes can't be had, so each level is built from its script.
+// A "UI Root" holds the level's object with the level's script; every serialized field of a component,
+// GameObject, list or array type is filled with a new child named after the field, recursively.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+public static class SceneLoader
+{
+	public static readonly Dictionary<string, Type> Levels = new Dictionary<string, Type>
+	{
+		{ "Login", typeof(LoginScene) },
+		{ "MainLobby", typeof(MainLobbyScene) },
+		{ "SmallLobby2", typeof(SmallLobby2) },
+		{ "GameRoom", typeof(GameRoomScene) },
+		{ "FreeChips", typeof(FreeChipsScene) },
+	};
+
+	// as many items as the code indexes
+	static readonly Dictionary<string, int> ListSizes = new Dictionary<string, int>
+	{
+		{ "sits", 9 }, { "communityCards", 5 }, { "potPositions", 9 }, { "cardsPosition", 2 },
+		{ "chipsPackages", 7 }, { "packages", 7 }, { "_safes", 3 }, { "digits", 4 },
+		{ "ticketPads", 9 }, { "headers", 5 }, { "delimiters", 2 },
+	};
+
+	// prefabs the code copies with NGUITools.AddChild: not in the scene itself
+	static readonly HashSet<string> Prefabs = new HashSet<string>
+	{
+		"chatBubble", "chipsPile", "chipsSprite", "expView", "fadePanel", "friendTile", "giftTile", "giftView",
+		"gridViewItem", "itemView", "lbTile", "playerCard", "rewardAchiev", "rewardStats", "rewardXP",
+		"serverTile", "shortcutView", "tablePreview", "tileView", "winningCell",
+	};
+
+	// objects the code holds as plain GameObjects that carried a component in the scenes
+	static readonly Dictionary<string, Type> SceneParts = new Dictionary<string, Type>
+	{
+		{ "userView", typeof(UserViewInLobby) }, { "imageTex", typeof(Renderer) }, { "eraseBrush", typeof(Renderer) },
+		{ "surface", typeof(Renderer) }, { "progressBar", typeof(Renderer) },
+	};
+
+	const int MaxDepth = 6;
+
+	public static void Register()
+	{
+		Engine.SceneLoader = Load;
+	}
+
+	public static void Load(string level)
+	{
+		GameObject root = new GameObject("UI Root");
+		root.SetActive(false);
+		root.AddComponent<UIRoot>();
+		Fill(root.AddComponent<SceneStartPoint>(), 0);
+		Fill(root.AddComponent<ResolutionSwitchController>(), 0);
+		GameObject scene = new GameObject(level);
+		scene.transform.parent = root.transform;
+		Fill(scene.AddComponent(Levels[level]), 0);
+		root.SetActive(true);
+	}
+
+	static void Fill(Component owner, int depth)
+	{
+		if (depth >= MaxDepth || owner.GetType().Assembly != typeof(LoginScene).Assembly) return;
+		for (Type t = owner.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+		{
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+				if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0 || f.GetValue(owner) != null && !IsEmptyList(f.GetValue(owner))) continue;
+				object value = Make(owner, f.FieldType, f.Name, depth);
+				if (value != null) f.SetValue(owner, value);
+			}
+		}
+	}
+
+	static bool IsEmptyList(object value)
+	{
+		return value is IList list && list.Count == 0;
+	}
+
+	static object Make(Component owner, Type type, string name, int depth)
+	{
+		if (type.IsArray)
+		{
+			Array array = Array.CreateInstance(type.GetElementType(), IsPart(type.GetElementType()) ? Size(name) : 0);
+			for (int i = 0; i < array.Length; i++) array.SetValue(Part(owner, type.GetElementType(), name + i, depth), i);
+			return array;
+		}
+		if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+		{
+			Type item = type.GetGenericArguments()[0];
+			IList list = (IList)Activator.CreateInstance(type);
+			if (IsPart(item) || item.IsValueType)
+			{
+				for (int i = 0; i < Size(name); i++) list.Add(item.IsValueType ? Activator.CreateInstance(item) : Part(owner, item, name + i, depth));
+			}
+			return list;
+		}
+		return IsPart(type) ? Part(owner, type, name, depth) : null;
+	}
+
+	static int Size(string name)
+	{
+		int size;
+		return ListSizes.TryGetValue(name, out size) ? size : 3;
+	}
+
+	static bool IsPart(Type type)
+	{
+		return type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Transform);
+	}
+
+	static object Part(Component owner, Type type, string name, int depth)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = owner.transform;
+		if (Prefabs.Contains(name) || typeof(BasicPanel).IsAssignableFrom(type) || typeof(BasicBar).IsAssignableFrom(type))
+		{
+			go.SetActive(false);
+		}
+		if (type == typeof(GameObject))
+		{
+			if (SceneParts.ContainsKey(name)) Fill(go.AddComponent(SceneParts[name]), depth + 1);
+			return go;
+		}
+		if (type == typeof(Avatar)) go.AddComponent<Renderer>();
+		Component part = go.AddComponent(type);
+		Receive(part, owner.gameObject);
+		if (part is UICheckbox) ((UICheckbox)part).startsChecked = false;
+		Fill(part, depth + 1);
+		return part;
+	}
+
+	// a widget's eventReceiver is the object whose field it fills
+	static void Receive(Component part, GameObject receiver)
+	{
+		FieldInfo f = part.GetType().GetField("eventReceiver", BindingFlags.Instance | BindingFlags.Public);
+		if (f != null && f.FieldType == typeof(GameObject) && f.GetValue(part) == null) f.SetValue(part, receiver);
+	}
+}
