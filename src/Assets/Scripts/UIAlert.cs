@@ -1,0 +1,7 @@
+public class UIAlert
+{
+	public enum UIAlertType
+	{
+		UAT_INBOX_DELETE_SENT_GIFT
+	}
+}

@@ -1,0 +1,6 @@
+using System.Xml;
+
+public interface IXMLDeserializable
+{
+	void DeserializeXML(XmlNode data);
+}
