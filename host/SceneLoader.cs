@@ -23,7 +23,8 @@ public static class SceneLoader
 	{
 		{ "sits", 9 }, { "communityCards", 5 }, { "potPositions", 9 }, { "cardsPosition", 2 },
 		{ "chipsPackages", 7 }, { "packages", 7 }, { "_safes", 3 }, { "digits", 4 },
-		{ "ticketPads", 9 }, { "headers", 5 }, { "delimiters", 2 },
+		{ "ticketPads", 9 }, { "headers", 5 }, { "delimiters", 2 }, { "cards", 5 }, { "hands", 10 },
+		{ "icons", 4 }, { "nameLabels", 4 },
 	};
 
 	// prefabs the code copies with NGUITools.AddChild: not in the scene itself
@@ -69,7 +70,7 @@ public static class SceneLoader
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
 				if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-				if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0 || f.GetValue(owner) != null && !IsEmptyList(f.GetValue(owner))) continue;
+				if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || f.GetValue(owner) != null && !IsEmptyList(f.GetValue(owner))) continue;
 				object value = Make(owner, f.FieldType, f.Name, depth);
 				if (value != null) f.SetValue(owner, value);
 			}

@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+using BackendStandIn;
+using SmartFoxStandIn;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts the game as the host does, on a device of its own, and drives it with the host's commands.
+public static class Game
+{
+	static Game()
+	{
+		Engine.PrefsPath = Path.Combine(Path.GetTempPath(), "poker-tests-" + Environment.ProcessId, "playerprefs.txt");
+	}
+
+	// a fresh device unless the last one is kept (as between two starts of the app)
+	public static void Start(bool keepDevice = false)
+	{
+		Engine.Reset();
+		GameServer.StopAll();
+		if (!keepDevice)
+		{
+			PlayerPrefs.DeleteAll();
+		}
+		Commands.Boot();
+	}
+
+	// runs host commands, each followed by a second of frames; returns what they printed
+	public static string Do(params string[] commands)
+	{
+		StringWriter output = new StringWriter();
+		foreach (string command in commands)
+		{
+			Commands.Execute(command, output);
+		}
+		return output.ToString();
+	}
+
+	public static string Screen
+	{
+		get { return Commands.Show(); }
+	}
+
+	// the guest login of the README's example
+	public static void LoginAsGuest(string name)
+	{
+		Start();
+		Do("send Login OnClickNorsalinConnect", "type Login/guestLoginPanel/nameInput " + name, "send Login/guestLoginPanel OnClickOk", "wait 2");
+	}
+}
