@@ -42,6 +42,9 @@ public static class SceneLoader
 		{ "surface", typeof(Renderer) }, { "progressBar", typeof(Renderer) },
 	};
 
+	// checkboxes that were one radio group in the scenes
+	static readonly HashSet<string> RadioButtons = new HashSet<string> { "tableViewButton", "gridViewButton" };
+
 	const int MaxDepth = 6;
 
 	public static void Register()
@@ -54,8 +57,8 @@ public static class SceneLoader
 		GameObject root = new GameObject("UI Root");
 		root.SetActive(false);
 		root.AddComponent<UIRoot>();
-		Fill(root.AddComponent<SceneStartPoint>(), 0);
 		Fill(root.AddComponent<ResolutionSwitchController>(), 0);
+		Fill(root.AddComponent<SceneStartPoint>(), 0);
 		GameObject scene = new GameObject(level);
 		scene.transform.parent = root.transform;
 		Fill(scene.AddComponent(Levels[level]), 0);
@@ -131,6 +134,8 @@ public static class SceneLoader
 		Component part = go.AddComponent(type);
 		Receive(part, owner.gameObject);
 		if (part is UICheckbox) ((UICheckbox)part).startsChecked = false;
+		if (RadioButtons.Contains(name)) ((UICheckbox)part).radioButtonRoot = owner.transform;
+		if (part is UIButton) new GameObject("Label").AddComponent<UILabel>().transform.parent = go.transform;
 		Fill(part, depth + 1);
 		return part;
 	}
