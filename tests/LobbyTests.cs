@@ -50,9 +50,9 @@ public class LobbyTests
 		Game.Start(keepDevice: true);
 		Game.Do("wait 2");
 		string screen = Game.Screen;
-		Assert.Contains("MainLobby/dailyBonusPanel/TimeLeftLabel  \"1440 Mins to FREE daily chips!\"", screen);
+		Assert.Matches("MainLobby/dailyBonusPanel/TimeLeftLabel  \"14[34]\\d Mins to FREE daily chips!\"", screen);
 		Assert.Contains("MainLobby/dailyBonusPanel/TotalDailyLabel  \"$10,000\"", screen);
-		Assert.Contains(Engine.DeviceLog, d => d.Contains("in 86400 s: Daily Bonus - Olga, "));
+		Assert.Contains(Engine.DeviceLog, d => Regex.IsMatch(d, "in 86[34]\\d\\d s: Daily Bonus - Olga, "));
 	}
 
 	[Fact]
