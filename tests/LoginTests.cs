@@ -94,6 +94,7 @@ public class LoginTests
 		Game.Do("send Login OnClickNorsalinConnect", "send Login/guestLoginPanel OnClickOk", "wait 2");
 		Assert.Equal("MainLobby", Application.loadedLevelName);
 		Assert.Contains("MainLobby/userView/nameLabel  \"Eve\"", Game.Screen);
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
