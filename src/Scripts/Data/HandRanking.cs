@@ -241,6 +241,9 @@ public class HandRanking : MonoBehaviour
                 }
             }
         }
+        List<CardData> unsorted = new List<CardData>(comb);
+        for (int i = 0; i < cCnt; i++)
+            comb[i] = unsorted.Find(c => c.Suit == cards[i].Suit && c.Value == cards[i].Value);
         return cards;
     }
 
