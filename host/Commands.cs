@@ -162,11 +162,21 @@ public static class Commands
 		UISlider slider = go.GetComponent<UISlider>();
 		if (slider != null) return "  [slider " + slider.sliderValue.ToString("0.##", CultureInfo.InvariantCulture) + "]";
 		UISprite sprite = go.GetComponent<UISprite>();
-		if (sprite != null) return string.IsNullOrEmpty(sprite.spriteName) ? null : "  <" + sprite.spriteName + ">";
+		if (sprite != null) return string.IsNullOrEmpty(sprite.spriteName) ? null : "  <" + sprite.spriteName + ">" + (go.GetComponent<CustomCursor>() != null ? " at " + go.transform.localPosition : "");
+		string picture = Picture(go);
 		foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>())
 		{
-			if (script.GetType().Assembly == typeof(LoginScene).Assembly) return "  (" + script.GetType().Name + ")";
+			if (script.GetType().Assembly == typeof(LoginScene).Assembly) return "  (" + script.GetType().Name + ")" + picture;
 		}
-		return null;
+		return picture == string.Empty ? null : picture;
+	}
+
+	// the picture a UITexture or a renderer shows: the art's name (a downloaded one has none) and its size
+	static string Picture(GameObject go)
+	{
+		UITexture texture = go.GetComponent<UITexture>();
+		Renderer renderer = go.GetComponent<Renderer>();
+		Texture t = texture != null ? texture.mainTexture : renderer != null ? renderer.material.mainTexture : null;
+		return t == null ? string.Empty : "  [picture " + (t.name == string.Empty ? "" : t.name + " ") + t.width + "x" + t.height + "]";
 	}
 }

@@ -59,6 +59,10 @@ public static class SceneLoader
 		GameObject scene = new GameObject(level);
 		scene.transform.parent = root.transform;
 		Fill(scene.AddComponent(Levels[level]), 0);
+		GameObject cursor = new GameObject("cursor");
+		cursor.transform.parent = root.transform;
+		cursor.AddComponent<UISprite>().spriteName = "cursor";
+		cursor.AddComponent<CustomCursor>();
 		root.SetActive(true);
 	}
 
@@ -128,6 +132,7 @@ public static class SceneLoader
 			return go;
 		}
 		if (type == typeof(Avatar)) go.AddComponent<Renderer>();
+		if (type == typeof(AvatarView) || type == typeof(IconView)) go.AddComponent<UITexture>();
 		Component part = go.AddComponent(type);
 		Receive(part, owner.gameObject);
 		if (part is UICheckbox) ((UICheckbox)part).startsChecked = false;
