@@ -15,7 +15,7 @@ public static class Game
 		Engine.PrefsPath = Path.Combine(Path.GetTempPath(), "poker-tests-" + Environment.ProcessId, "playerprefs.txt");
 	}
 
-	// a fresh device unless the last one is kept (as between two starts of the app)
+	// a new device, with a back end record of its own, unless the last one is kept (as between two starts of the app)
 	public static void Start(bool keepDevice = false)
 	{
 		Engine.Reset();
@@ -23,6 +23,7 @@ public static class Game
 		if (!keepDevice)
 		{
 			PlayerPrefs.DeleteAll();
+			PlayerPrefs.SetString("device_id", Guid.NewGuid().ToString("N"));
 		}
 		Commands.Boot();
 	}

@@ -6,12 +6,6 @@ using Xunit;
 
 public class LobbyTests
 {
-	static void LoginOnNewDevice(string name)
-	{
-		LoginTests.StartOnNewDevice();
-		Game.Do("send Login OnClickNorsalinConnect", "type Login/guestLoginPanel/nameInput " + name, "send Login/guestLoginPanel OnClickOk", "wait 2");
-	}
-
 	static string ConnectedServerName()
 	{
 		return BackendServer.GameServers.Single(s => s.Port == SmartFox.Connection.port).Name;
@@ -20,7 +14,7 @@ public class LobbyTests
 	[Fact]
 	public void MainLobbyShowsServerPlayerDailyBonusAndChipsPackages()
 	{
-		LoginOnNewDevice("Nina");
+		Game.LoginAsGuest("Nina");
 
 		string screen = Game.Screen;
 		Assert.Contains("MainLobby/currentServerLabel  \"" + ConnectedServerName() + "\"", screen);
@@ -42,7 +36,7 @@ public class LobbyTests
 	[Fact]
 	public void TheDailyBonusPanelShowsOncePerLoginAndTheTimeToTheNextBonus()
 	{
-		LoginOnNewDevice("Olga");
+		Game.LoginAsGuest("Olga");
 		Game.Do("send MainLobby/dailyBonusPanel OnClickClose", "send MainLobby OnClickLobby", "key Escape");
 		Assert.Equal("MainLobby", Application.loadedLevelName);
 		Assert.DoesNotContain("dailyBonusPanel", Game.Screen);
@@ -58,7 +52,7 @@ public class LobbyTests
 	[Fact]
 	public void ALostConnectionReconnectsToTheServerChosenAtLogin()
 	{
-		LoginOnNewDevice("Paul");
+		Game.LoginAsGuest("Paul");
 		string server = ConnectedServerName();
 		Assert.Equal(server, GameParams.Instance.GetCurrentServer().Name);
 
@@ -72,7 +66,7 @@ public class LobbyTests
 	[Fact]
 	public void FreeChipsNotificationsShowOnTheBadge()
 	{
-		LoginOnNewDevice("Quinn");
+		Game.LoginAsGuest("Quinn");
 
 		Game.Do("server xml {\"_cmd\":\"onTicket\",\"tik\":1000000}");
 		Assert.Contains("MainLobby/badgeView/numLabel  \"1\"", Game.Screen);
@@ -89,7 +83,7 @@ public class LobbyTests
 	[Fact]
 	public void PlayNowJoinsASuitableChallengeTableAndTakesASeatWithTheMaxBuyIn()
 	{
-		LoginOnNewDevice("Rick");
+		Game.LoginAsGuest("Rick");
 
 		Game.Do("send MainLobby OnClickPlayNow", "wait 2");
 
@@ -108,7 +102,7 @@ public class LobbyTests
 	[Fact]
 	public void PlayNowWithLessThanTheMaxBuyInSitsWithTheMinBuyInWhereItIsAffordable()
 	{
-		LoginOnNewDevice("Sam");
+		Game.LoginAsGuest("Sam");
 		Game.Do("server str pointsUpdate%1%1500%");
 
 		Game.Do("send MainLobby OnClickPlayNow", "wait 2");
@@ -122,7 +116,7 @@ public class LobbyTests
 	[Fact]
 	public void PlayNowWithNoSuitableTableSaysSoAndStaysInTheLobby()
 	{
-		LoginOnNewDevice("Tina");
+		Game.LoginAsGuest("Tina");
 		Game.Do("server str pointsUpdate%1%500%");
 
 		Game.Do("send MainLobby OnClickPlayNow", "wait 2");

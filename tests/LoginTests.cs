@@ -7,14 +7,6 @@ using Xunit;
 
 public class LoginTests
 {
-	// a device of its own, so that the back end keeps a record for it alone
-	internal static void StartOnNewDevice()
-	{
-		PlayerPrefs.DeleteAll();
-		PlayerPrefs.SetString("device_id", Guid.NewGuid().ToString("N"));
-		Game.Start(keepDevice: true);
-	}
-
 	[Fact]
 	public void StartShowsTheLoginScreenSizedFromTheScreenWidth()
 	{
@@ -119,7 +111,7 @@ public class LoginTests
 	[Fact]
 	public void AGuestWhoConnectsWithFacebookIsMergedIntoTheAccount()
 	{
-		StartOnNewDevice();
+		Game.Start();
 		Game.Do("send Login OnClickNorsalinConnect", "type Login/guestLoginPanel/nameInput Tom", "send Login/guestLoginPanel OnClickOk", "wait 2");
 		string deviceId = GameParams.Instance.GetPreference("device_id").ToString();
 		long chips = BackendServer.Players.Where(p => p.DeviceId == deviceId || p.FbId == FacebookAccount.Id).Sum(p => p.Chips);

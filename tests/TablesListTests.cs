@@ -7,9 +7,8 @@ public class TablesListTests
 {
 	static void OpenTablesList()
 	{
-		LoginTests.StartOnNewDevice();
-		Game.Do("send Login OnClickNorsalinConnect", "type Login/guestLoginPanel/nameInput Lou", "send Login/guestLoginPanel OnClickOk", "wait 2",
-			"send MainLobby OnClickLobby");
+		Game.LoginAsGuest("Lou");
+		Game.Do("send MainLobby OnClickLobby");
 	}
 
 	// the room names of the grid view's rows, top down
