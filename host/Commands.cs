@@ -121,11 +121,32 @@ public static class Commands
 		{
 			if (!root.activeInHierarchy) continue;
 			Transform found = path == root.name ? root.transform
-				: path.StartsWith(root.name + "/") ? root.transform.Find(path.Substring(root.name.Length + 1))
-				: root.name == "UI Root" ? root.transform.Find(path) : null;
+				: path.StartsWith(root.name + "/") ? Walk(root.transform, path.Substring(root.name.Length + 1))
+				: root.name == "UI Root" ? Walk(root.transform, path) : null;
 			if (found != null && found.gameObject.activeInHierarchy) return found.gameObject;
 		}
 		return null;
+	}
+
+	static Transform Walk(Transform t, string path)
+	{
+		foreach (string part in path.Split('/'))
+		{
+			Transform next = null;
+			for (int i = 0; i < t.childCount && next == null; i++) if (Name(t, i) == part) next = t.GetChild(i);
+			if (next == null) return null;
+			t = next;
+		}
+		return t;
+	}
+
+	// a child's name as show prints it: "name#n" for the n-th later sibling of the same name (tiles of a list)
+	static string Name(Transform parent, int index)
+	{
+		string name = parent.GetChild(index).name;
+		int n = 0;
+		for (int i = 0; i < index; i++) if (parent.GetChild(i).name == name) n++;
+		return n == 0 ? name : name + "#" + n;
 	}
 
 	// the screen: each active object that shows something, with its label text or sprite name
@@ -146,8 +167,7 @@ public static class Commands
 		if (what != null) screen.AppendLine(path + what);
 		for (int i = 0; i < t.childCount; i++)
 		{
-			Transform child = t.GetChild(i);
-			Show(child, path == "UI Root" ? child.name : path + "/" + child.name, screen);
+			Show(t.GetChild(i), path == "UI Root" ? Name(t, i) : path + "/" + Name(t, i), screen);
 		}
 	}
 
@@ -163,6 +183,7 @@ public static class Commands
 		if (slider != null) return "  [slider " + slider.sliderValue.ToString("0.##", CultureInfo.InvariantCulture) + "]";
 		UISprite sprite = go.GetComponent<UISprite>();
 		if (sprite != null) return string.IsNullOrEmpty(sprite.spriteName) ? null : "  <" + sprite.spriteName + ">";
+		if (go.GetComponent<UIButton>() != null) return "  [button]";
 		foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>())
 		{
 			if (script.GetType().Assembly == typeof(LoginScene).Assembly) return "  (" + script.GetType().Name + ")";

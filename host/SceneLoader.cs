@@ -42,6 +42,18 @@ public static class SceneLoader
 		{ "surface", typeof(Renderer) }, { "progressBar", typeof(Renderer) },
 	};
 
+	// objects of a level that no field of its script holds, named after their scripts
+	static readonly Dictionary<string, Type[]> LevelParts = new Dictionary<string, Type[]>
+	{
+		{ "FreeChips", new[] { typeof(ScratchTicketInfoBar), typeof(LotteryInfoBar), typeof(JackpotInfoBar) } },
+	};
+
+	// checkboxes that were tabs of one radio group under the object whose fields they fill
+	static readonly HashSet<string> RadioTabs = new HashSet<string> { "friendsCbx", "worldCbx", "countryCbx" };
+
+	// tweens the scenes had on an object, idle until the code plays them, and what they call on the owner when done
+	static readonly Dictionary<string, string> Tweens = new Dictionary<string, string> { { "chips", "OnChipsDelivered" } };
+
 	const int MaxDepth = 6;
 
 	public static void Register()
@@ -58,7 +70,10 @@ public static class SceneLoader
 		Fill(root.AddComponent<ResolutionSwitchController>(), 0);
 		GameObject scene = new GameObject(level);
 		scene.transform.parent = root.transform;
-		Fill(scene.AddComponent(Levels[level]), 0);
+		Component script = scene.AddComponent(Levels[level]);
+		Fill(script, 0);
+		Type[] parts;
+		if (LevelParts.TryGetValue(level, out parts)) foreach (Type t in parts) Part(script, t, t.Name, 0);
 		root.SetActive(true);
 	}
 
@@ -131,6 +146,14 @@ public static class SceneLoader
 		Component part = go.AddComponent(type);
 		Receive(part, owner.gameObject);
 		if (part is UICheckbox) ((UICheckbox)part).startsChecked = false;
+		if (RadioTabs.Contains(name)) ((UICheckbox)part).radioButtonRoot = owner.transform;
+		if (Tweens.ContainsKey(name))
+		{
+			TweenPosition tween = go.AddComponent<TweenPosition>();
+			tween.enabled = false;
+			tween.eventReceiver = owner.gameObject;
+			tween.callWhenFinished = Tweens[name];
+		}
 		Fill(part, depth + 1);
 		return part;
 	}
