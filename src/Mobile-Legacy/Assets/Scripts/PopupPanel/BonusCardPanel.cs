@@ -33,6 +33,7 @@ public class BonusCardPanel : BasicPanel
 		
 		SFSController.Instance.onNewBonusCard += OnNewBonusCard;
 		SFSController.Instance.onCashOut += OnCashOut;
+		GameParams.Instance.RemoveNotificationsByType(2);
 		
 		UpdateView();
 	}

@@ -114,6 +114,7 @@ public class ScratchTicketPanel : BasicPanel
 				shuffleArray.RemoveAt(randomIndex);
 				
 				ticketPads[i].Prize = rndNumber;
+				ticketPads[i].IsWinning = false;
 				
 				if(rndNumber.Equals(_prize) && winningCell != null && container != null)
 				{
