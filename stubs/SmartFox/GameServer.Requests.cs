@@ -61,7 +61,7 @@ namespace SmartFoxStandIn
 				case "br":
 					string[] name = (p.GetString("username") ?? string.Empty).Split('_');
 					string playerId = name.Length >= 2 ? name[name.Length - 2] : name[0];
-					ServerUser buddy = _users.FirstOrDefault(u => u.Player != null && u.Player.Id == playerId);
+					ServerUser buddy = _users.FirstOrDefault(u => u.Player != null && u.Player.Id == playerId || u.FbId == playerId);
 					Str(user, "friendsroom", roomId, buddy != null && buddy.Room != null && !buddy.Room.IsLobby ? buddy.Room.Id : -1);
 					break;
 				case "gifts":
