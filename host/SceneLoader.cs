@@ -43,7 +43,16 @@ public static class SceneLoader
 	};
 
 	// checkboxes that were one radio group in the scenes
-	static readonly HashSet<string> RadioButtons = new HashSet<string> { "tableViewButton", "gridViewButton" };
+	static readonly HashSet<string> RadioButtons = new HashSet<string> { "tableViewButton", "gridViewButton", "friendsCbx", "worldCbx", "countryCbx" };
+
+	// objects of a level that no field of its script holds, named after their scripts
+	static readonly Dictionary<string, Type[]> LevelParts = new Dictionary<string, Type[]>
+	{
+		{ "FreeChips", new[] { typeof(ScratchTicketInfoBar), typeof(LotteryInfoBar), typeof(JackpotInfoBar) } },
+	};
+
+	// tweens the scenes had on an object, idle until the code plays them, and what they call on the owner when done
+	static readonly Dictionary<string, string> Tweens = new Dictionary<string, string> { { "chips", "OnChipsDelivered" } };
 
 	const int MaxDepth = 6;
 
@@ -61,7 +70,10 @@ public static class SceneLoader
 		Fill(root.AddComponent<SceneStartPoint>(), 0);
 		GameObject scene = new GameObject(level);
 		scene.transform.parent = root.transform;
-		Fill(scene.AddComponent(Levels[level]), 0);
+		Component script = scene.AddComponent(Levels[level]);
+		Fill(script, 0);
+		Type[] parts;
+		if (LevelParts.TryGetValue(level, out parts)) foreach (Type t in parts) Part(script, t, t.Name, 0);
 		GameObject cursor = new GameObject("cursor");
 		cursor.transform.parent = root.transform;
 		cursor.AddComponent<UISprite>().spriteName = "cursor";
@@ -141,6 +153,13 @@ public static class SceneLoader
 		if (part is UICheckbox) ((UICheckbox)part).startsChecked = false;
 		if (RadioButtons.Contains(name)) ((UICheckbox)part).radioButtonRoot = owner.transform;
 		if (part is UIButton) new GameObject("Label").AddComponent<UILabel>().transform.parent = go.transform;
+		if (Tweens.ContainsKey(name))
+		{
+			TweenPosition tween = go.AddComponent<TweenPosition>();
+			tween.enabled = false;
+			tween.eventReceiver = owner.gameObject;
+			tween.callWhenFinished = Tweens[name];
+		}
 		Fill(part, depth + 1);
 		return part;
 	}

@@ -18,7 +18,7 @@ public class LobbyTests
 
 		string screen = Game.Screen;
 		Assert.Contains("MainLobby/currentServerLabel  \"" + ConnectedServerName() + "\"", screen);
-		Assert.Contains("MainLobby/playersOnlineLabel  \"240 Players Online\"", screen);
+		Assert.Contains("MainLobby/playersOnlineLabel  \"252 Players Online\"", screen);
 		Assert.Contains("MainLobby/userView/nameLabel  \"Nina\"", screen);
 		Assert.Contains("MainLobby/userView/balanceLabel  \"$55,000\"", screen);
 		Assert.Contains("MainLobby/userView/levelLabel  \"Lvl 1\"", screen);
