@@ -39,8 +39,30 @@ public static class SceneLoader
 	static readonly Dictionary<string, Type> SceneParts = new Dictionary<string, Type>
 	{
 		{ "userView", typeof(UserViewInLobby) }, { "imageTex", typeof(Renderer) }, { "eraseBrush", typeof(Renderer) },
-		{ "surface", typeof(Renderer) }, { "progressBar", typeof(Renderer) },
+		{ "surface", typeof(Renderer) }, { "progressBar", typeof(Renderer) }, { "callButton", typeof(UISprite) },
 	};
+
+	// and the label they held in a child
+	static readonly HashSet<string> Labelled = new HashSet<string> { "callButton" };
+
+	// list items that carried their index in a field in the scenes
+	static readonly Dictionary<string, string> ItemIndex = new Dictionary<string, string> { { "sits", "sitNumber" } };
+
+	// checkboxes whose receiver method was set in the scenes (NGUI's default is OnActivate)
+	static readonly Dictionary<string, string> Functions = new Dictionary<string, string>
+	{
+		{ "sitOutCbx", "OnActivateSitOut" }, { "giftsTabButton", "OnActivateTab" }, { "achievTabButton", "OnActivateTab" },
+		{ "expTabButton", "OnActivateTab" },
+	};
+
+	// tab checkboxes: a radio group under their panel, and whether each starts checked
+	static readonly Dictionary<string, bool> Tabs = new Dictionary<string, bool>
+	{
+		{ "giftsTabButton", true }, { "achievTabButton", false }, { "expTabButton", false },
+	};
+
+	// fields that held an object another part of the level already holds (path from the field's owner)
+	static readonly Dictionary<string, string> Shared = new Dictionary<string, string> { { "turnTimer", "tableView/turnTimer" } };
 
 	const int MaxDepth = 6;
 
@@ -71,7 +93,8 @@ public static class SceneLoader
 			{
 				if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
 				if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || f.GetValue(owner) != null && !IsEmptyList(f.GetValue(owner))) continue;
-				object value = Make(owner, f.FieldType, f.Name, depth);
+				Transform shared = Shared.ContainsKey(f.Name) ? owner.transform.Find(Shared[f.Name]) : null;
+				object value = shared != null ? shared.GetComponent(f.FieldType) : Make(owner, f.FieldType, f.Name, depth);
 				if (value != null) f.SetValue(owner, value);
 			}
 		}
@@ -97,6 +120,8 @@ public static class SceneLoader
 			if (IsPart(item) || item.IsValueType)
 			{
 				for (int i = 0; i < Size(name); i++) list.Add(item.IsValueType ? Activator.CreateInstance(item) : Part(owner, item, name + i, depth));
+				FieldInfo index = ItemIndex.ContainsKey(name) ? item.GetField(ItemIndex[name]) : null;
+				for (int i = 0; index != null && i < list.Count; i++) index.SetValue(list[i], i);
 			}
 			return list;
 		}
@@ -125,12 +150,25 @@ public static class SceneLoader
 		if (type == typeof(GameObject))
 		{
 			if (SceneParts.ContainsKey(name)) Fill(go.AddComponent(SceneParts[name]), depth + 1);
+			if (Labelled.Contains(name)) new GameObject("label", typeof(UILabel)).transform.parent = go.transform;
 			return go;
 		}
 		if (type == typeof(Avatar)) go.AddComponent<Renderer>();
+		if (typeof(BaseCardView).IsAssignableFrom(type))
+		{
+			go.AddComponent<UISprite>();
+			go.AddComponent<TweenPosition>().enabled = false;
+		}
 		Component part = go.AddComponent(type);
 		Receive(part, owner.gameObject);
 		if (part is UICheckbox) ((UICheckbox)part).startsChecked = false;
+		if (part is UITextList) ((UITextList)part).textLabel = go.AddComponent<UILabel>();
+		if (part is UICheckbox && Functions.ContainsKey(name)) ((UICheckbox)part).functionName = Functions[name];
+		if (part is UICheckbox && Tabs.ContainsKey(name))
+		{
+			((UICheckbox)part).radioButtonRoot = owner.transform;
+			((UICheckbox)part).startsChecked = Tabs[name];
+		}
 		Fill(part, depth + 1);
 		return part;
 	}
