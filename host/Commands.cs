@@ -85,6 +85,10 @@ public static class Commands
 			case "str": server.PushStr(text); break;
 			case "xml": server.PushXml(text); break;
 			case "lost": server.LoseConnection(); break;
+			case "say":
+				string[] said = text.Split(new[] { ' ' }, 2);
+				server.PushPublic(int.Parse(said[0]), said.Length > 1 ? said[1] : string.Empty);
+				break;
 			case "object":
 				string[] parts = text.Split(new[] { ' ' }, 2);
 				server.PushObject(int.Parse(parts[0]), parts[1]);

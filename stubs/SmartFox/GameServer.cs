@@ -119,6 +119,14 @@ namespace SmartFoxStandIn
 			}
 		}
 
+		// a public message of another user, to the room that user is in
+		public void PushPublic(int fromUserId, string text)
+		{
+			ServerUser from = _users.FirstOrDefault(u => u.Id == fromUserId);
+			if (from == null || from.Room == null) return;
+			foreach (ServerUser u in from.Room.Users) if (u.Client != null) u.Client.ReceivePublicMessage(text, from.Id, from.Name, from.Room.Id);
+		}
+
 		public void LoseConnection()
 		{
 			foreach (SmartFoxClient c in _connections.Keys.ToList())
