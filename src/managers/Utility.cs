@@ -38,7 +38,7 @@ public static class Utility
 			abs /= 1000;
 			idx++;
 		}
-		abs = Math.Floor(abs * 100) / 100;
+		abs = Math.Floor(Math.Round(abs * 100, 6)) / 100;
 		return (value < 0 ? "-" : "") + abs.ToString("0.##", CultureInfo.InvariantCulture) + _roundSuffixes[idx];
 	}
 
