@@ -66,6 +66,7 @@ public class GameParams : MonoBehaviour
 
 	private void OnDestroy()
 	{
+		CurrentTable = null;
 		if (_instance == this)
 		{
 			_instance = null;
@@ -110,7 +111,11 @@ public class GameParams : MonoBehaviour
 	public TableData CurrentTable
 	{
 		get { return _currentTable; }
-		set { _currentTable = value; }
+		set
+		{
+			if (_currentTable != null && _currentTable != value) _currentTable.Destroy();
+			_currentTable = value;
+		}
 	}
 	public JackpotWinnerData LastJackpot
 	{
