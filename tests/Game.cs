@@ -23,6 +23,8 @@ public static class Game
 		if (!keepDevice)
 		{
 			PlayerPrefs.DeleteAll();
+			// the back end forgets the guest of this device: a new device gets a new guest
+			lock (BackendServer.Players) BackendServer.Players.RemoveAll(p => p.DeviceId == SystemInfo.deviceUniqueIdentifier && string.IsNullOrEmpty(p.FbId));
 		}
 		Commands.Boot();
 	}
