@@ -240,7 +240,8 @@ public class TableTests
 		Table.Sit();
 		double chips = Table.Data.MyPlayer().Chips;
 		double blind = Table.Data.RoomData.BigBlind;
-		Table.Str("dealHoles%{0}%{1}%14%1%13%1%{2}", "markTurn%{0}%{1}", "raiseOption%{0}%" + blind + "%" + 2 * blind + "%" + chips);
+		Table.Str("dealHoles%{0}%{1}%14%1%13%1%{2}", "makePot%{0}%1%" + 10 * blind, "markTurn%{0}%{1}",
+			"raiseOption%{0}%" + blind + "%" + 2 * blind + "%" + chips);
 		string options = Game.Screen;
 		Assert.Contains(Options + "/callButton  <call-button>", options);
 		Assert.Contains(Options + "/callButton/label  \"$" + Utility.NumberFormatRound(blind) + "\"", options);
@@ -249,6 +250,8 @@ public class TableTests
 		Game.Do("send " + Options + " OnClickRaise", "send " + Options + " OnClickPlus", "send " + Options + " OnClickPlus",
 			"send " + Options + " OnClickMinus");
 		Assert.Contains(Options + "/raiseValueLabel  \"$" + Utility.NumberFormatRound(3 * blind) + "\"", Game.Screen);
+		Game.Do("send " + Options + " OnClickRaisePot");
+		Assert.Contains(Options + "/raiseValueLabel  \"$" + Utility.NumberFormatRound(10 * blind) + "\"", Game.Screen);
 		Game.Do("slide " + Options + "/raiseSlider 1");
 		Assert.Contains(Options + "/raiseValueLabel  \"$" + Utility.NumberFormatRound(chips) + "\"", Game.Screen);
 		Game.Do("slide " + Options + "/raiseSlider 0", "send " + Options + " OnClickConfirmRaise");
