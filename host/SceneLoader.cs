@@ -64,6 +64,12 @@ public static class SceneLoader
 	// fields that held an object another part of the level already holds (path from the field's owner)
 	static readonly Dictionary<string, string> Shared = new Dictionary<string, string> { { "turnTimer", "tableView/turnTimer" } };
 
+	// fields whose object sat under another field's object of the same owner (hidden with it)
+	static readonly Dictionary<string, string> Under = new Dictionary<string, string>
+	{
+		{ "actionView", "gameAction" }, { "raiseSlider", "raiseBar" }, { "raiseValueLabel", "raiseBar" },
+	};
+
 	const int MaxDepth = 6;
 
 	public static void Register()
@@ -142,7 +148,8 @@ public static class SceneLoader
 	static object Part(Component owner, Type type, string name, int depth)
 	{
 		GameObject go = new GameObject(name);
-		go.transform.parent = owner.transform;
+		Transform under = Under.ContainsKey(name) ? owner.transform.Find(Under[name]) : null;
+		go.transform.parent = under != null ? under : owner.transform;
 		if (Prefabs.Contains(name) || typeof(BasicPanel).IsAssignableFrom(type) || typeof(BasicBar).IsAssignableFrom(type))
 		{
 			go.SetActive(false);

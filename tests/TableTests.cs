@@ -67,7 +67,7 @@ public class TableTests
 
 		Game.Do("check GameRoom/sitOutCbx on");
 		Assert.True(Table.Data.MyPlayer().IsSitOut);
-		Assert.Contains(Table.Seat(free) + "/actionView  <sit-out-action>", Game.Screen);
+		Assert.Contains(Table.Seat(free) + "/gameAction/actionView  <sit-out-action>", Game.Screen);
 
 		Game.Do("key Escape", "wait 1");
 		Assert.Equal("MainLobby", Application.loadedLevelName);
@@ -93,7 +93,7 @@ public class TableTests
 	{
 		Table.Sit();
 		Table.Str("allin%{0}%{1}%10000%0", "userRebuyOption%{0}%{1}");
-		Assert.Contains(Table.Seat(Table.Me) + "/actionView  <re-buy-action>", Game.Screen);
+		Assert.Contains(Table.Seat(Table.Me) + "/gameAction/actionView  <re-buy-action>", Game.Screen);
 		Game.Do("slide GameRoom/buyinPanel/amountSlider 0", "send GameRoom/buyinPanel OnClickBuyin");
 		Assert.Equal(Table.Data.RoomData.MinBuyIn, Table.Data.MyPlayer().Chips);
 		Assert.False(Table.Data.MyPlayer().IsRebuy);
@@ -130,14 +130,15 @@ public class TableTests
 	{
 		Table.Sit();
 		string me = Table.Seat(Table.Me), other = Table.Seat(Table.Other);
-		Table.Str("turnChanged%{0}%{2}", "dealHoles%{0}%{1}%14%1%13%1%{2}", "postBlind%{0}%{2}%50%950", "postBlind%{0}%{1}%100%900",
-			"markTurn%{0}%{2}");
+		Table.Str("turnChanged%{0}%{2}", "dealHoles%{0}%{1}%14%1%13%1%{2}", "postBlind%{0}%{2}%50%950");
+		Assert.Contains(other + "/gameAction/actionView  <blind-action>", Game.Screen);
+		Table.Str("postBlind%{0}%{1}%100%900", "markTurn%{0}%{2}");
 		string dealt = Game.Screen;
 		Assert.Equal(Table.Other, Table.Data.DealerSit);
 		Assert.Contains("GameRoom/tableView/turnTimerPanel/playerCard(Clone)  <cards-heart-ace>", dealt);
 		Assert.Contains("GameRoom/tableView/turnTimerPanel/playerCard(Clone)  <cards-heart-king>", dealt);
 		Assert.True(Table.Count(dealt, "GameRoom/tableView/playerCard(Clone)  <cards-back>") >= 2);
-		Assert.Contains(other + "/actionView  <blind-action>", dealt);
+		Assert.DoesNotContain(other + "/gameAction", dealt);
 		Assert.Contains("GameRoom/tableView/chipsPile(Clone)/amountLabel  \"$50\"", dealt);
 		Assert.Contains("GameRoom/tableView/turnTimer  (TurnTimerView)", dealt);
 
@@ -149,10 +150,9 @@ public class TableTests
 		Assert.Contains("GameRoom/tableView/communityCards3  <cards-heart-eight>", board);
 		Assert.Contains("GameRoom/tableView/communityCards4  <cards-club-two>", board);
 
-		Table.Str("fold%{0}%{2}", "winners%{0}%3%11414090805%0%{1}%1100%14%1%13%1");
-		string won = Game.Screen;
-		Assert.Contains(other + "/actionView  <fold-action>", won);
-		Assert.Contains(me + "/actionView  <winner-action>", won);
+		Assert.Contains(other + "/gameAction/actionView  <fold-action>", Table.Str("fold%{0}%{2}") + Game.Screen);
+		string won = Table.Str("winners%{0}%3%11414090805%0%{1}%1100%14%1%13%1") + Game.Screen;
+		Assert.Contains(me + "/gameAction/actionView  <winner-action>", won);
 		Assert.Contains("chatBubble(Clone)/messageLabel  \"Bob won the main pot with [17C406]One pair, aces.\"", won);
 		Assert.DoesNotContain("chipsPile", won);
 		Assert.Equal(1100, Table.Data.MyPlayer().Chips);
@@ -249,12 +249,12 @@ public class TableTests
 
 		Game.Do("send " + Options + " OnClickRaise", "send " + Options + " OnClickPlus", "send " + Options + " OnClickPlus",
 			"send " + Options + " OnClickMinus");
-		Assert.Contains(Options + "/raiseValueLabel  \"$" + Utility.NumberFormatRound(3 * blind) + "\"", Game.Screen);
+		Assert.Contains(Options + "/raiseBar/raiseValueLabel  \"$" + Utility.NumberFormatRound(3 * blind) + "\"", Game.Screen);
 		Game.Do("send " + Options + " OnClickRaisePot");
-		Assert.Contains(Options + "/raiseValueLabel  \"$" + Utility.NumberFormatRound(10 * blind) + "\"", Game.Screen);
-		Game.Do("slide " + Options + "/raiseSlider 1");
-		Assert.Contains(Options + "/raiseValueLabel  \"$" + Utility.NumberFormatRound(chips) + "\"", Game.Screen);
-		Game.Do("slide " + Options + "/raiseSlider 0", "send " + Options + " OnClickConfirmRaise");
+		Assert.Contains(Options + "/raiseBar/raiseValueLabel  \"$" + Utility.NumberFormatRound(10 * blind) + "\"", Game.Screen);
+		Game.Do("slide " + Options + "/raiseBar/raiseSlider 1");
+		Assert.Contains(Options + "/raiseBar/raiseValueLabel  \"$" + Utility.NumberFormatRound(chips) + "\"", Game.Screen);
+		Game.Do("slide " + Options + "/raiseBar/raiseSlider 0", "send " + Options + " OnClickConfirmRaise");
 		Assert.Equal("RAISE", Table.Data.MyPlayer().LastAction);
 		Assert.Equal(chips - 2 * blind, Table.Data.MyPlayer().Chips);
 		Assert.DoesNotContain(Options, Game.Screen);
