@@ -188,13 +188,13 @@ public class TableTests
 		Table.Sit();
 		int backs = 2 * (Table.Data.Players.Count - 2);
 		Table.Str("onsitout%{0}%1%{2}", "dealHoles%{0}%{1}%12%0%12%2%{1}");
-		Assert.Equal(0, Table.Data.Players[Table.Other].Cards.Count);
+		Assert.Empty(Table.Data.Players[Table.Other].Cards);
 		Assert.Equal(backs, Table.Count(Game.Screen, "GameRoom/tableView/playerCard(Clone)  <cards-back>"));
 		Assert.Equal("queen", Table.Data.MyPlayer().Cards[1].GetValueName());
 		Assert.Equal("spade", Table.Data.MyPlayer().Cards[1].GetSuitName());
 
 		Table.Str("onsitout%{0}%0%{2}", "clear%{0}%", "dealHoles%{0}%{1}%12%0%12%2%{1}", "fold%{0}%{2}");
-		Assert.Equal(0, Table.Data.Players[Table.Other].Cards.Count);
+		Assert.Empty(Table.Data.Players[Table.Other].Cards);
 		Assert.Equal(1, Table.Count(Game.Screen, "GameRoom/tableView/turnTimerPanel/playerCard(Clone)  <cards-club-queen>"));
 		Assert.Equal(backs, Table.Count(Game.Screen, "GameRoom/tableView/playerCard(Clone)  <cards-back>"));
 	}
