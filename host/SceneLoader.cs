@@ -39,11 +39,39 @@ public static class SceneLoader
 	static readonly Dictionary<string, Type> SceneParts = new Dictionary<string, Type>
 	{
 		{ "userView", typeof(UserViewInLobby) }, { "imageTex", typeof(Renderer) }, { "eraseBrush", typeof(Renderer) },
-		{ "surface", typeof(Renderer) }, { "progressBar", typeof(Renderer) },
+		{ "surface", typeof(Renderer) }, { "progressBar", typeof(Renderer) }, { "callButton", typeof(UISprite) },
+	};
+
+	// and the label they held in a child
+	static readonly HashSet<string> Labelled = new HashSet<string> { "callButton" };
+
+	// list items that carried their index in a field in the scenes
+	static readonly Dictionary<string, string> ItemIndex = new Dictionary<string, string> { { "sits", "sitNumber" } };
+
+	// checkboxes whose receiver method was set in the scenes (NGUI's default is OnActivate)
+	static readonly Dictionary<string, string> Functions = new Dictionary<string, string>
+	{
+		{ "sitOutCbx", "OnActivateSitOut" }, { "giftsTabButton", "OnActivateTab" }, { "achievTabButton", "OnActivateTab" },
+		{ "expTabButton", "OnActivateTab" },
+	};
+
+	// checkboxes that the scenes had checked
+	static readonly HashSet<string> Checked = new HashSet<string> { "giftsTabButton" };
+
+	// fields that held an object another part of the level already holds (path from the field's owner)
+	static readonly Dictionary<string, string> Shared = new Dictionary<string, string> { { "turnTimer", "tableView/turnTimer" } };
+
+	// fields whose object sat under another field's object of the same owner (hidden with it)
+	static readonly Dictionary<string, string> Under = new Dictionary<string, string>
+	{
+		{ "actionView", "gameAction" }, { "raiseSlider", "raiseBar" }, { "raiseValueLabel", "raiseBar" },
 	};
 
 	// checkboxes that were one radio group in the scenes
-	static readonly HashSet<string> RadioButtons = new HashSet<string> { "tableViewButton", "gridViewButton", "friendsCbx", "worldCbx", "countryCbx" };
+	static readonly HashSet<string> RadioButtons = new HashSet<string>
+	{
+		"tableViewButton", "gridViewButton", "friendsCbx", "worldCbx", "countryCbx", "giftsTabButton", "achievTabButton", "expTabButton",
+	};
 
 	// objects of a level that no field of its script holds, named after their scripts
 	static readonly Dictionary<string, Type[]> LevelParts = new Dictionary<string, Type[]>
@@ -90,7 +118,8 @@ public static class SceneLoader
 			{
 				if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
 				if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || f.GetValue(owner) != null && !IsEmptyList(f.GetValue(owner))) continue;
-				object value = Make(owner, f.FieldType, f.Name, depth);
+				Transform shared = Shared.ContainsKey(f.Name) ? owner.transform.Find(Shared[f.Name]) : null;
+				object value = shared != null ? shared.GetComponent(f.FieldType) : Make(owner, f.FieldType, f.Name, depth);
 				if (value != null) f.SetValue(owner, value);
 			}
 		}
@@ -116,6 +145,8 @@ public static class SceneLoader
 			if (IsPart(item) || item.IsValueType)
 			{
 				for (int i = 0; i < Size(name); i++) list.Add(item.IsValueType ? Activator.CreateInstance(item) : Part(owner, item, name + i, depth));
+				FieldInfo index = ItemIndex.ContainsKey(name) ? item.GetField(ItemIndex[name]) : null;
+				for (int i = 0; index != null && i < list.Count; i++) index.SetValue(list[i], i);
 			}
 			return list;
 		}
@@ -136,7 +167,8 @@ public static class SceneLoader
 	static object Part(Component owner, Type type, string name, int depth)
 	{
 		GameObject go = new GameObject(name);
-		go.transform.parent = owner.transform;
+		Transform under = Under.ContainsKey(name) ? owner.transform.Find(Under[name]) : null;
+		go.transform.parent = under != null ? under : owner.transform;
 		if (Prefabs.Contains(name) || typeof(BasicPanel).IsAssignableFrom(type) || typeof(BasicBar).IsAssignableFrom(type))
 		{
 			go.SetActive(false);
@@ -144,15 +176,23 @@ public static class SceneLoader
 		if (type == typeof(GameObject))
 		{
 			if (SceneParts.ContainsKey(name)) Fill(go.AddComponent(SceneParts[name]), depth + 1);
+			if (Labelled.Contains(name)) new GameObject("label", typeof(UILabel)).transform.parent = go.transform;
 			return go;
 		}
 		if (type == typeof(Avatar)) go.AddComponent<Renderer>();
 		if (type == typeof(AvatarView) || type == typeof(IconView)) go.AddComponent<UITexture>();
+		if (typeof(BaseCardView).IsAssignableFrom(type))
+		{
+			go.AddComponent<UISprite>();
+			go.AddComponent<TweenPosition>().enabled = false;
+		}
 		Component part = go.AddComponent(type);
 		Receive(part, owner.gameObject);
-		if (part is UICheckbox) ((UICheckbox)part).startsChecked = false;
+		if (part is UICheckbox) ((UICheckbox)part).startsChecked = Checked.Contains(name);
 		if (RadioButtons.Contains(name)) ((UICheckbox)part).radioButtonRoot = owner.transform;
 		if (part is UIButton) new GameObject("Label").AddComponent<UILabel>().transform.parent = go.transform;
+		if (part is UITextList) ((UITextList)part).textLabel = go.AddComponent<UILabel>();
+		if (part is UICheckbox && Functions.ContainsKey(name)) ((UICheckbox)part).functionName = Functions[name];
 		if (Tweens.ContainsKey(name))
 		{
 			TweenPosition tween = go.AddComponent<TweenPosition>();

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using BackendStandIn;
 using SmartFoxStandIn;
 using UnityEngine;
@@ -42,6 +43,12 @@ public static class Game
 	public static string Screen
 	{
 		get { return Commands.Show(); }
+	}
+
+	// the screen with every copy's path as the first's, to find a value in any of them
+	public static string AllCopies
+	{
+		get { return Regex.Replace(Commands.Show(), "\\(Clone\\)#\\d+", "(Clone)"); }
 	}
 
 	// the guest login of the README's example

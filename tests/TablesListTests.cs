@@ -17,12 +17,6 @@ public class TablesListTests
 		return Regex.Matches(Game.Screen, "gridViewItem\\(Clone\\)(?:#\\d+)?/nameLabel  \"(.*)\"").Select(m => m.Groups[1].Value).ToArray();
 	}
 
-	// the screen with every clone's path as the first's, to find a value in any row
-	static string AllRows()
-	{
-		return Regex.Replace(Game.Screen, "\\(Clone\\)#\\d+", "(Clone)");
-	}
-
 	static string[] Previews()
 	{
 		return Regex.Matches(Game.Screen, "tablePreview\\(Clone\\)(?:#\\d+)?/roomNameLabel  \"Room: (.*)\"").Select(m => m.Groups[1].Value).ToArray();
@@ -176,12 +170,12 @@ public class TablesListTests
 		OpenTablesList();
 		Game.Do("check SmallLobby2/gridViewButton on", "server str nopc%5%4%");
 		Assert.Contains("Chinatown", Rows());
-		Assert.Contains("gridViewItem(Clone)/playersLabel  \"4 / 9\"", AllRows());
+		Assert.Contains("gridViewItem(Clone)/playersLabel  \"4 / 9\"", Game.AllCopies);
 
 		Game.Do("send SmallLobby2 OnClickRefresh");
 
-		Assert.DoesNotContain("\"4 / 9\"", AllRows());
-		Assert.Contains("gridViewItem(Clone)/playersLabel  \"0 / 9\"", AllRows());
+		Assert.DoesNotContain("\"4 / 9\"", Game.AllCopies);
+		Assert.Contains("gridViewItem(Clone)/playersLabel  \"0 / 9\"", Game.AllCopies);
 		Assert.Equal(5, Rows().Length);
 	}
 
@@ -189,10 +183,10 @@ public class TablesListTests
 	public void StakesBuyInsAndChipsAreShownInShortForm()
 	{
 		OpenTablesList();
-		Assert.Contains("tablePreview(Clone)/sits3/playerView/chipsLabel  \"$1.5M\"", AllRows());
+		Assert.Contains("tablePreview(Clone)/sits3/playerView/chipsLabel  \"$1.5M\"", Game.AllCopies);
 		Game.Do("check SmallLobby2/gridViewButton on", "send SmallLobby2 OnClickRoomSpeed");
 
-		string screen = AllRows();
+		string screen = Game.AllCopies;
 		Assert.Contains("gridViewItem(Clone)/stakesLabel  \"$25M / $50M\"", screen);
 		Assert.Contains("gridViewItem(Clone)/minBuyInLabel  \"$500M\"", screen);
 		Assert.Contains("gridViewItem(Clone)/maxBuyInLabel  \"$10B\"", screen);
