@@ -42,6 +42,14 @@ public static class SceneLoader
 		{ "surface", typeof(Renderer) }, { "progressBar", typeof(Renderer) }, { "callButton", typeof(UISprite) },
 	};
 
+	// what a script's object carried beside it in the scenes (tweens idle until the code plays them)
+	static readonly Dictionary<Type, Type[]> Requires = new Dictionary<Type, Type[]>
+	{
+		{ typeof(Avatar), new[] { typeof(Renderer) } }, { typeof(AvatarView), new[] { typeof(UITexture) } },
+		{ typeof(IconView), new[] { typeof(UITexture) } }, { typeof(BaseCardView), new[] { typeof(UISprite), typeof(TweenPosition) } },
+		{ typeof(FadePanel), new[] { typeof(TweenAlpha) } },
+	};
+
 	// and the label they held in a child
 	static readonly HashSet<string> Labelled = new HashSet<string> { "callButton" };
 
@@ -179,12 +187,14 @@ public static class SceneLoader
 			if (Labelled.Contains(name)) new GameObject("label", typeof(UILabel)).transform.parent = go.transform;
 			return go;
 		}
-		if (type == typeof(Avatar)) go.AddComponent<Renderer>();
-		if (type == typeof(AvatarView) || type == typeof(IconView)) go.AddComponent<UITexture>();
-		if (typeof(BaseCardView).IsAssignableFrom(type))
+		foreach (KeyValuePair<Type, Type[]> required in Requires)
 		{
-			go.AddComponent<UISprite>();
-			go.AddComponent<TweenPosition>().enabled = false;
+			if (!required.Key.IsAssignableFrom(type)) continue;
+			foreach (Type t in required.Value)
+			{
+				Component c = go.AddComponent(t);
+				if (c is UITweener) ((UITweener)c).enabled = false;
+			}
 		}
 		Component part = go.AddComponent(type);
 		Receive(part, owner.gameObject);
