@@ -178,26 +178,24 @@ public class GameParams : MonoBehaviour
 
 	public void DeserializeServersData(XmlNode data)
 	{
-		_serverList.Clear();
-		foreach (XmlNode node in data.ChildNodes)
-		{
-			if (node.NodeType != XmlNodeType.Element) continue;
-
-			ServerData server = new ServerData(node);
-			_serverList[server.Id] = server;
-		}
+		DeserializeServers(data, _serverList);
 	}
 
 	// the servers buddies can be on
 	public void DeserializeBuddyServers(XmlNode data)
 	{
-		_buddyServerList.Clear();
+		DeserializeServers(data, _buddyServerList);
+	}
+
+	private void DeserializeServers(XmlNode data, IDictionary<int, ServerData> list)
+	{
+		list.Clear();
 		foreach (XmlNode node in data.ChildNodes)
 		{
 			if (node.NodeType != XmlNodeType.Element) continue;
 
 			ServerData server = new ServerData(node);
-			_buddyServerList[server.Id] = server;
+			list[server.Id] = server;
 		}
 	}
 
