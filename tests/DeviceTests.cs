@@ -27,8 +27,7 @@ public class DeviceTests
 	[Fact]
 	public void PicturesAreLoadedByUrlAndAMissingOneKeepsTheDefault()
 	{
-		Game.Start();
-		Game.Do("send Login OnClickFBConnect", "wait 2");
+		Game.LoginWithFacebook();
 		Assert.Contains("MainLobby/userView/avatar  (AvatarView)  [picture 50x50]", Game.Screen);
 
 		Game.Do("send MainLobby OnClickPlayNow", "wait 1");

@@ -57,4 +57,11 @@ public static class Game
 		Start();
 		Do("send Login OnClickNorsalinConnect", "type Login/guestLoginPanel/nameInput " + name, "send Login/guestLoginPanel OnClickOk", "wait 2");
 	}
+
+	// the Facebook login of the sign-in stand-in's account
+	public static void LoginWithFacebook()
+	{
+		Start();
+		Do("send Login OnClickFBConnect", "wait 2");
+	}
 }

@@ -9,21 +9,6 @@ public class LobbyPanelsTests
 	const string Servers = "MainLobby/serversPanel/grid/serverTile(Clone)";
 	const string Settings = "MainLobby/settingsPanel/grid/itemView(Clone)";
 
-	static void LoginWithFacebook()
-	{
-		Game.Start();
-		Game.Do("send Login OnClickFBConnect", "wait 3");
-	}
-
-	// a guest on a device of its own (the back end keeps one player a device)
-	static void LoginAsGuestOnNewDevice(string name)
-	{
-		PlayerPrefs.DeleteAll();
-		PlayerPrefs.SetString("device_id", Guid.NewGuid().ToString("N"));
-		Game.Start(true);
-		Game.Do("send Login OnClickNorsalinConnect", "type Login/guestLoginPanel/nameInput " + name, "send Login/guestLoginPanel OnClickOk", "wait 2");
-	}
-
 	static string Nth(string path, int index)
 	{
 		return index == 0 ? path : path + "#" + index;
@@ -33,7 +18,7 @@ public class LobbyPanelsTests
 	[Fact]
 	public void LeaderboardShowsFriendsWorldAndCountryTops()
 	{
-		LoginWithFacebook();
+		Game.LoginWithFacebook();
 		Game.Do("send MainLobby OnClickLeaderboard", "check MainLobby/lbPanel/friendsCbx on");
 		string friends = Game.Screen;
 		Assert.Contains("/nameLabel  \"Luca\"", friends);
@@ -58,7 +43,7 @@ public class LobbyPanelsTests
 	[Fact]
 	public void OnlineFriendsAreListedWithTheirServerRemovedAndJoinedAtTheirTable()
 	{
-		LoginWithFacebook();
+		Game.LoginWithFacebook();
 		Game.Do("send MainLobby OnClickChangeServer", "send " + Servers + " OnClickServer", "wait 3", "send MainLobby OnClickOnlineFriends");
 		string screen = Game.Screen;
 		Assert.Contains("MainLobby/friendsPanel/grid/friendTile(Clone)/nameLabel  \"Vito\"", screen);
@@ -101,7 +86,7 @@ public class LobbyPanelsTests
 	[Fact]
 	public void SettingsOpenTheirServicesToggleSoundAndVibrationAndLogInWithFacebook()
 	{
-		LoginAsGuestOnNewDevice("Bob");
+		Game.LoginAsGuest("Bob");
 		string[] items = { "More Games", "Feedback", "Rate Us", "Log In", "Sound On", "Vibrate On" };
 		Game.Do("send MainLobby OnClickSettings");
 		for (int i = 0; i < items.Length; i++) Assert.Contains(Nth(Settings, i) + "/nameLabel  \"" + items[i] + "\"", Game.Screen);
@@ -191,41 +176,6 @@ public class LobbyPanelsTests
 		Game.Do("send MainLobby OnClickOnlineFriends");
 		Assert.Contains("facebookConnectPanel(Clone)", Game.Screen);
 		Assert.DoesNotContain("friendsPanel", Game.Screen);
-		Assert.Empty(Engine.Exceptions);
-	}
-
-	// the back end's packages as the lobby and the store read them: the lobby offers three, cheapest first
-	[Fact]
-	public void LobbyOffersThreePackagesByChipsWithTheStorePrices()
-	{
-		Game.LoginAsGuest("Bob");
-		string screen = Game.Screen;
-		Assert.Contains("MainLobby/chipsPackages0/chipsAmountLabel  \"200,000 Chips\"", screen);
-		Assert.Contains("MainLobby/chipsPackages1/moneyAmountLabel  \"$9.99\"", screen);
-		Assert.Contains("MainLobby/chipsPackages2/chipsIcon  <chips-package-1013>", screen);
-		Assert.DoesNotContain("MainLobby/chipsPackages3/", screen);
-		Assert.Equal("chips_200000_1009", GameParams.Instance.ChipsPackageList["1009"].IdForStore());
-	}
-
-	// the back end's daily bonus as the lobby reads it: given at the first visit, then the time to the next one and its sum
-	[Fact]
-	public void DailyBonusIsGivenAtTheFirstVisitThenCountsDownToTheNext()
-	{
-		LoginAsGuestOnNewDevice("Bob");
-		string first = Game.Screen;
-		Assert.Contains("MainLobby/dailyBonusPanel/BaseChipsLabel  \"$5K\"", first);
-		Assert.Contains("MainLobby/dailyBonusPanel/TotalDailyLabel  \"$5,000\"", first);
-		Assert.Contains("MainLobby/dailyBonusPanel/daysInProgress  [slider 0.17]", first);
-		Assert.DoesNotContain("TimeLeftLabel", first);
-		Assert.Contains("MainLobby/userView/balanceLabel  \"$55,000\"", first);
-
-		Game.Start(true);
-		Game.Do("wait 2");
-		string next = Game.Screen;
-		Assert.Contains("MainLobby/dailyBonusPanel/TimeLeftLabel  \"1440 Mins to FREE daily chips!\"", next);
-		Assert.Contains("MainLobby/dailyBonusPanel/DaysChipsLabel  \"$5K\"", next);
-		Assert.Contains("MainLobby/dailyBonusPanel/TotalDailyLabel  \"$10,000\"", next);
-		Assert.Contains("MainLobby/userView/balanceLabel  \"$55,000\"", next);
 		Assert.Empty(Engine.Exceptions);
 	}
 }

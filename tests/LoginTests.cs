@@ -92,8 +92,7 @@ public class LoginTests
 	[Fact]
 	public void FacebookLoginGoesThroughTheSignInToTheLobbyAndIsRemembered()
 	{
-		Game.Start();
-		Game.Do("send Login OnClickFBConnect", "wait 2");
+		Game.LoginWithFacebook();
 
 		Assert.Equal("MainLobby", Application.loadedLevelName);
 		Assert.True(GameParams.Instance.IsFBUser());

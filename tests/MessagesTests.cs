@@ -98,8 +98,8 @@ public class MessagesTests
 		Assert.Contains("facebookConnectPanel(Clone)/messageLabel  \"To use this feature you must log in with Facebook!\"", Game.Screen);
 		Assert.DoesNotContain(Engine.DeviceLog, l => l.StartsWith("Facebook apprequests"));
 
-		Game.Start();
-		Game.Do("send Login OnClickFBConnect", "wait 2", "send MainLobby OnClickInviteFriends");
+		Game.LoginWithFacebook();
+		Game.Do("send MainLobby OnClickInviteFriends");
 		Assert.Contains(Engine.DeviceLog, l => l.StartsWith("Facebook apprequests dialog: message: Join my Poker Club"));
 		Assert.DoesNotContain("facebookConnectPanel(Clone)", Game.Screen);
 		Assert.Empty(Engine.Exceptions);

@@ -13,8 +13,7 @@ public static class Table
 	{
 		if (facebook)
 		{
-			Game.Start();
-			Game.Do("send Login OnClickFBConnect", "wait 2");
+			Game.LoginWithFacebook();
 		}
 		else
 		{
