@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Text.RegularExpressions;
 using BackendStandIn;
+using Prime31;
 using SmartFoxStandIn;
 using UnityEngine;
 using Xunit;
@@ -16,7 +17,7 @@ public static class Game
 		Engine.PrefsPath = Path.Combine(Path.GetTempPath(), "poker-tests-" + Environment.ProcessId, "playerprefs.txt");
 	}
 
-	// a new device, with a back end record of its own, unless the last one is kept (as between two starts of the app)
+	// a new device, with back end records of its own (its guest, its Facebook account's player), unless the last one is kept (as between two starts of the app)
 	public static void Start(bool keepDevice = false)
 	{
 		Engine.Reset();
@@ -25,6 +26,7 @@ public static class Game
 		{
 			PlayerPrefs.DeleteAll();
 			PlayerPrefs.SetString("device_id", Guid.NewGuid().ToString("N"));
+			lock (BackendServer.Players) BackendServer.Players.RemoveAll(p => p.FbId == FacebookAccount.Id);
 		}
 		Commands.Boot();
 	}
