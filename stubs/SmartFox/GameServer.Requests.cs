@@ -56,11 +56,11 @@ namespace SmartFoxStandIn
 					if (sit >= 0) Act(room, sit, p.GetString("action"), p.GetNumber("chips"));
 					break;
 				case "npl":
-					Send(user, TopPlayers(p.Get("min") != null ? (int)p.GetNumber("min") : 1, p.Get("max") != null ? (int)p.GetNumber("max") : 50));
+					Send(user, TopPlayers((int)p.GetNumber("min"), (int)p.GetNumber("max")));
 					break;
 				case "br":
-					string[] name = (p.GetString("username") ?? string.Empty).Split('_');
-					string playerId = name.Length >= 2 ? name[name.Length - 2] : name[0];
+					string[] name = p.GetString("username").Split('_');   // firstName_playerId_0
+					string playerId = name[name.Length - 2];
 					ServerUser buddy = _users.FirstOrDefault(u => u.Player != null && u.Player.Id == playerId || u.FbId == playerId);
 					Str(user, "friendsroom", roomId, buddy != null && buddy.Room != null && !buddy.Room.IsLobby ? buddy.Room.Id : -1);
 					break;
@@ -91,7 +91,6 @@ namespace SmartFoxStandIn
 				case "onTicketUpdate":
 					user.Balance += user.TicketPrize;
 					user.TicketPrize = 0;
-					user.TicketStart = DateTime.Now;
 					Str(user, "pointsUpdate", roomId, user.Balance);
 					break;
 			}
@@ -137,7 +136,7 @@ namespace SmartFoxStandIn
 		{
 			List<ServerUser> ranked = _users.OrderByDescending(Worth).ToList();
 			SFSObject db = new SFSObject();
-			for (int rank = Math.Max(1, min); rank <= Math.Min(max, ranked.Count); rank++)
+			for (int rank = min; rank <= Math.Min(max, ranked.Count); rank++)
 			{
 				ServerUser u = ranked[rank - 1];
 				SFSObject e = new SFSObject();

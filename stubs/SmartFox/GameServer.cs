@@ -17,8 +17,7 @@ namespace SmartFoxStandIn
 {
 	public partial class GameServer
 	{
-		public const string LobbyName = "Saloon";
-		public static string DataFolder = Path.Combine(AppContext.BaseDirectory, "SmartFox");
+		private static readonly string DataFolder = Path.Combine(AppContext.BaseDirectory, "SmartFox");
 
 		private static readonly List<GameServer> _running = new List<GameServer>();
 
@@ -44,15 +43,11 @@ namespace SmartFoxStandIn
 			_port = port;
 			_zone = zone;
 			_rooms = ServerRoom.Load(Path.Combine(DataFolder, "rooms.txt"), _users);
-			_lobby = new ServerRoom { Id = 1, Name = LobbyName, IsLobby = true };
+			_lobby = new ServerRoom { Id = 1, Name = "Saloon", IsLobby = true };
 			_rooms.Insert(0, _lobby);
-			string gifts = Path.Combine(DataFolder, "gifts.txt");
-			if (File.Exists(gifts))
+			foreach (string line in File.ReadAllLines(Path.Combine(DataFolder, "gifts.txt")))
 			{
-				foreach (string line in File.ReadAllLines(gifts))
-				{
-					if (line.Trim().Length > 0 && !line.StartsWith("#")) _gifts.Add(line.Split(',').Select(x => x.Trim()).ToArray());
-				}
+				if (line.Trim().Length > 0 && !line.StartsWith("#")) _gifts.Add(line.Split(',').Select(x => x.Trim()).ToArray());
 			}
 		}
 
@@ -67,11 +62,6 @@ namespace SmartFoxStandIn
 			return server;
 		}
 
-		public static IEnumerable<GameServer> Running
-		{
-			get { return _running.ToArray(); }
-		}
-
 		public static GameServer Current
 		{
 			get { return _running.LastOrDefault(s => s._connections.Count > 0); }
@@ -79,7 +69,7 @@ namespace SmartFoxStandIn
 
 		public static void StopAll()
 		{
-			foreach (GameServer server in Running) server.LoseConnection();
+			foreach (GameServer server in _running) server.LoseConnection();
 			_running.Clear();
 		}
 
@@ -111,11 +101,9 @@ namespace SmartFoxStandIn
 		public void PushObject(int fromUserId, string json)
 		{
 			SFSObject obj = (SFSObject)FromJson(JsonDocument.Parse(json).RootElement);
-			ServerUser from = _users.FirstOrDefault(u => u.Id == fromUserId);
-			string name = from != null ? from.Name : "User" + fromUserId;
 			foreach (KeyValuePair<SmartFoxClient, ServerUser> c in _connections.ToList())
 			{
-				if (c.Value == null || c.Value.Id != fromUserId) c.Key.ReceiveObject(obj.Copy(), fromUserId, name);
+				if (c.Value == null || c.Value.Id != fromUserId) c.Key.ReceiveObject(obj.Copy(), fromUserId);
 			}
 		}
 
@@ -124,7 +112,7 @@ namespace SmartFoxStandIn
 		{
 			ServerUser from = _users.FirstOrDefault(u => u.Id == fromUserId);
 			if (from == null || from.Room == null) return;
-			foreach (ServerUser u in from.Room.Users) if (u.Client != null) u.Client.ReceivePublicMessage(text, from.Id, from.Name, from.Room.Id);
+			foreach (ServerUser u in from.Room.Users) if (u.Client != null) u.Client.ReceivePublicMessage(text, from.Id, from.Room.Id);
 		}
 
 		public void LoseConnection()
@@ -155,15 +143,13 @@ namespace SmartFoxStandIn
 			if (user.Player.ServerId == EntryId()) user.Player.ServerId = -1;
 		}
 
-		internal void Login(SmartFoxClient client, string zone, string name, string password)
+		// the password is userId&hash&dbId
+		internal void Login(SmartFoxClient client, string zone, string password)
 		{
-			if (!_connections.ContainsKey(client)) return;
 			string error = null;
-			string[] parts = (password ?? string.Empty).Split('&');
+			string[] parts = password.Split('&');
 			Player player = null;
-			if (_connections[client] != null) error = "You are already logged in";
-			else if (zone != _zone) error = "Zone " + zone + " does not exist";
-			else if (parts.Length < 3) error = "Wrong login data";
+			if (zone != _zone) error = "Zone " + zone + " does not exist";
 			else if ((player = BackendServer.FindPlayer(parts[0], parts[1])) == null) error = "Unknown player or wrong hash";
 			if (error != null)
 			{
@@ -173,17 +159,9 @@ namespace SmartFoxStandIn
 				client.ReceiveExtension(ko, "xml");
 				return;
 			}
-			ServerUser old = _users.FirstOrDefault(u => u.Player == player && u.Client != null);
-			if (old != null)
-			{
-				SmartFoxClient oldClient = old.Client;
-				Drop(oldClient);
-				oldClient.Lost();
-			}
 			ServerUser user = new ServerUser { Id = _nextUserId++, Name = player.Name, Player = player, Client = client,
-				FbId = player.FbId ?? string.Empty, CountryId = player.CountryId ?? "0", Country = player.Country ?? string.Empty,
-				ConsecDays = player.ConsecDays, Xp = _levelXp[Math.Max(0, Math.Min(player.Level, _levelXp.Length - 1))] };
-			while (_users.Any(u => u.Id == user.Id)) user.Id = _nextUserId++;
+				FbId = player.FbId ?? string.Empty, CountryId = player.CountryId, Country = player.Country,
+				ConsecDays = player.ConsecDays, Xp = _levelXp[player.Level] };
 			_connections[client] = user;
 			_users.Add(user);
 			player.ServerId = EntryId();
@@ -195,8 +173,9 @@ namespace SmartFoxStandIn
 
 		internal void SendRoomList(SmartFoxClient client)
 		{
-			if (User(client) == null) return;
-			client.ReceiveRoomList(_rooms.Select(r => new KeyValuePair<int, string>(r.Id, r.Name)).ToList());
+			Hashtable rooms = new Hashtable();
+			foreach (ServerRoom r in _rooms) rooms[r.Id] = new Room(r.Id, r.Name);
+			client.ReceiveRoomList(rooms);
 		}
 
 		internal void Join(SmartFoxClient client, string name, int roomId)
@@ -207,10 +186,10 @@ namespace SmartFoxStandIn
 				: roomId >= 0 ? _rooms.FirstOrDefault(r => r.Id == roomId) : _lobby;
 			if (room == null || room == user.Room) return;
 			LeaveRoom(user);
-			foreach (ServerUser other in room.Users) if (other.Client != null) other.Client.ReceiveUserEnter(room.Id, new User(user.Id, user.Name));
+			foreach (ServerUser other in room.Users) if (other.Client != null) other.Client.ReceiveUserEnter(room.Id, user.Id);
 			room.Users.Add(user);
 			user.Room = room;
-			client.ReceiveJoin(room.Id, room.Name, room.Users.Select(u => new User(u.Id, u.Name)).ToList());
+			client.ReceiveJoin(room.Id, room.Users.Select(u => u.Id));
 			if (!room.IsLobby) Str(user, "sitStructure", room.Id, room.StructureFields().ToArray());
 		}
 
@@ -236,7 +215,7 @@ namespace SmartFoxStandIn
 		{
 			ServerUser user = User(client);
 			if (user == null || user.Room == null || user.Room.Id != roomId) return;
-			foreach (ServerUser u in user.Room.Users) if (u.Client != null) u.Client.ReceivePublicMessage(message, user.Id, user.Name, roomId);
+			foreach (ServerUser u in user.Room.Users) if (u.Client != null) u.Client.ReceivePublicMessage(message, user.Id, roomId);
 		}
 
 		internal void ObjectToGroup(SmartFoxClient client, SFSObject obj, ArrayList userIds)
@@ -246,7 +225,7 @@ namespace SmartFoxStandIn
 			foreach (object id in userIds)
 			{
 				int uid = Convert.ToInt32(id, CultureInfo.InvariantCulture);
-				foreach (ServerUser u in _users) if (u.Id == uid && u.Client != null) u.Client.ReceiveObject(obj.Copy(), user.Id, user.Name);
+				foreach (ServerUser u in _users) if (u.Id == uid && u.Client != null) u.Client.ReceiveObject(obj.Copy(), user.Id);
 			}
 		}
 

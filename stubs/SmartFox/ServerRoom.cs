@@ -26,7 +26,6 @@ namespace SmartFoxStandIn
 		public string FbId = string.Empty;
 		public List<string> BonusCards = new List<string>();   // "suit-value" as CardData.SerializeBonusCard
 		public double TicketPrize;
-		public DateTime TicketStart = DateTime.Now;
 
 		public double Balance
 		{
@@ -34,7 +33,7 @@ namespace SmartFoxStandIn
 			set
 			{
 				if (Player == null) OwnBalance = value;
-				else lock (BackendServer.Players) Player.Chips = (long)Math.Floor(value);
+				else Player.Chips = (long)Math.Floor(value);
 			}
 		}
 
@@ -120,7 +119,6 @@ namespace SmartFoxStandIn
 		public static List<ServerRoom> Load(string path, List<ServerUser> seated)
 		{
 			List<ServerRoom> rooms = new List<ServerRoom>();
-			if (!File.Exists(path)) return rooms;
 			foreach (string raw in File.ReadAllLines(path))
 			{
 				string line = raw.Trim();
@@ -130,7 +128,7 @@ namespace SmartFoxStandIn
 					string[] p = line.Substring(1).Split(',').Select(x => x.Trim()).ToArray();
 					ServerRoom room = rooms.Last();
 					ServerUser u = new ServerUser { Id = int.Parse(p[1]), Name = p[2], OwnBalance = Num(p[4]), CountryId = p[5],
-						Xp = Num(p[6]), Club = p[7], FbId = p.Length > 8 ? p[8] : string.Empty, Room = room };
+						Xp = Num(p[6]), Club = p[7], FbId = p[8], Room = room };
 					room.Seats[int.Parse(p[0])] = new Seat { User = u, Chips = Num(p[3]) };
 					room.Users.Add(u);
 					seated.Add(u);

@@ -4,8 +4,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
-using System.Runtime.ExceptionServices;
 using SmartFoxClientAPI.Data;
 using SmartFoxStandIn;
 
@@ -17,16 +15,13 @@ namespace SmartFoxClientAPI
 		public int port;
 		public bool runInQueueMode;
 
-		private readonly bool _debug;
 		private readonly Queue<Action> _queue = new Queue<Action>();
 		private GameServer _server;
 		private Hashtable _rooms = new Hashtable();
-		private int _activeRoomId = -1;
-		private bool _disposed;
 
+		// the debug flag is always off in the game: no onDebugMessage
 		public SmartFoxClient(bool debug)
 		{
-			_debug = debug;
 		}
 
 		public bool IsConnected()
@@ -36,18 +31,16 @@ namespace SmartFoxClientAPI
 
 		public void Connect(string ip, int port)
 		{
-			if (_disposed || IsConnected()) return;
 			ipAddress = ip;
 			this.port = port;
 			_server = GameServer.Find(ip, port);
 			if (_server == null)
 			{
-				Post(() => Raise(SFSEvent.onConnection, false, "Connection refused: no server listens at " + ip + ":" + port));
+				Post(() => SFSEvent.onConnection?.Invoke(false, "Connection refused: no server listens at " + ip + ":" + port));
 				return;
 			}
 			_server.Accept(this);
-			Debug("connected to " + ip + ":" + port);
-			Post(() => Raise(SFSEvent.onConnection, true, string.Empty));
+			Post(() => SFSEvent.onConnection?.Invoke(true, string.Empty));
 		}
 
 		public void Disconnect()
@@ -61,18 +54,17 @@ namespace SmartFoxClientAPI
 		{
 			if (_server != null) _server.Drop(this);
 			_server = null;
-			_disposed = true;
 			_queue.Clear();
 		}
 
 		public void ProcessEventQueue()
 		{
-			while (_queue.Count > 0 && !_disposed) _queue.Dequeue()();
+			while (_queue.Count > 0) _queue.Dequeue()();
 		}
 
 		public void Login(string zone, string name, string password)
 		{
-			if (_server != null) _server.Login(this, zone, name, password);
+			if (_server != null) _server.Login(this, zone, password);
 		}
 
 		public void GetRoomList()
@@ -107,9 +99,7 @@ namespace SmartFoxClientAPI
 
 		public void SendXtMessage(string xtName, string cmd, ICollection paramObj, string type)
 		{
-			if (_server == null) return;
-			Debug("xt " + xtName + "." + cmd + " (" + type + ")");
-			_server.Request(this, cmd, paramObj == null ? new SFSObject() : (SFSObject)SFSObject.Wire(paramObj));
+			if (_server != null) _server.Request(this, cmd, paramObj == null ? new SFSObject() : (SFSObject)SFSObject.Wire(paramObj));
 		}
 
 		public void SendPublicMessage(string message, int roomId)
@@ -119,121 +109,73 @@ namespace SmartFoxClientAPI
 
 		public void SendObjectToGroup(SFSObject obj, ArrayList userList)
 		{
-			if (_server != null && obj != null && userList != null) _server.ObjectToGroup(this, obj.Copy(), userList);
+			if (_server != null) _server.ObjectToGroup(this, obj, userList);
 		}
 
 		// ---- what the server delivers (the model is updated on arrival, the event is raised in order) ----
 
-		internal void ReceiveRoomList(IList<KeyValuePair<int, string>> rooms)
+		internal void ReceiveRoomList(Hashtable rooms)
 		{
-			Hashtable list = new Hashtable();
-			foreach (KeyValuePair<int, string> r in rooms)
-			{
-				Room known = GetRoom(r.Key);
-				list[r.Key] = (known != null && known.GetName() == r.Value) ? known : new Room(r.Key, r.Value);
-			}
-			_rooms = list;
-			Post(() => Raise(SFSEvent.onRoomListUpdate, list));
+			_rooms = rooms;
+			Post(() => SFSEvent.onRoomListUpdate?.Invoke(rooms));
 		}
 
-		internal void ReceiveJoin(int roomId, string name, IList<User> users)
+		internal void ReceiveJoin(int roomId, IEnumerable<int> userIds)
 		{
-			Room old = GetRoom(_activeRoomId);
-			if (old != null) old.GetUserList().Clear();
 			Room room = GetRoom(roomId);
-			if (room == null)
-			{
-				room = new Room(roomId, name);
-				_rooms[roomId] = room;
-			}
-			room.GetUserList().Clear();
-			foreach (User u in users) room.GetUserList()[u.GetId()] = u;
-			_activeRoomId = roomId;
-			Post(() => Raise(SFSEvent.onJoinRoom, room));
+			foreach (int id in userIds) room.GetUserList()[id] = new User(id, null);
+			Post(() => SFSEvent.onJoinRoom?.Invoke(room));
 		}
 
 		internal void ReceiveLeave(int roomId)
 		{
-			Room room = GetRoom(roomId);
-			if (room != null) room.GetUserList().Clear();
-			if (_activeRoomId == roomId) _activeRoomId = -1;
+			GetRoom(roomId).GetUserList().Clear();
 		}
 
-		internal void ReceiveUserEnter(int roomId, User user)
+		internal void ReceiveUserEnter(int roomId, int userId)
 		{
-			Room room = GetRoom(roomId);
-			if (room != null) room.GetUserList()[user.GetId()] = user;
-			Post(() => Raise(SFSEvent.onUserEnterRoom, roomId, user));
+			User user = new User(userId, null);
+			GetRoom(roomId).GetUserList()[userId] = user;
+			Post(() => SFSEvent.onUserEnterRoom?.Invoke(roomId, user));
 		}
 
 		internal void ReceiveUserLeave(int roomId, int userId, string userName)
 		{
-			Room room = GetRoom(roomId);
-			if (room != null) room.GetUserList().Remove(userId);
-			Post(() => Raise(SFSEvent.onUserLeaveRoom, roomId, userId, userName));
+			GetRoom(roomId).GetUserList().Remove(userId);
+			Post(() => SFSEvent.onUserLeaveRoom?.Invoke(roomId, userId, userName));
 		}
 
 		internal void ReceiveExtension(object data, string type)
 		{
-			Debug("extension response (" + type + "): " + (data is string ? data : ((SFSObject)data).GetString("_cmd")));
-			Post(() => Raise(SFSEvent.onExtensionResponse, data, type));
+			Post(() => SFSEvent.onExtensionResponse?.Invoke(data, type));
 		}
 
 		internal void ReceiveAdmin(string message)
 		{
-			Post(() => Raise(SFSEvent.onAdminMessage, message));
+			Post(() => SFSEvent.onAdminMessage?.Invoke(message));
 		}
 
-		internal void ReceivePublicMessage(string message, int senderId, string senderName, int roomId)
+		internal void ReceivePublicMessage(string message, int senderId, int roomId)
 		{
-			User sender = KnownUser(roomId, senderId, senderName);
-			Post(() => Raise(SFSEvent.onPublicMessage, message, sender, roomId));
+			Post(() => SFSEvent.onPublicMessage?.Invoke(message, new User(senderId, null), roomId));
 		}
 
-		internal void ReceiveObject(SFSObject obj, int senderId, string senderName)
+		internal void ReceiveObject(SFSObject obj, int senderId)
 		{
-			User sender = KnownUser(_activeRoomId, senderId, senderName);
-			Post(() => Raise(SFSEvent.onObjectReceived, obj, sender));
+			Post(() => SFSEvent.onObjectReceived?.Invoke(obj, new User(senderId, null)));
 		}
 
 		internal void Lost()
 		{
 			_server = null;
-			_activeRoomId = -1;
 			_rooms = new Hashtable();
-			Post(() => Raise(SFSEvent.onConnectionLost));
-		}
-
-		private User KnownUser(int roomId, int id, string name)
-		{
-			Room room = GetRoom(roomId);
-			User user = room == null ? null : (User)room.GetUserList()[id];
-			return user ?? new User(id, name);
-		}
-
-		private void Debug(string message)
-		{
-			if (_debug) Post(() => Raise(SFSEvent.onDebugMessage, "[SFS] " + message));
+			Post(() => SFSEvent.onConnectionLost?.Invoke());
 		}
 
 		private void Post(Action raise)
 		{
-			if (_disposed) return;
 			if (runInQueueMode) _queue.Enqueue(raise);
 			else raise();
-		}
-
-		private static void Raise(Delegate handlers, params object[] args)
-		{
-			if (handlers == null) return;
-			try
-			{
-				handlers.DynamicInvoke(args);
-			}
-			catch (TargetInvocationException e)
-			{
-				ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-			}
 		}
 	}
 }
