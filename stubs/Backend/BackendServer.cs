@@ -16,11 +16,9 @@ namespace BackendStandIn
 {
 	public static class BackendServer
 	{
-		public const string Host = "www.poker-backend.example";
-		public const string Salt = "YOUR_HASH_SALT";
-		public const long StartChips = 50000;
-		public static readonly string GooglePlayPublicKey = "MIIBIjANBgkqhkiG9w0BAQEFAAOCAQ8AMIIBCgKCAQEA"
-			+ Convert.ToBase64String(SHA256.HashData(Encoding.UTF8.GetBytes("com.norsalin.pokermafia")));
+		private const string Salt = "YOUR_HASH_SALT";
+		private const long StartChips = 50000;
+		private const string GooglePlayPublicKey = "MIIBIjANBgkqhkiG9w0BAQEFAAOCAQ8AMIIBCgKCAQEAPokerMafiaStandIn";
 
 		public static IList<GameServerEntry> GameServers = new List<GameServerEntry> {
 			new GameServerEntry(1, "Las Vegas", 9339),
@@ -38,12 +36,10 @@ namespace BackendStandIn
 			new PaymentPackage("1015", 40000000, "$199.99")
 		};
 
-		// every player; lock it when touching players from another thread
 		public static readonly List<Player> Players = new List<Player>();
 
 		private static readonly HashSet<string> _creditedOrders = new HashSet<string>();
 		private static long _nextGuestId = 500000000000001;   // guests' ids are >= 5e14 (the client shows no picture for them)
-		private static int _nextDbId = 10001;                 // the database row: the game server's numeric user id
 
 		static BackendServer()
 		{
@@ -56,25 +52,22 @@ namespace BackendStandIn
 
 		private static void Seed(string fbId, string name, long chips, int level, string countryId, string country, int serverId)
 		{
-			Players.Add(new Player { Id = fbId, DbId = _nextDbId++, FbId = fbId, Name = name, Chips = chips, Level = level,
+			Players.Add(new Player { Id = fbId, FbId = fbId, Name = name, Chips = chips, Level = level,
 				CountryId = countryId, Country = country, ServerId = serverId, LastBonus = DateTime.UtcNow });
 		}
 
 		public static void Start()
 		{
-			Engine.RegisterWebHost(Host, Answer);
+			Engine.RegisterWebHost("www.poker-backend.example", Answer);
 			WebHosts.Register();
 		}
 
 		public static Player FindPlayer(string playerId, string hash)
 		{
-			lock (Players)
-			{
-				return Players.Find(p => p.Id == playerId && !string.IsNullOrEmpty(p.Hash) && p.Hash == hash);
-			}
+			return Players.Find(p => p.Id == playerId && p.Hash == hash);
 		}
 
-		public static string Md5(string text)
+		private static string Md5(string text)
 		{
 			byte[] hash = MD5.HashData(Encoding.UTF8.GetBytes(text));
 			return Convert.ToHexString(hash).ToLowerInvariant();
@@ -103,21 +96,18 @@ namespace BackendStandIn
 			}
 
 			XElement answer;
-			lock (Players)
+			switch (parts[3])
 			{
-				switch (parts[3])
-				{
-					case "initMobi": answer = InitMobi(args); break;
-					case "init": answer = Init(args); break;
-					case "mobileFbMerge": answer = Reply("userData", MobileFbMerge(args) ? "1" : "0"); break;
-					case "refreshBuddies": answer = RefreshBuddies(args); break;
-					case "modifyBuddies": answer = Reply("buddyUpdate", ModifyBuddies(args) ? "1" : "0"); break;
-					case "verifyAndroidPayments": answer = Reply("verifyReceipt", Verify(FbPlayer(args), args) ? "1" : "0"); break;
-					case "verifyAndroidMobilePayments": answer = Reply("verifyReceipt", Verify(Guest(args), args) ? "1" : "0"); break;
-					case "countryTop": answer = CountryTop(args); break;
-					case "friendsTop": answer = FriendsTop(args); break;
-					default: return null;
-				}
+				case "initMobi": answer = InitMobi(args); break;
+				case "init": answer = Init(args); break;
+				case "mobileFbMerge": answer = Reply("userData", MobileFbMerge(args) ? "1" : "0"); break;
+				case "refreshBuddies": answer = RefreshBuddies(args); break;
+				case "modifyBuddies": answer = Reply("buddyUpdate", ModifyBuddies(args) ? "1" : "0"); break;
+				case "verifyAndroidPayments": answer = Reply("verifyReceipt", Verify(FbPlayer(args), args) ? "1" : "0"); break;
+				case "verifyAndroidMobilePayments": answer = Reply("verifyReceipt", Verify(Guest(args), args) ? "1" : "0"); break;
+				case "countryTop": answer = CountryTop(args); break;
+				case "friendsTop": answer = FriendsTop(args); break;
+				default: return null;
 			}
 			// a refused init, initMobi, refreshBuddies, countryTop or friendsTop answers nothing (the WWW gets an error);
 			// the others answer 0
@@ -143,18 +133,16 @@ namespace BackendStandIn
 			return Players.Find(p => p.DeviceId == deviceId);
 		}
 
+		// a request of the Facebook user: a token Facebook issued to uid, and hash = md5(uid + token + salt)
 		private static bool FbHashOk(Dictionary<string, string> args)
 		{
-			string uid = Arg(args, "uid");
-			return uid != string.Empty && Arg(args, "hash") == Md5(uid + Arg(args, "token") + Salt);
+			string uid = Arg(args, "uid"), token = Arg(args, "token");
+			return FacebookAccount.VerifyToken(uid, token) && Arg(args, "hash") == Md5(uid + token + Salt);
 		}
 
-		// the Facebook user whose uid, token and hash = md5(uid + token + salt) the request carries
 		private static Player FbPlayer(Dictionary<string, string> args)
 		{
-			if (!FbHashOk(args)) return null;
-			string uid = Arg(args, "uid");
-			return Players.Find(p => p.FbId == uid);
+			return FbHashOk(args) ? Players.Find(p => p.FbId == Arg(args, "uid")) : null;
 		}
 
 		private static XElement InitMobi(Dictionary<string, string> args)
@@ -167,7 +155,7 @@ namespace BackendStandIn
 			if (player == null)
 			{
 				if (name == string.Empty) return null;
-				player = new Player { Id = (_nextGuestId++).ToString(), DbId = _nextDbId++, DeviceId = deviceId, Chips = StartChips };
+				player = new Player { Id = (_nextGuestId++).ToString(), DeviceId = deviceId, Chips = StartChips };
 				Players.Add(player);
 			}
 			if (name != string.Empty && player.FbId == null) player.Name = name;
@@ -186,21 +174,19 @@ namespace BackendStandIn
 
 		private static XElement Init(Dictionary<string, string> args)
 		{
+			if (!FbHashOk(args)) return null;
 			string uid = Arg(args, "uid");
-			string firstName = FacebookAccount.VerifyToken(uid, Arg(args, "token"));
-			if (!FbHashOk(args) || firstName == null) return null;
-
 			Player player = Players.Find(p => p.FbId == uid);
 			if (player == null)
 			{
-				player = new Player { Id = uid, DbId = _nextDbId++, FbId = uid, Name = firstName, Chips = StartChips };
-				player.Buddies.AddRange(PlayingFriends(uid).Select(p => p.Id));
+				player = new Player { Id = uid, FbId = uid, Name = FacebookAccount.FirstName, Chips = StartChips };
+				player.Buddies.AddRange(PlayingFriends().Select(p => p.Id));
 				Players.Add(player);
 			}
 			player.Hash = Md5(player.Id + Guid.NewGuid() + Salt);
 
 			XElement friends = new XElement("allFriends");
-			foreach (KeyValuePair<string, string> friend in FacebookAccount.FriendsOf(uid))
+			foreach (KeyValuePair<string, string> friend in FacebookAccount.Friends)
 			{
 				friends.Add(new XElement("allFriend",
 					new XElement("uid", friend.Key),
@@ -226,9 +212,8 @@ namespace BackendStandIn
 		{
 			string uid = Arg(args, "uid");
 			string deviceId = Arg(args, "device_id");
-			string firstName = FacebookAccount.VerifyToken(uid, Arg(args, "token"));
 			Player guest = Players.Find(p => p.DeviceId == deviceId);
-			if (!FbHashOk(args) || firstName == null || deviceId == string.Empty || guest == null) return false;
+			if (!FbHashOk(args) || deviceId == string.Empty || guest == null) return false;
 			if (guest.FbId != null) return guest.FbId == uid;
 
 			Player fbPlayer = Players.Find(p => p.FbId == uid);
@@ -236,8 +221,8 @@ namespace BackendStandIn
 			{
 				guest.Id = uid;
 				guest.FbId = uid;
-				guest.Name = firstName;
-				guest.Buddies.AddRange(PlayingFriends(uid).Select(p => p.Id));
+				guest.Name = FacebookAccount.FirstName;
+				guest.Buddies.AddRange(PlayingFriends().Select(p => p.Id));
 			}
 			else
 			{
@@ -279,24 +264,11 @@ namespace BackendStandIn
 			if (player == null || json == string.Empty || Arg(args, "signature") != PurchaseSignature(GooglePlayPublicKey, json))
 				return false;
 
-			string jsonOrderId, productId;
-			int state;
-			try
-			{
-				using (JsonDocument doc = JsonDocument.Parse(json))
-				{
-					jsonOrderId = doc.RootElement.GetProperty("orderId").GetString();
-					productId = doc.RootElement.GetProperty("productId").GetString();
-					state = doc.RootElement.GetProperty("purchaseState").GetInt32();
-				}
-			}
-			catch (Exception)
-			{
-				return false;
-			}
-
+			// the json is the store's (signed): it names the order and the product
+			JsonElement purchase = JsonDocument.Parse(json).RootElement;
 			PaymentPackage package = PaymentPackage.Find(Arg(args, "package_id"));
-			if (jsonOrderId != orderId || state != 0 || package == null || PaymentPackage.Find(productId) != package) return false;
+			if (purchase.GetProperty("orderId").GetString() != orderId || package == null
+				|| PaymentPackage.Find(purchase.GetProperty("productId").GetString()) != package) return false;
 			if (!_creditedOrders.Add(orderId)) return false;
 			player.Chips += package.Chips;
 			return true;
@@ -313,13 +285,13 @@ namespace BackendStandIn
 		{
 			Player player = FbPlayer(args);
 			if (player == null) return null;
-			return new XElement("xml", Top("friendsTop", PlayingFriends(player.FbId).Concat(new[] { player })));
+			return new XElement("xml", Top("friendsTop", PlayingFriends().Concat(new[] { player })));
 		}
 
-		private static IEnumerable<Player> PlayingFriends(string uid)
+		// the players among the Facebook user's friends
+		private static IEnumerable<Player> PlayingFriends()
 		{
-			IDictionary<string, string> friends = FacebookAccount.FriendsOf(uid);
-			return Players.Where(p => p.FbId != null && friends.ContainsKey(p.FbId));
+			return Players.Where(p => p.FbId != null && FacebookAccount.Friends.ContainsKey(p.FbId));
 		}
 
 		private static XElement Top(string name, IEnumerable<Player> players)
@@ -379,7 +351,6 @@ namespace BackendStandIn
 			TimeSpan since = now - player.LastBonus;
 			bool isBonus = since >= TimeSpan.FromDays(1);
 			int days = (isBonus && since >= TimeSpan.FromDays(2)) ? 0 : player.ConsecDays + 1;
-			if (player.LastBonus == DateTime.MinValue) days = 0;
 
 			long bonusBase = 5000;
 			long bonusVip = 2000L * (player.Level - 1);

@@ -16,17 +16,11 @@ namespace BackendStandIn
 			Price = price;
 		}
 
-		// A store product id names its package by the package id or the chips amount as its last number,
-		// e.g. "1009", "com.norsalin.pokermafia.chips1009" or "chips_200000".
+		// the package a package id ("1009") or a store sku ("chips_200000_1009") names: the id is its last number
 		public static PaymentPackage Find(string idOrSku)
 		{
-			if (string.IsNullOrEmpty(idOrSku)) return null;
-			PaymentPackage found = BackendServer.Packages.Find(p => p.Id == idOrSku);
-			if (found != null) return found;
-			MatchCollection numbers = Regex.Matches(idOrSku, "[0-9]+");
-			if (numbers.Count == 0) return null;
-			string last = numbers[numbers.Count - 1].Value;
-			return BackendServer.Packages.Find(p => p.Id == last || p.Chips.ToString() == last);
+			string id = Regex.Match(idOrSku, "[0-9]+$").Value;
+			return BackendServer.Packages.Find(p => p.Id == id);
 		}
 	}
 }

@@ -8,7 +8,6 @@ namespace BackendStandIn
 	public class Player
 	{
 		public string Id;          // player_id
-		public int DbId;          // database row number, unique (the game server's numeric user id)
 		public string Name;
 		public string DeviceId;    // guests
 		public string FbId;        // Facebook users

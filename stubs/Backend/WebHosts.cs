@@ -1,6 +1,6 @@
 // Stand-in for the other web hosts the client reaches: www.google.com (the connection check), the maker's
-// cross-promotion host (the list of its games and their icons) and the picture hosts (Facebook profile pictures,
-// gift icons). Pictures are small PNGs drawn here from the URL.
+// cross-promotion host (the list of its games and their icons) and Facebook's picture host (profile pictures).
+// Pictures are small PNGs drawn here from the URL.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,7 +18,6 @@ namespace BackendStandIn
 	{
 		public const string PromoHost = "http://www.xpromo.example/norsalin/";
 		private const string PromoIcons = "/norsalin/icons/";
-		private const string GiftIcons = "/fb_graph_live/gifts/";
 
 		// id, name, state (GamePromotionData: 0 unavailable, 1 available, 2 coming soon)
 		private static readonly string[][] Games = {
@@ -34,7 +33,6 @@ namespace BackendStandIn
 				Encoding.UTF8.GetBytes("<!doctype html><html><head><title>Google</title></head><body></body></html>"));
 			Engine.RegisterWebHost(new Uri(PromoHost).Host, Promo);
 			Engine.RegisterWebHost("graph.facebook.com", FacebookPicture);
-			Engine.RegisterWebHost("www.gifts-host.example", GiftIcon);
 		}
 
 		// any URL under PromoHost: the games list; PromoHost + "icons/<gameId>[@2x|@4x].png": an icon
@@ -74,27 +72,14 @@ namespace BackendStandIn
 			string[] parts = uri.AbsolutePath.Trim('/').Split('/');
 			if (parts.Length != 2 || parts[1] != "picture") return null;
 			string id = parts[0];
-			bool known;
-			lock (BackendServer.Players)
-			{
-				known = BackendServer.Players.Any(p => p.FbId == id) || FacebookAccount.Id == id
-					|| FacebookAccount.FriendsOf(FacebookAccount.Id).ContainsKey(id);
-			}
-			if (!known) return null;
+			if (!BackendServer.Players.Any(p => p.FbId == id) && FacebookAccount.Id != id && !FacebookAccount.Friends.ContainsKey(id))
+				return null;
 			int size = uri.Query.Contains("type=large") ? 200 : uri.Query.Contains("type=normal") ? 100 : 50;
 			return Png(id, size);
 		}
 
-		// http://www.gifts-host.example/fb_graph_live/gifts/<name>.png
-		private static byte[] GiftIcon(string url, IDictionary<string, string> form)
-		{
-			string path = new Uri(url).AbsolutePath;
-			if (!path.StartsWith(GiftIcons) || path.Length <= GiftIcons.Length) return null;
-			return Png(path, 64);
-		}
-
 		// a size x size RGB PNG: a disc on a background, colours taken from the seed
-		public static byte[] Png(string seed, int size)
+		private static byte[] Png(string seed, int size)
 		{
 			byte[] c = MD5.HashData(Encoding.UTF8.GetBytes(seed));
 			byte[] raw = new byte[size * (size * 3 + 1)];

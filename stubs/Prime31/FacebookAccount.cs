@@ -18,18 +18,10 @@ namespace Prime31
 			{ "100001000000009", "Marco" }
 		};
 
-		// the account's first name when the token is the one Facebook issued to that user, else null
-		public static string VerifyToken(string uid, string token)
+		// whether the token is the one Facebook issued to that user
+		public static bool VerifyToken(string uid, string token)
 		{
-			return (uid == Id && token == AccessToken) ? FirstName : null;
-		}
-
-		public static IDictionary<string, string> FriendsOf(string uid)
-		{
-			if (uid == Id) return Friends;
-			Dictionary<string, string> friends = new Dictionary<string, string>();
-			if (uid != null && Friends.ContainsKey(uid)) friends.Add(Id, FirstName);
-			return friends;
+			return uid == Id && token == AccessToken;
 		}
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for Prime31's Google Play in-app billing plug-in (GoogleIAB, GoogleIABManager, GoogleSkuInfo,
-// GooglePurchase). Its products are the back end's chips packages (a sku names one by its id or chips as its last
-// number). The device pays nothing: every purchase fails "unpaid" unless a test calls PayForTest(true); a paid one
+// GooglePurchase). Its products are the back end's chips packages (a sku names one by its id as its last number).
+// The device pays nothing: every purchase fails "unpaid" unless a test calls PayForTest(true); a paid one
 // is signed for its originalJson with the key given to init, as the back end stand-in checks. Events fire at once.
 using System;
 using System.Collections.Generic;
@@ -15,7 +15,6 @@ public class GoogleSkuInfo
 	public string productId;
 	public string title;
 	public string price;
-	public string description;
 }
 
 public class GooglePurchase
@@ -24,12 +23,10 @@ public class GooglePurchase
 	public string orderId;
 	public string originalJson;
 	public string signature;
-	public string purchaseToken;
 }
 
 public static class GoogleIAB
 {
-	private const string PackageName = "com.norsalin.pokermafia";
 	private static string _publicKey;
 	private static bool _paid;
 	private static int _orders;
@@ -53,11 +50,6 @@ public static class GoogleIAB
 	// the asked skus that are products, and the purchases of them not consumed yet
 	public static void queryInventory(string[] skus)
 	{
-		if (string.IsNullOrEmpty(_publicKey))
-		{
-			GoogleIABManager.QueryInventoryFailed("Billing is not set up");
-			return;
-		}
 		List<GoogleSkuInfo> products = skus.Select(Product).Where(p => p != null).ToList();
 		List<GooglePurchase> purchases = _owned.Values.Where(p => skus.Contains(p.productId)).ToList();
 		GoogleIABManager.QueryInventorySucceeded(purchases, products);
@@ -66,11 +58,6 @@ public static class GoogleIAB
 	public static void purchaseProduct(string sku)
 	{
 		GoogleSkuInfo product = Product(sku);
-		if (string.IsNullOrEmpty(_publicKey) || product == null)
-		{
-			GoogleIABManager.PurchaseFailed("Item unavailable: " + sku);
-			return;
-		}
 		if (_owned.ContainsKey(sku))
 		{
 			GoogleIABManager.PurchaseFailed("Item already owned: " + sku);
@@ -85,16 +72,8 @@ public static class GoogleIAB
 
 		_orders++;
 		string orderId = "GPA.3301-2015-0714-" + _orders.ToString("00000");
-		string token = BackendServer.Md5(orderId + sku + _publicKey);
-		GooglePurchase purchase = new GooglePurchase { productId = sku, orderId = orderId, purchaseToken = token };
-		purchase.originalJson = JsonSerializer.Serialize(new {
-			orderId = orderId,
-			packageName = PackageName,
-			productId = sku,
-			purchaseTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
-			purchaseState = 0,
-			purchaseToken = token
-		});
+		GooglePurchase purchase = new GooglePurchase { productId = sku, orderId = orderId };
+		purchase.originalJson = JsonSerializer.Serialize(new { orderId = orderId, productId = sku });
 		purchase.signature = BackendServer.PurchaseSignature(_publicKey, purchase.originalJson);
 		_owned[sku] = purchase;
 		GoogleIABManager.PurchaseSucceeded(purchase);
@@ -102,14 +81,7 @@ public static class GoogleIAB
 
 	public static void consumeProduct(string sku)
 	{
-		GooglePurchase purchase;
-		if (!_owned.TryGetValue(sku, out purchase))
-		{
-			GoogleIABManager.ConsumePurchaseFailed("Item not owned: " + sku);
-			return;
-		}
 		_owned.Remove(sku);
-		GoogleIABManager.ConsumePurchaseSucceeded(purchase);
 	}
 
 	private static GoogleSkuInfo Product(string sku)
@@ -117,8 +89,7 @@ public static class GoogleIAB
 		PaymentPackage package = PaymentPackage.Find(sku);
 		if (package == null) return null;
 		string chips = package.Chips.ToString("N0", CultureInfo.InvariantCulture) + " Chips";
-		return new GoogleSkuInfo { productId = sku, title = chips + " (Poker Mafia)", price = package.Price,
-			description = chips + " to play Poker Mafia" };
+		return new GoogleSkuInfo { productId = sku, title = chips + " (Poker Mafia)", price = package.Price };
 	}
 }
 
@@ -130,7 +101,6 @@ public static class GoogleIABManager
 	public static event Action<string> queryInventoryFailedEvent;
 	public static event Action<GooglePurchase> purchaseSucceededEvent;
 	public static event Action<string> purchaseFailedEvent;
-	public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
 	public static event Action<string> consumePurchaseFailedEvent;
 
 	internal static void BillingSupported() { if (billingSupportedEvent != null) billingSupportedEvent(); }
@@ -139,12 +109,6 @@ public static class GoogleIABManager
 	{
 		if (queryInventorySucceededEvent != null) queryInventorySucceededEvent(purchases, products);
 	}
-	internal static void QueryInventoryFailed(string error) { if (queryInventoryFailedEvent != null) queryInventoryFailedEvent(error); }
 	internal static void PurchaseSucceeded(GooglePurchase purchase) { if (purchaseSucceededEvent != null) purchaseSucceededEvent(purchase); }
 	internal static void PurchaseFailed(string error) { if (purchaseFailedEvent != null) purchaseFailedEvent(error); }
-	internal static void ConsumePurchaseSucceeded(GooglePurchase purchase)
-	{
-		if (consumePurchaseSucceededEvent != null) consumePurchaseSucceededEvent(purchase);
-	}
-	internal static void ConsumePurchaseFailed(string error) { if (consumePurchaseFailedEvent != null) consumePurchaseFailedEvent(error); }
 }
