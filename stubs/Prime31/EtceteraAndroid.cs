@@ -25,7 +25,7 @@ public static class EtceteraAndroid
 	}
 
 	// returns the request code that identifies the notification
-	public static int scheduleNotification(long secondsFromNow, string title, string subtitle, string tickerText, string extraData, int requestCode = -1)
+	public static int scheduleNotification(long secondsFromNow, string title, string subtitle, string tickerText, string extraData, int requestCode)
 	{
 		if (requestCode < 0) requestCode = _nextRequestCode++;
 		_notifications[requestCode] = new KeyValuePair<DateTime, string>(DateTime.UtcNow.AddSeconds(secondsFromNow), extraData);

@@ -8,18 +8,12 @@ namespace Prime31
 {
 	public enum HTTPVerb
 	{
-		GET,
-		POST
+		GET
 	}
 
 	public class P31Error
 	{
 		public string message;
-
-		public P31Error(string message)
-		{
-			this.message = message;
-		}
 	}
 
 	public class MonoBehaviourGUI : MonoBehaviour
@@ -40,12 +34,7 @@ namespace Prime31
 		{
 			P31Dispatcher.Post(() =>
 			{
-				if (completionHandler == null) return;
-				if (!FacebookAndroid.isSessionValid())
-				{
-					completionHandler("An active access token must be used to query information about the current user.", null);
-				}
-				else if (graphPath == "me" && httpMethod == HTTPVerb.GET)
+				if (graphPath == "me")
 				{
 					Dictionary<string, object> me = new Dictionary<string, object>();
 					me["id"] = FacebookAccount.Id;

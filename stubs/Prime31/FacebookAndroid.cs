@@ -13,13 +13,12 @@ public enum FacebookSessionLoginBehavior
 
 public static class FacebookAndroid
 {
-	private static bool _initialized;
 	private static bool _sessionOpen;
 	private static FacebookSessionLoginBehavior _loginBehavior;
 
-	public static void init(bool printDebugStatements = true)
+	// nothing to set up: the account is FacebookAccount's
+	public static void init(bool printDebugStatements)
 	{
-		_initialized = true;
 	}
 
 	public static void setSessionLoginBehavior(FacebookSessionLoginBehavior loginBehavior)
@@ -29,11 +28,6 @@ public static class FacebookAndroid
 
 	public static void loginWithReadPermissions(string[] permissions)
 	{
-		if (!_initialized)
-		{
-			P31Dispatcher.Post(() => FacebookManager.LoginFailed(new P31Error("Facebook is not initialized")));
-			return;
-		}
 		Engine.Device("Facebook login (" + _loginBehavior + "): " + FacebookAccount.FirstName + " allows "
 			+ string.Join(", ", permissions));
 		_sessionOpen = true;
@@ -58,7 +52,7 @@ public static class FacebookAndroid
 
 	public static void showDialog(string dialogType, Dictionary<string, string> parameters)
 	{
-		string fields = parameters == null ? string.Empty : string.Join("; ", parameters.Select(p => p.Key + ": " + p.Value));
+		string fields = string.Join("; ", parameters.Select(p => p.Key + ": " + p.Value));
 		Engine.Device("Facebook " + dialogType + " dialog" + (_sessionOpen ? "" : " (login first)") + ": " + fields);
 	}
 }
@@ -78,8 +72,4 @@ public static class FacebookManager
 		if (sessionOpenedEvent != null) sessionOpenedEvent();
 	}
 
-	internal static void LoginFailed(P31Error error)
-	{
-		if (loginFailedEvent != null) loginFailedEvent(error);
-	}
 }
