@@ -65,7 +65,7 @@ namespace BackendStandIn
 			return Encoding.UTF8.GetBytes(games.ToString());
 		}
 
-		// http://graph.facebook.com/<id>/picture[?type=normal|large], for the people Facebook and the back end know
+		// http://graph.facebook.com/<id>/picture[?type=normal], for the people Facebook and the back end know
 		private static byte[] FacebookPicture(string url, IDictionary<string, string> form)
 		{
 			Uri uri = new Uri(url);
@@ -74,8 +74,7 @@ namespace BackendStandIn
 			string id = parts[0];
 			if (!BackendServer.Players.Any(p => p.FbId == id) && FacebookAccount.Id != id && !FacebookAccount.Friends.ContainsKey(id))
 				return null;
-			int size = uri.Query.Contains("type=large") ? 200 : uri.Query.Contains("type=normal") ? 100 : 50;
-			return Png(id, size);
+			return Png(id, uri.Query.Contains("type=normal") ? 100 : 50);
 		}
 
 		// a size x size RGB PNG: a disc on a background, colours taken from the seed

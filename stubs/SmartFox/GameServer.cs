@@ -51,15 +51,9 @@ namespace SmartFoxStandIn
 			}
 		}
 
-		public static GameServer Start(string ip, int port, string zone)
+		public static void Start(string ip, int port, string zone)
 		{
-			GameServer server = Find(ip, port);
-			if (server == null)
-			{
-				server = new GameServer(ip, port, zone);
-				_running.Add(server);
-			}
-			return server;
+			if (Find(ip, port) == null) _running.Add(new GameServer(ip, port, zone));
 		}
 
 		public static GameServer Current
@@ -75,7 +69,7 @@ namespace SmartFoxStandIn
 
 		internal static GameServer Find(string ip, int port)
 		{
-			return _running.FirstOrDefault(s => s._port == port && string.Equals(s._ip, ip, StringComparison.OrdinalIgnoreCase));
+			return _running.FirstOrDefault(s => s._port == port && s._ip == ip);
 		}
 
 		// ---- what the host (or a test) makes the server send by itself ----
