@@ -57,13 +57,13 @@ public static class NGUITools
 		return null;
 	}
 
+	// A stand-in camera sees every layer.
 	public static Camera FindCameraForLayer(int layer)
 	{
-		int layerMask = 1 << layer;
 		foreach (Object o in Object.FindObjectsOfType(typeof(Camera)))
 		{
 			Camera cam = o as Camera;
-			if (cam != null && cam.enabled && cam.gameObject.activeInHierarchy && (cam.cullingMask & layerMask) != 0)
+			if (cam != null && cam.enabled && cam.gameObject.activeInHierarchy)
 				return cam;
 		}
 		return null;

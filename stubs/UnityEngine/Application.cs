@@ -10,11 +10,8 @@ namespace UnityEngine
 	public enum RuntimePlatform
 	{
 		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
 		OSXWebPlayer = 3,
 		WindowsWebPlayer = 5,
-		WindowsEditor = 7,
 		IPhonePlayer = 8,
 		Android = 11
 	}
@@ -22,7 +19,6 @@ namespace UnityEngine
 	public static class Application
 	{
 		internal static string _loadedLevelName = "";
-		static bool _runInBackground;
 
 		public static RuntimePlatform platform
 		{
@@ -34,10 +30,10 @@ namespace UnityEngine
 			get { return _loadedLevelName; }
 		}
 
+		// nothing reads it back
 		public static bool runInBackground
 		{
-			get { return _runInBackground; }
-			set { _runInBackground = value; }
+			set { }
 		}
 
 		public static void LoadLevel(string name)
@@ -59,13 +55,10 @@ namespace UnityEngine
 	public static class SleepTimeout
 	{
 		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public static class Screen
 	{
-		static int _sleepTimeout = SleepTimeout.SystemSetting;
-
 		public static int width
 		{
 			get { return Engine.ScreenWidth; }
@@ -76,10 +69,10 @@ namespace UnityEngine
 			get { return Engine.ScreenHeight; }
 		}
 
+		// nothing reads it back
 		public static int sleepTimeout
 		{
-			get { return _sleepTimeout; }
-			set { _sleepTimeout = value; }
+			set { }
 		}
 	}
 
@@ -126,8 +119,6 @@ namespace UnityEngine
 
 	public class TouchScreenKeyboard
 	{
-		static bool _hideInput;
-
 		// the stand-in device shows no on-screen keyboard: text comes typed by the host
 		public static bool visible
 		{
@@ -141,19 +132,13 @@ namespace UnityEngine
 
 		public static bool hideInput
 		{
-			get { return _hideInput; }
-			set { _hideInput = value; }
+			set { }
 		}
 	}
 
 	public static class Security
 	{
 		public static bool PrefetchSocketPolicy(string ip, int atPort)
-		{
-			return true;
-		}
-
-		public static bool PrefetchSocketPolicy(string ip, int atPort, int timeout)
 		{
 			return true;
 		}

@@ -53,24 +53,15 @@ namespace UnityEngine
 		{
 			get { return Encoding.UTF8.GetString(_bytes); }
 		}
-
-		public byte[] bytes
-		{
-			get { return _bytes; }
-		}
 	}
 
 	public enum TextureFormat
 	{
-		Alpha8 = 1,
-		RGB24 = 3,
-		RGBA32 = 4,
 		ARGB32 = 5
 	}
 
 	public enum RenderTextureFormat
 	{
-		ARGB32 = 0,
 		Default = 7
 	}
 
@@ -254,35 +245,30 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, Texture> _textures = new Dictionary<string, Texture>();
 		readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
-		Shader _shader;
-		Vector2 _mainTextureScale = Vector2.one;
 
 		public Material(Shader shader)
 		{
-			_shader = shader;
 		}
 
 		public Texture mainTexture
 		{
-			get { return GetTexture("_MainTex"); }
+			get
+			{
+				Texture t;
+				return _textures.TryGetValue("_MainTex", out t) ? t : null;
+			}
 			set { SetTexture("_MainTex", value); }
 		}
 
+		// nothing reads it back
 		public Vector2 mainTextureScale
 		{
-			get { return _mainTextureScale; }
-			set { _mainTextureScale = value; }
+			set { }
 		}
 
 		public void SetTexture(string propertyName, Texture texture)
 		{
 			_textures[propertyName] = texture;
-		}
-
-		public Texture GetTexture(string propertyName)
-		{
-			Texture t;
-			return _textures.TryGetValue(propertyName, out t) ? t : null;
 		}
 
 		public void SetFloat(string propertyName, float value)
@@ -295,12 +281,10 @@ namespace UnityEngine
 	{
 		[SerializeField]
 		Material _material;
-		public bool enabled = true;
 
 		public Material material
 		{
 			get { return _material ?? (_material = new Material(Shader.Find("Diffuse"))); }
-			set { _material = value; }
 		}
 	}
 
@@ -309,28 +293,22 @@ namespace UnityEngine
 		public bool enabled = true;
 	}
 
+	// a perspective camera with Unity's default field of view (60 degrees)
 	public class Camera : Behaviour
 	{
-		public int cullingMask = -1;
-		public bool orthographic;
-		public float orthographicSize = 5;
-		public float fieldOfView = 60;
-
 		public bool isOrthoGraphic
 		{
-			get { return orthographic; }
-			set { orthographic = value; }
+			get { return false; }
 		}
 
 		// viewport (0..1 on the screen, z the distance ahead of the camera) to world space
 		public Vector3 ViewportToWorldPoint(Vector3 p)
 		{
 			float aspect = (float)Screen.width / Screen.height;
-			float halfHeight = orthographic ? orthographicSize : (float)Math.Tan(fieldOfView * Math.PI / 360) * p.z;
+			float halfHeight = (float)Math.Tan(Math.PI / 6) * p.z;
 			Vector3 local = new Vector3((p.x * 2 - 1) * halfHeight * aspect, (p.y * 2 - 1) * halfHeight, p.z);
 			return transform.position + transform.rotation * local;
 		}
-
 	}
 
 	public class AudioClip : Object
@@ -339,9 +317,6 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
-		public float volume = 1;
-
 		public void Play()
 		{
 		}
@@ -357,12 +332,10 @@ namespace UnityEngine
 
 	public static class AudioListener
 	{
-		static float _volume = 1;
-
+		// silent: nothing reads it back
 		public static float volume
 		{
-			get { return _volume; }
-			set { _volume = value; }
+			set { }
 		}
 	}
 }

@@ -7,13 +7,7 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0,
-		Backspace = 8,
-		Tab = 9,
-		Return = 13,
-		Escape = 27,
-		Space = 32,
-		Menu = 319
+		Escape = 27
 	}
 
 	public struct Touch
@@ -25,11 +19,9 @@ namespace UnityEngine
 	{
 		internal static readonly HashSet<KeyCode> Pressed = new HashSet<KeyCode>();
 		static HashSet<KeyCode> _down = new HashSet<KeyCode>();
-		static HashSet<KeyCode> _up = new HashSet<KeyCode>();
 
 		internal static void NextFrame()
 		{
-			_up = _down;
 			_down = new HashSet<KeyCode>(Pressed);
 			Pressed.Clear();
 		}
@@ -37,16 +29,6 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key)
 		{
 			return _down.Contains(key);
-		}
-
-		public static bool GetKeyDown(KeyCode key)
-		{
-			return _down.Contains(key);
-		}
-
-		public static bool GetKeyUp(KeyCode key)
-		{
-			return _up.Contains(key) && !_down.Contains(key);
 		}
 
 		public static Vector3 mousePosition

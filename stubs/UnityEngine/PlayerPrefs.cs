@@ -30,8 +30,6 @@ namespace UnityEngine
 						string key = Unescape(parts[0]), value = Unescape(parts[2]);
 						if (parts[1] == "i")
 							_values[key] = int.Parse(value, CultureInfo.InvariantCulture);
-						else if (parts[1] == "f")
-							_values[key] = float.Parse(value, CultureInfo.InvariantCulture);
 						else
 							_values[key] = value;
 					}
@@ -65,7 +63,7 @@ namespace UnityEngine
 			StringBuilder sb = new StringBuilder();
 			foreach (KeyValuePair<string, object> pair in Values)
 			{
-				string type = pair.Value is int ? "i" : pair.Value is float ? "f" : "s";
+				string type = pair.Value is int ? "i" : "s";
 				string value = Convert.ToString(pair.Value, CultureInfo.InvariantCulture);
 				sb.Append(Escape(pair.Key)).Append('\t').Append(type).Append('\t').Append(Escape(value)).Append('\n');
 			}
@@ -94,21 +92,8 @@ namespace UnityEngine
 
 		public static void SetString(string key, string value) { Set(key, value); }
 		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
 		public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
-		public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
-
-		public static bool HasKey(string key)
-		{
-			return Values.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key)
-		{
-			if (Values.Remove(key))
-				Save();
-		}
 
 		public static void DeleteAll()
 		{

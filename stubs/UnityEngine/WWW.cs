@@ -15,11 +15,6 @@ namespace UnityEngine
 		{
 			Fields[fieldName] = value ?? "";
 		}
-
-		public void AddField(string fieldName, int i)
-		{
-			Fields[fieldName] = i.ToString();
-		}
 	}
 
 	public sealed class WWW : IDisposable
