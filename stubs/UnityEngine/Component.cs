@@ -1,9 +1,8 @@
 // Stands in for UnityEngine.Component, Behaviour and MonoBehaviour (Invoke by name, coroutines), Coroutine and the
-// yield instructions, and the serialization attributes.
+// serialization attribute.
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -32,30 +31,9 @@ namespace UnityEngine
 			set { _gameObject.name = value; }
 		}
 
-		public string tag
-		{
-			get { return _gameObject.tag; }
-			set { _gameObject.tag = value; }
-		}
-
 		public AudioSource audio
 		{
 			get { return _gameObject.audio; }
-		}
-
-		public Renderer renderer
-		{
-			get { return _gameObject.renderer; }
-		}
-
-		public Collider collider
-		{
-			get { return _gameObject.collider; }
-		}
-
-		public Camera camera
-		{
-			get { return _gameObject.camera; }
 		}
 
 		public Component GetComponent(Type type)
@@ -68,24 +46,9 @@ namespace UnityEngine
 			return _gameObject.GetComponent<T>();
 		}
 
-		public Component[] GetComponents(Type type)
-		{
-			return _gameObject.GetComponents(type);
-		}
-
-		public Component GetComponentInChildren(Type type)
-		{
-			return _gameObject.GetComponentInChildren(type);
-		}
-
 		public T GetComponentInChildren<T>()
 		{
 			return _gameObject.GetComponentInChildren<T>();
-		}
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			return _gameObject.GetComponentsInChildren(type, includeInactive);
 		}
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -96,21 +59,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName)
 		{
 			_gameObject.SendMessage(methodName);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			_gameObject.SendMessage(methodName, value);
-		}
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			_gameObject.SendMessage(methodName, value, options);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			_gameObject.SendMessage(methodName, options);
 		}
 	}
 
@@ -146,12 +94,7 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time)
 		{
-			Engine.Invokes.Add(new Invocation { Target = this, Method = methodName, Time = Time._time + time, Repeat = -1 });
-		}
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			Engine.Invokes.Add(new Invocation { Target = this, Method = methodName, Time = Time._time + time, Repeat = repeatRate });
+			Engine.Invokes.Add(new Invocation { Target = this, Method = methodName, Time = Time._time + time });
 		}
 
 		public void CancelInvoke()
@@ -162,11 +105,6 @@ namespace UnityEngine
 		public void CancelInvoke(string methodName)
 		{
 			Engine.Invokes.RemoveAll(i => i.Target == (object)this && i.Method == methodName);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return Engine.Invokes.Any(i => i.Target == (object)this && i.Method == methodName);
 		}
 
 		public Coroutine StartCoroutine(IEnumerator routine)
@@ -184,13 +122,6 @@ namespace UnityEngine
 			return c;
 		}
 
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in Engine.Coroutines.ToArray())
-				if (c.Owner == (object)this && c.Routine == routine)
-					c.Stop();
-		}
-
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine c in Engine.Coroutines.ToArray())
@@ -199,21 +130,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class YieldInstruction
-	{
-	}
-
-	public sealed class WaitForSeconds : YieldInstruction
-	{
-		internal readonly float seconds;
-
-		public WaitForSeconds(float seconds)
-		{
-			this.seconds = seconds;
-		}
-	}
-
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal readonly MonoBehaviour Owner;
 		internal readonly IEnumerator Routine;
@@ -271,8 +188,6 @@ namespace UnityEngine
 			IEnumerator nested = y as IEnumerator;
 			if (nested != null)
 				y = Owner.StartCoroutine(nested);
-			else if (y is WaitForSeconds)
-				_until = Time._time + ((WaitForSeconds)y).seconds;
 			else if (y is int || y is float || y is double)
 				_until = Time._time + Convert.ToDouble(y);
 			_wait = y;

@@ -307,11 +307,6 @@ namespace UnityEngine
 			return found;
 		}
 
-		internal static bool HasMethod(Component target, string name)
-		{
-			return Methods(target.GetType(), name).Length > 0;
-		}
-
 		// Calls target's method 'name' (any visibility, inherited too); a one-parameter method gets arg. False: no such method.
 		internal static bool Call(Component target, string name, object arg = null, bool hasArg = false)
 		{
@@ -368,10 +363,7 @@ namespace UnityEngine
 			{
 				if (!Invokes.Contains(inv) || inv.Time > Time._time + 1e-5)
 					continue;
-				if (inv.Repeat > 0)
-					inv.Time += inv.Repeat;
-				else
-					Invokes.Remove(inv);
+				Invokes.Remove(inv);
 				if (!inv.Target._destroyed && !Call(inv.Target, inv.Method))
 					Debug.LogError("Trying to Invoke method: " + inv.Target.GetType().Name + "." + inv.Method + " couldn't be called.");
 			}
@@ -390,6 +382,5 @@ namespace UnityEngine
 		public MonoBehaviour Target;
 		public string Method;
 		public double Time;
-		public double Repeat;
 	}
 }

@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.GameObject: components, activation (Awake/OnEnable/OnDisable), Find by path, messages.
+// Stands in for UnityEngine.GameObject: components, activation (Awake/OnEnable/OnDisable), messages.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,12 +17,7 @@ namespace UnityEngine
 		internal bool _activeSelf = true;
 		internal bool _keep;
 		readonly Transform _transform;
-		string _tag = "Untagged";
 		public int layer;
-
-		public GameObject() : this("New Game Object")
-		{
-		}
 
 		public GameObject(string name, params Type[] components)
 		{
@@ -45,12 +40,6 @@ namespace UnityEngine
 			get { return this; }
 		}
 
-		public string tag
-		{
-			get { return _tag; }
-			set { _tag = value; }
-		}
-
 		public AudioSource audio
 		{
 			get { return GetComponent<AudioSource>(); }
@@ -59,16 +48,6 @@ namespace UnityEngine
 		public Renderer renderer
 		{
 			get { return GetComponent<Renderer>(); }
-		}
-
-		public Collider collider
-		{
-			get { return GetComponent<Collider>(); }
-		}
-
-		public Camera camera
-		{
-			get { return GetComponent<Camera>(); }
 		}
 
 		public bool activeSelf
@@ -175,19 +154,9 @@ namespace UnityEngine
 			Send(methodName, null, false, SendMessageOptions.RequireReceiver);
 		}
 
-		public void SendMessage(string methodName, object value)
-		{
-			Send(methodName, value, true, SendMessageOptions.RequireReceiver);
-		}
-
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			Send(methodName, value, true, options);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			Send(methodName, null, false, options);
 		}
 
 		// as in Unity, an inactive object receives no message; its disabled behaviours do
@@ -200,27 +169,6 @@ namespace UnityEngine
 						received |= Engine.Call(c, methodName, value, hasArg);
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-
-		public static GameObject Find(string name)
-		{
-			string[] parts = name.Trim('/').Split('/');
-			foreach (GameObject g in Engine.Objects.ToArray())
-			{
-				if (g._destroyed || !g.activeInHierarchy || g.name != parts[parts.Length - 1])
-					continue;
-				Transform t = g._transform;
-				int i = parts.Length - 2;
-				for (; i >= 0; i--)
-				{
-					t = t._parent;
-					if (t is null || t._gameObject.name != parts[i])
-						break;
-				}
-				if (i < 0 && (!name.StartsWith("/") || t._parent is null))
-					return g;
-			}
-			return null;
 		}
 	}
 }

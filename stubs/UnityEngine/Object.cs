@@ -64,11 +64,6 @@ namespace UnityEngine
 				Engine.QueueDestroy(obj);
 		}
 
-		public static void DestroyImmediate(Object obj)
-		{
-			Engine.DestroyNow(obj);
-		}
-
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject g = target as GameObject ?? (target as Component)?.gameObject;
@@ -116,7 +111,6 @@ namespace UnityEngine
 		{
 			GameObject copy = new GameObject(source.name);
 			copy._activeSelf = false;
-			copy.tag = source.tag;
 			copy.layer = source.layer;
 			map[source] = copy;
 			map[source.transform] = copy.transform;

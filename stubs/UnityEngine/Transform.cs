@@ -1,11 +1,10 @@
 // Stands in for UnityEngine.Transform: the parent/children tree, Find by path, local and world position, rotation, scale.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform _parent;
 		internal readonly List<Transform> _children = new List<Transform>();
@@ -64,38 +63,34 @@ namespace UnityEngine
 			return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
 		}
 
+		// the world position, rotation and scale stay
 		public Transform parent
 		{
 			get { return _parent; }
-			set { SetParent(value, true); }
-		}
-
-		void SetParent(Transform newParent, bool worldPositionStays)
-		{
-			if (newParent is null && _parent is null || !(newParent is null) && ReferenceEquals(newParent, _parent))
-				return;
-			for (Transform t = newParent; !(t is null); t = t._parent)
-				if (ReferenceEquals(t, this))
-					throw new InvalidOperationException("A transform cannot be its own parent");
-			bool was = _gameObject.activeInHierarchy;
-			Vector3 pos = position;
-			Quaternion rot = rotation;
-			Vector3 scale = lossyScale;
-			if (!(_parent is null))
-				_parent._children.Remove(this);
-			_parent = newParent;
-			if (!(newParent is null))
-				newParent._children.Add(this);
-			if (worldPositionStays)
+			set
 			{
+				if (ReferenceEquals(value, _parent))
+					return;
+				for (Transform t = value; !(t is null); t = t._parent)
+					if (ReferenceEquals(t, this))
+						throw new InvalidOperationException("A transform cannot be its own parent");
+				bool was = _gameObject.activeInHierarchy;
+				Vector3 pos = position;
+				Quaternion rot = rotation;
+				Vector3 scale = lossyScale;
+				if (!(_parent is null))
+					_parent._children.Remove(this);
+				_parent = value;
+				if (!(value is null))
+					value._children.Add(this);
 				position = pos;
 				rotation = rot;
-				Vector3 ps = newParent is null ? Vector3.one : newParent.lossyScale;
+				Vector3 ps = value is null ? Vector3.one : value.lossyScale;
 				_localScale = new Vector3(ps.x == 0 ? 0 : scale.x / ps.x, ps.y == 0 ? 0 : scale.y / ps.y, ps.z == 0 ? 0 : scale.z / ps.z);
+				bool now = _gameObject.activeInHierarchy;
+				if (was != now)
+					Engine.ApplyActive(_gameObject, now);
 			}
-			bool now = _gameObject.activeInHierarchy;
-			if (was != now)
-				Engine.ApplyActive(_gameObject, now);
 		}
 
 		internal Transform root
@@ -130,11 +125,6 @@ namespace UnityEngine
 				t = next;
 			}
 			return t;
-		}
-
-		public IEnumerator GetEnumerator()
-		{
-			return _children.ToArray().GetEnumerator();
 		}
 	}
 }
