@@ -1,18 +1,14 @@
 // Stands in for NGUI's controls (NGUI 2.x): UIButton, UICheckbox, UIInput, UISlider. Changes notify eventReceiver
-// by SendMessage(functionName, value) as NGUI does.
-using System.Collections.Generic;
+// by SendMessage(name, value) as NGUI does: a checkbox's functionName, NGUI's OnSubmit and OnSliderChange.
 using UnityEngine;
 
 public class UIButton : MonoBehaviour
 {
-	public GameObject tweenTarget;
-	public Color disabledColor = Color.grey;
-
 	bool mEnabled = true;
 	bool mColorSaved = false;
 	Color mDefaultColor = Color.white;
 
-	// A disabled button has its collider off (no clicks) and its target widget greyed.
+	// A disabled button has its collider off (no clicks) and its widget greyed.
 	public bool isEnabled
 	{
 		get
@@ -28,7 +24,7 @@ public class UIButton : MonoBehaviour
 			Collider col = GetComponent<Collider>();
 			if (col != null)
 				col.enabled = value;
-			UIWidget w = (tweenTarget != null ? tweenTarget : gameObject).GetComponent<UIWidget>();
+			UIWidget w = GetComponent<UIWidget>();
 			if (w == null)
 				return;
 			if (!mColorSaved)
@@ -36,7 +32,7 @@ public class UIButton : MonoBehaviour
 				mDefaultColor = w.color;
 				mColorSaved = true;
 			}
-			w.color = value ? mDefaultColor : disabledColor;
+			w.color = value ? mDefaultColor : Color.grey;
 		}
 	}
 }
@@ -47,7 +43,6 @@ public class UICheckbox : MonoBehaviour
 
 	public bool startsChecked = true;
 	public Transform radioButtonRoot;
-	public bool optionCanBeNone = false;
 	public GameObject eventReceiver;
 	public string functionName = "OnActivate";
 
@@ -59,7 +54,7 @@ public class UICheckbox : MonoBehaviour
 		get { return mChecked; }
 		set
 		{
-			if (radioButtonRoot == null || value || optionCanBeNone || !mStarted)
+			if (radioButtonRoot == null || value || !mStarted)
 				Set(value);
 		}
 	}
@@ -106,29 +101,20 @@ public class UICheckbox : MonoBehaviour
 
 public class UIInput : MonoBehaviour
 {
-	public UILabel label;
 	public GameObject eventReceiver;
-	public string functionName = "OnSubmit";
 
 	[SerializeField] string mText = "";
-	bool mSelected = false;
 
 	public string text
 	{
 		get { return mText; }
-		set
-		{
-			mText = value ?? "";
-			if (label != null)
-				label.text = mText;
-		}
+		set { mText = value ?? ""; }
 	}
 
-	// Has the keyboard focus.
+	// The keyboard focus: the host types into a field by its path, so nothing reads it back.
 	public bool selected
 	{
-		get { return mSelected; }
-		set { mSelected = value; }
+		set { }
 	}
 
 	// Stand-in only: what NGUI does when Enter is pressed in the field.
@@ -136,29 +122,19 @@ public class UIInput : MonoBehaviour
 	{
 		if (eventReceiver == null)
 			eventReceiver = gameObject;
-		if (!string.IsNullOrEmpty(functionName))
-			eventReceiver.SendMessage(functionName, mText, SendMessageOptions.DontRequireReceiver);
-		selected = false;
+		eventReceiver.SendMessage("OnSubmit", mText, SendMessageOptions.DontRequireReceiver);
 	}
 }
 
 public class UISlider : MonoBehaviour
 {
 	public GameObject eventReceiver;
-	public string functionName = "OnSliderChange";
-	public int numberOfSteps = 0;
 
 	[SerializeField] float rawValue = 1f;
 
 	public float sliderValue
 	{
-		get
-		{
-			float val = rawValue;
-			if (numberOfSteps > 1)
-				val = Mathf.Round(val * (numberOfSteps - 1)) / (numberOfSteps - 1);
-			return val;
-		}
+		get { return rawValue; }
 		set { Set(value, false); }
 	}
 
@@ -172,10 +148,9 @@ public class UISlider : MonoBehaviour
 		float val = Mathf.Clamp01(input);
 		if (val < 0.001f)
 			val = 0f;
-		float prevStep = sliderValue;
+		float previous = rawValue;
 		rawValue = val;
-		float nextStep = sliderValue;
-		if ((force || prevStep != nextStep) && eventReceiver != null && !string.IsNullOrEmpty(functionName))
-			eventReceiver.SendMessage(functionName, nextStep, SendMessageOptions.DontRequireReceiver);
+		if ((force || previous != val) && eventReceiver != null)
+			eventReceiver.SendMessage("OnSliderChange", val, SendMessageOptions.DontRequireReceiver);
 	}
 }

@@ -1,6 +1,6 @@
-// Stands in for NGUI's panels and layout (NGUI 2.x): UIPanel, UIGrid, UITable, UIDraggablePanel, UIDragPanelContents,
-// UICenterOnChild and SpringPanel. Positions are local positions; rotations are ignored.
-using System;
+// Stands in for NGUI's panels and layout (NGUI 2.x): UIPanel, UIGrid, UITable (and UILayout, what they share),
+// UIDraggablePanel, UIDragPanelContents, UICenterOnChild and SpringPanel. Positions are local positions; rotations are
+// ignored.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -11,35 +11,11 @@ public class UIPanel : MonoBehaviour
 	public float alpha = 1f;
 }
 
-static class LayoutChildren
+// What UIGrid and UITable share: Reposition lays out the active children in order, once started (asked before Start,
+// it waits for it, as NGUI does); repositionNow asks for one at the next frame.
+public abstract class UILayout : MonoBehaviour
 {
-	// The children a grid or table lays out: active ones only if hideInactive, by name if sorted.
-	public static List<Transform> Of(Transform parent, bool sorted, bool hideInactive)
-	{
-		List<Transform> list = new List<Transform>();
-		for (int i = 0; i < parent.childCount; ++i)
-		{
-			Transform t = parent.GetChild(i);
-			if (t != null && (!hideInactive || t.gameObject.activeSelf))
-				list.Add(t);
-		}
-		if (sorted)
-			list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-		return list;
-	}
-}
-
-public class UIGrid : MonoBehaviour
-{
-	public enum Arrangement { Horizontal, Vertical }
-
-	public Arrangement arrangement = Arrangement.Horizontal;
-	public int maxPerLine = 0;
-	public float cellWidth = 200f;
-	public float cellHeight = 200f;
 	public bool repositionNow = false;
-	public bool sorted = false;
-	public bool hideInactive = true;
 
 	bool mStarted = false;
 
@@ -48,119 +24,90 @@ public class UIGrid : MonoBehaviour
 		mStarted = true;
 		Reposition();
 	}
+
+	protected void RepositionIfAsked()
+	{
+		if (repositionNow)
+		{
+			repositionNow = false;
+			Reposition();
+		}
+	}
+
+	public void Reposition()
+	{
+		if (!mStarted)
+		{
+			repositionNow = true;
+			return;
+		}
+		List<Transform> children = new List<Transform>();
+		for (int i = 0; i < transform.childCount; ++i)
+		{
+			Transform t = transform.GetChild(i);
+			if (t != null && t.gameObject.activeSelf)
+				children.Add(t);
+		}
+		Arrange(children);
+	}
+
+	protected abstract void Arrange(List<Transform> children);
+}
+
+// Puts the children in one row of cells cellWidth apart (NGUI's horizontal grid with no line limit).
+public class UIGrid : UILayout
+{
+	public float cellWidth = 200f;
 
 	void Update()
 	{
-		if (repositionNow)
-		{
-			repositionNow = false;
-			Reposition();
-		}
+		RepositionIfAsked();
 	}
 
-	// Puts the children in cells of cellWidth x cellHeight, left to right then downwards (maxPerLine a line).
-	public void Reposition()
+	protected override void Arrange(List<Transform> children)
 	{
-		if (!mStarted)
-		{
-			repositionNow = true;
-			return;
-		}
-		int x = 0;
-		int y = 0;
-		foreach (Transform t in LayoutChildren.Of(transform, sorted, hideInactive))
-		{
-			float depth = t.localPosition.z;
-			t.localPosition = arrangement == Arrangement.Horizontal
-				? new Vector3(cellWidth * x, -cellHeight * y, depth)
-				: new Vector3(cellWidth * y, -cellHeight * x, depth);
-			if (++x >= maxPerLine && maxPerLine > 0)
-			{
-				x = 0;
-				++y;
-			}
-		}
+		for (int i = 0; i < children.Count; i++)
+			children[i].localPosition = new Vector3(cellWidth * i, 0f, children[i].localPosition.z);
 	}
 }
 
-public class UITable : MonoBehaviour
+// Lays the children out in one row (NGUI's table with no column limit), left to right, each as wide as its widgets,
+// centred vertically in the row, which is as high as the highest.
+public class UITable : UILayout
 {
-	public int columns = 0;
-	public Vector2 padding = Vector2.zero;
-	public bool sorted = false;
-	public bool hideInactive = true;
-	public bool repositionNow = false;
-
-	bool mStarted = false;
-
-	void Start()
-	{
-		mStarted = true;
-		Reposition();
-	}
-
 	void LateUpdate()
 	{
-		if (repositionNow)
-		{
-			repositionNow = false;
-			Reposition();
-		}
+		RepositionIfAsked();
 	}
 
-	// Lays the children out downwards in rows of `columns` cells (0: one row), each column as wide as its widest
-	// child's widgets, each row as high as its highest, children centred vertically in their row.
-	public void Reposition()
+	protected override void Arrange(List<Transform> children)
 	{
-		if (!mStarted)
-		{
-			repositionNow = true;
-			return;
-		}
-		List<Transform> children = LayoutChildren.Of(transform, sorted, hideInactive);
-		int cols = columns > 0 ? Math.Min(columns, children.Count) : children.Count;
-		int rows = cols > 0 ? (children.Count + cols - 1) / cols : 0;
 		Bounds[] bounds = new Bounds[children.Count];
-		float[] colMin = new float[cols], colMax = new float[cols], rowHeight = new float[rows];
+		float rowHeight = 0f;
 		for (int i = 0; i < children.Count; i++)
 		{
 			Transform t = children[i];
 			Bounds b = NGUIMath.CalculateRelativeWidgetBounds(t);
 			b.SetMinMax(Vector3.Scale(b.min, t.localScale), Vector3.Scale(b.max, t.localScale));
 			bounds[i] = b;
-			int c = i % cols, r = i / cols;
-			colMin[c] = r == 0 ? b.min.x : Mathf.Min(colMin[c], b.min.x);
-			colMax[c] = r == 0 ? b.max.x : Mathf.Max(colMax[c], b.max.x);
-			rowHeight[r] = Mathf.Max(rowHeight[r], b.size.y);
+			rowHeight = Mathf.Max(rowHeight, b.size.y);
 		}
-		float xOffset = 0f, yOffset = 0f;
+		float x = 0f;
 		for (int i = 0; i < children.Count; i++)
 		{
-			int c = i % cols, r = i / cols;
 			Bounds b = bounds[i];
 			Vector3 pos = children[i].localPosition;
-			pos.x = xOffset + padding.x - colMin[c];
-			pos.y = -yOffset - b.max.y + (b.size.y - rowHeight[r]) * 0.5f - padding.y;
+			pos.x = x - b.min.x;
+			pos.y = -b.max.y + (b.size.y - rowHeight) * 0.5f;
 			children[i].localPosition = pos;
-			xOffset += colMax[c] - colMin[c] + padding.x * 2f;
-			if (c == cols - 1)
-			{
-				xOffset = 0f;
-				yOffset += rowHeight[r] + padding.y * 2f;
-			}
+			x += b.max.x - b.min.x;
 		}
 	}
 }
 
 public class UIDraggablePanel : MonoBehaviour
 {
-	// Axes the contents can be dragged along (0: fixed).
-	public Vector3 scale = Vector3.one;
-	// Where ResetPosition puts the view over the contents: 0 left/top, 1 right/bottom.
-	public Vector2 relativePositionOnReset = Vector2.zero;
-
-	// Moves the panel (and its clipping the other way) so the clipped view shows the contents from
-	// relativePositionOnReset.
+	// Moves the panel (and its clipping the other way) so that the clipped view shows the contents from their top left.
 	public void ResetPosition()
 	{
 		UIPanel panel = GetComponent<UIPanel>();
@@ -170,21 +117,13 @@ public class UIDraggablePanel : MonoBehaviour
 		if (b.size.x == 0f && b.size.y == 0f)
 			return;
 		Vector4 cr = panel.clipRange;
-		float hx = cr.z * 0.5f, hy = cr.w * 0.5f;
-		float ox = Mathf.Lerp(b.min.x + hx, b.max.x - hx, relativePositionOnReset.x);
-		float oy = Mathf.Lerp(b.max.y - hy, b.min.y + hy, relativePositionOnReset.y);
+		float ox = b.min.x + cr.z * 0.5f, oy = b.max.y - cr.w * 0.5f;
 		Vector3 pos = transform.localPosition;
-		if (scale.x != 0f)
-		{
-			pos.x += cr.x - ox;
-			cr.x = ox;
-		}
-		if (scale.y != 0f)
-		{
-			pos.y += cr.y - oy;
-			cr.y = oy;
-		}
+		pos.x += cr.x - ox;
+		pos.y += cr.y - oy;
 		transform.localPosition = pos;
+		cr.x = ox;
+		cr.y = oy;
 		panel.clipRange = cr;
 	}
 }
@@ -207,11 +146,6 @@ public class UICenterOnChild : MonoBehaviour
 	}
 
 	void OnEnable()
-	{
-		Recenter();
-	}
-
-	public void Recenter()
 	{
 		UIDraggablePanel drag = NGUITools.FindInParents<UIDraggablePanel>(gameObject);
 		if (drag == null)

@@ -108,16 +108,11 @@ public static class NGUIMath
 		return pos;
 	}
 
-	public static Bounds CalculateRelativeWidgetBounds(Transform trans)
-	{
-		return CalculateRelativeWidgetBounds(trans, trans);
-	}
-
-	// Bounds of the active, enabled widgets under child, in root's local space (widgets are centred on their
+	// Bounds of the active, enabled widgets under root, in root's local space (widgets are centred on their
 	// transform and relativeSize big before its scale; rotations are ignored).
-	public static Bounds CalculateRelativeWidgetBounds(Transform root, Transform child)
+	public static Bounds CalculateRelativeWidgetBounds(Transform root)
 	{
-		UIWidget[] widgets = child.GetComponentsInChildren<UIWidget>();
+		UIWidget[] widgets = root.GetComponentsInChildren<UIWidget>();
 		bool any = false;
 		Vector3 min = Vector3.zero;
 		Vector3 max = Vector3.zero;
@@ -148,8 +143,8 @@ public static class NGUIMath
 		return p;
 	}
 
-	// NGUI's frame-rate independent spring: the share of the way covered in deltaTime.
-	public static float SpringLerp(float strength, float deltaTime)
+	// NGUI's frame-rate independent spring: from moves the share of the way to to that it covers in deltaTime.
+	public static Vector3 SpringLerp(Vector3 from, Vector3 to, float strength, float deltaTime)
 	{
 		if (deltaTime > 1f)
 			deltaTime = 1f;
@@ -158,11 +153,6 @@ public static class NGUIMath
 		float cumulative = 0f;
 		for (int i = 0; i < ms; ++i)
 			cumulative = Mathf.Lerp(cumulative, 1f, step);
-		return cumulative;
-	}
-
-	public static Vector3 SpringLerp(Vector3 from, Vector3 to, float strength, float deltaTime)
-	{
-		return Vector3.Lerp(from, to, SpringLerp(strength, deltaTime));
+		return Vector3.Lerp(from, to, cumulative);
 	}
 }

@@ -1,7 +1,6 @@
 // Stands in for NGUI's widgets (NGUI 2.x): UIWidget, UILabel, UISprite, UISlicedSprite, UITexture. They keep their
 // state; nothing is drawn.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UIWidget : MonoBehaviour
@@ -17,7 +16,6 @@ public abstract class UIWidget : MonoBehaviour
 
 	public float alpha
 	{
-		get { return mColor.a; }
 		set { mColor.a = value; }
 	}
 
@@ -50,7 +48,6 @@ public class UILabel : UIWidget
 
 	public int lineWidth
 	{
-		get { return mLineWidth; }
 		set { mLineWidth = value; }
 	}
 
@@ -82,41 +79,21 @@ public class UILabel : UIWidget
 
 public class UISprite : UIWidget
 {
-	[SerializeField] UIAtlas mAtlas;
 	[SerializeField] string mSpriteName = "";
-
-	public UIAtlas atlas
-	{
-		get { return mAtlas; }
-		set { mAtlas = value; }
-	}
 
 	public string spriteName
 	{
 		get { return mSpriteName; }
 		set { mSpriteName = value ?? ""; }
 	}
-
-	// The atlas entry for spriteName, or null.
-	public UIAtlas.Sprite sprite
-	{
-		get { return mAtlas != null ? mAtlas.GetSprite(mSpriteName) : null; }
-	}
 }
 
 public class UISlicedSprite : UISprite
 {
-	// Left, bottom, right, top border of the sprite's nine-slice, from its atlas entry (pixels).
+	// Left, bottom, right, top border of the sprite's nine-slice: there is no atlas art here, so none.
 	public Vector4 border
 	{
-		get
-		{
-			UIAtlas.Sprite sp = sprite;
-			if (sp == null)
-				return Vector4.zero;
-			return new Vector4(sp.inner.xMin - sp.outer.xMin, sp.inner.yMin - sp.outer.yMin,
-				sp.outer.xMax - sp.inner.xMax, sp.outer.yMax - sp.inner.yMax);
-		}
+		get { return Vector4.zero; }
 	}
 }
 

@@ -108,45 +108,30 @@ namespace UnityEngine
 			return (T)(object)GetComponent(typeof(T));
 		}
 
-		public Component[] GetComponents(Type type)
-		{
-			return _components.Where(c => type.IsInstanceOfType(c) && !c._destroyed).ToArray();
-		}
-
 		public T[] GetComponents<T>()
 		{
-			return GetComponents(typeof(T)).Cast<T>().ToArray();
-		}
-
-		public Component GetComponentInChildren(Type type)
-		{
-			return GetComponentsInChildren(type, false).FirstOrDefault();
+			return _components.Where(c => c is T && !c._destroyed).Cast<T>().ToArray();
 		}
 
 		public T GetComponentInChildren<T>()
 		{
-			return (T)(object)GetComponentInChildren(typeof(T));
-		}
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			List<Component> found = new List<Component>();
-			Collect(this, type, includeInactive, found);
-			return found.ToArray();
+			return GetComponentsInChildren<T>().FirstOrDefault();
 		}
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
-			return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
+			List<T> found = new List<T>();
+			Collect(this, includeInactive, found);
+			return found.ToArray();
 		}
 
-		static void Collect(GameObject g, Type type, bool includeInactive, List<Component> found)
+		static void Collect<T>(GameObject g, bool includeInactive, List<T> found)
 		{
 			if (!includeInactive && !g.activeInHierarchy)
 				return;
-			found.AddRange(g.GetComponents(type));
+			found.AddRange(g.GetComponents<T>());
 			foreach (Transform child in g._transform._children)
-				Collect(child._gameObject, type, includeInactive, found);
+				Collect(child._gameObject, includeInactive, found);
 		}
 
 		public void SendMessage(string methodName)

@@ -24,7 +24,6 @@ namespace UnityEngine
 
 		public Quaternion localRotation
 		{
-			get { return _localRotation; }
 			set { _localRotation = value; }
 		}
 
@@ -40,7 +39,7 @@ namespace UnityEngine
 			set { _localRotation = _parent is null ? value : Quaternion.Inverse(_parent.rotation) * value; }
 		}
 
-		public Vector3 lossyScale
+		Vector3 lossyScale
 		{
 			get { return _parent is null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale); }
 		}
@@ -51,12 +50,12 @@ namespace UnityEngine
 			set { _localPosition = _parent is null ? value : _parent.InverseTransformPoint(value); }
 		}
 
-		public Vector3 TransformPoint(Vector3 p)
+		Vector3 TransformPoint(Vector3 p)
 		{
 			return position + rotation * Vector3.Scale(lossyScale, p);
 		}
 
-		public Vector3 InverseTransformPoint(Vector3 p)
+		Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 s = lossyScale;
 			Vector3 v = Quaternion.Inverse(rotation) * (p - position);
