@@ -2,7 +2,6 @@
 // serialization attribute.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -137,7 +136,6 @@ namespace UnityEngine
 		internal bool Done;
 		object _wait;
 		int _frame;
-		double _until;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
@@ -151,6 +149,7 @@ namespace UnityEngine
 			Engine.Coroutines.Remove(this);
 		}
 
+		// Another coroutine waits until it ends, a WWW until it is done, anything else (null, a number) a frame, as in Unity.
 		internal bool Ready()
 		{
 			if (Time.frameCount <= _frame)
@@ -159,15 +158,12 @@ namespace UnityEngine
 			if (inner != null)
 				return inner.Done;
 			WWW www = _wait as WWW;
-			if (www != null)
-				return www.isDone;
-			return Time._time >= _until - 1e-5;
+			return www == null || www.isDone;
 		}
 
 		internal void Advance()
 		{
 			_wait = null;
-			_until = 0;
 			bool more;
 			try
 			{
@@ -183,14 +179,8 @@ namespace UnityEngine
 				Stop();
 				return;
 			}
-			object y = Routine.Current;
 			_frame = Time.frameCount;
-			IEnumerator nested = y as IEnumerator;
-			if (nested != null)
-				y = Owner.StartCoroutine(nested);
-			else if (y is int || y is float || y is double)
-				_until = Time._time + Convert.ToDouble(y);
-			_wait = y;
+			_wait = Routine.Current;
 		}
 	}
 }
