@@ -1,5 +1,5 @@
 // Stands in for UnityEngine.Object: destroyed objects compare equal to null; Destroy, Instantiate (deep copy of the
-// object tree, inner references pointing at the copies), DontDestroyOnLoad, FindObjectOfType.
+// object tree, inner references pointing at the copies), DontDestroyOnLoad, FindObjectsOfType.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -64,11 +64,10 @@ namespace UnityEngine
 				Engine.QueueDestroy(obj);
 		}
 
+		// The game keeps root objects of its own.
 		public static void DontDestroyOnLoad(Object target)
 		{
-			GameObject g = target as GameObject ?? (target as Component)?.gameObject;
-			if (!(g is null))
-				g.transform.root.gameObject._keep = true;
+			((GameObject)target)._keep = true;
 		}
 
 		public static Object[] FindObjectsOfType(Type type)
@@ -87,24 +86,23 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 
+		// The game copies game objects only (prefabs).
 		public static Object Instantiate(Object original)
 		{
 			if (!original)
 				throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-			if (source is null)
-				return original;
+			GameObject source = (GameObject)original;
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			GameObject copy = CopyTree(source, map);
 			foreach (KeyValuePair<Object, Object> pair in map.ToArray())
 				if (pair.Key is Component && !(pair.Key is Transform))
-					CopyFields(pair.Key, pair.Value, pair.Key.GetType(), map);
+					CopyFields((Component)pair.Key, (Component)pair.Value, map);
 			copy.name = source.name + "(Clone)";
 			copy.transform._localPosition = source.transform.position;
 			copy.transform._localRotation = source.transform.rotation;
 			if (copy.activeInHierarchy)
 				Engine.ApplyActive(copy, true);
-			return map[original];
+			return copy;
 		}
 
 		static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map)
@@ -137,10 +135,11 @@ namespace UnityEngine
 			return copy;
 		}
 
-		// Copies what Unity serializes: public and [SerializeField] fields, not [NonSerialized] ones nor delegates.
-		internal static void CopyFields(object from, object to, Type type, Dictionary<Object, Object> map)
+		// Copies what Unity serializes: public and [SerializeField] fields, not [NonSerialized] ones nor delegates. The game's
+		// components hold values, strings, objects and lists of them.
+		static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
 		{
-			for (Type t = type; t != null && t != typeof(object) && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+			for (Type t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
@@ -168,20 +167,6 @@ namespace UnityEngine
 					result = mapped;
 				return true;
 			}
-			if (type.IsArray)
-			{
-				Array a = (Array)value;
-				Type et = type.GetElementType();
-				Array copy = Array.CreateInstance(et, a.Length);
-				for (int i = 0; i < a.Length; i++)
-				{
-					object item;
-					TryCopyValue(a.GetValue(i), et, map, out item);
-					copy.SetValue(item, i);
-				}
-				result = copy;
-				return true;
-			}
 			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
 			{
 				Type et = type.GetGenericArguments()[0];
@@ -192,13 +177,6 @@ namespace UnityEngine
 					TryCopyValue(element, et, map, out item);
 					copy.Add(item);
 				}
-				result = copy;
-				return true;
-			}
-			if (value.GetType().IsDefined(typeof(SerializableAttribute), false) && !(value.GetType().Namespace ?? "").StartsWith("System"))
-			{
-				object copy = Activator.CreateInstance(value.GetType(), true);
-				CopyFields(value, copy, value.GetType(), map);
 				result = copy;
 				return true;
 			}

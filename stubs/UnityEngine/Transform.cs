@@ -92,11 +92,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal Transform root
-		{
-			get { return _parent is null ? this : _parent.root; }
-		}
-
 		public int childCount
 		{
 			get { return _children.Count; }
