@@ -10,29 +10,22 @@ namespace UnityEngine
 {
 	public static class Resources
 	{
+		// the game loads text (its sfs-config) without a type
 		public static Object Load(string path)
 		{
-			return (Object)LoadText(path) ?? new Texture2D(2, 2) { name = Path.GetFileName(path) };
-		}
-
-		public static Object Load(string path, Type type)
-		{
-			if (type == typeof(TextAsset))
-				return LoadText(path);
-			if (type == typeof(Texture2D) || type == typeof(Texture) || type == typeof(Object))
-				return Load(path);
-			return null;
-		}
-
-		static TextAsset LoadText(string path)
-		{
-			foreach (string ext in new[] { ".xml", ".txt", ".bytes", ".json" })
+			foreach (string ext in new[] { ".xml", ".txt" })
 			{
 				string file = Path.Combine(Engine.ResourcesPath, path + ext);
 				if (File.Exists(file))
 					return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
 			}
 			return null;
+		}
+
+		// and art with its type: textures are blank placeholders, and there are no prefabs
+		public static Object Load(string path, Type type)
+		{
+			return type == typeof(Texture2D) ? new Texture2D(2, 2) { name = Path.GetFileName(path) } : null;
 		}
 
 		public static void UnloadUnusedAssets()
@@ -108,7 +101,7 @@ namespace UnityEngine
 		}
 
 		// the mip map level halves the size at each level (point sampled)
-		public Color32[] GetPixels32(int miplevel = 0)
+		public Color32[] GetPixels32(int miplevel)
 		{
 			int w = Math.Max(1, _width >> miplevel), h = Math.Max(1, _height >> miplevel);
 			Color32[] result = new Color32[w * h];
@@ -122,7 +115,7 @@ namespace UnityEngine
 		{
 		}
 
-		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
+		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
 		{
 			RenderTexture from = RenderTexture.active;
 			if (from is null)
