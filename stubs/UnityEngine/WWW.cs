@@ -56,7 +56,7 @@ namespace UnityEngine
 			Func<string, IDictionary<string, string>, byte[]> handler = null;
 			if (!Uri.TryCreate(_url, UriKind.Absolute, out uri))
 				_error = "Could not resolve host: " + _url;
-			else if (!Engine.WebHosts.TryGetValue(uri.Authority, out handler) && !Engine.WebHosts.TryGetValue(uri.Host, out handler))
+			else if (!Engine.WebHosts.TryGetValue(uri.Host, out handler))
 				_error = "Could not resolve host: " + uri.Host;
 			if (handler != null)
 			{
