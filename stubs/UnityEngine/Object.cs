@@ -12,8 +12,6 @@ namespace UnityEngine
 	{
 		internal bool _destroyed;
 		string _name = "";
-		static int _nextId;
-		readonly int _id = ++_nextId;
 
 		public virtual string name
 		{
@@ -36,7 +34,7 @@ namespace UnityEngine
 
 		public override int GetHashCode()
 		{
-			return _id;
+			return base.GetHashCode();
 		}
 
 		public static implicit operator bool(Object o)
