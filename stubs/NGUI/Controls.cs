@@ -102,6 +102,7 @@ public class UICheckbox : MonoBehaviour
 public class UIInput : MonoBehaviour
 {
 	public GameObject eventReceiver;
+	public string functionName = "OnSubmit";
 
 	[SerializeField] string mText = "";
 
@@ -122,13 +123,14 @@ public class UIInput : MonoBehaviour
 	{
 		if (eventReceiver == null)
 			eventReceiver = gameObject;
-		eventReceiver.SendMessage("OnSubmit", mText, SendMessageOptions.DontRequireReceiver);
+		eventReceiver.SendMessage(functionName, mText, SendMessageOptions.DontRequireReceiver);
 	}
 }
 
 public class UISlider : MonoBehaviour
 {
 	public GameObject eventReceiver;
+	public string functionName = "OnSliderChange";
 
 	[SerializeField] float rawValue = 1f;
 
@@ -151,6 +153,6 @@ public class UISlider : MonoBehaviour
 		float previous = rawValue;
 		rawValue = val;
 		if ((force || previous != val) && eventReceiver != null)
-			eventReceiver.SendMessage("OnSliderChange", val, SendMessageOptions.DontRequireReceiver);
+			eventReceiver.SendMessage(functionName, val, SendMessageOptions.DontRequireReceiver);
 	}
 }
