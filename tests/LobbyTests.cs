@@ -50,20 +50,6 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void ALostConnectionReconnectsToTheServerChosenAtLogin()
-	{
-		Game.LoginAsGuest("Paul");
-		string server = ConnectedServerName();
-		Assert.Equal(server, GameParams.Instance.GetCurrentServer().Name);
-
-		Game.Do("server lost", "send adminMsgPanel(Clone) OnClickOk", "wait 2");
-
-		Assert.Equal("MainLobby", Application.loadedLevelName);
-		Assert.Equal(server, ConnectedServerName());
-		Assert.Contains("MainLobby/currentServerLabel  \"" + server + "\"", Game.Screen);
-	}
-
-	[Fact]
 	public void FreeChipsNotificationsShowOnTheBadge()
 	{
 		Game.LoginAsGuest("Quinn");

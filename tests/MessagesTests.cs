@@ -15,12 +15,15 @@ public class MessagesTests
 		Assert.DoesNotContain("adminMsgPanel(Clone)", Game.Screen);
 
 		SmartFoxClient lost = SmartFox.Connection;
+		string server = GameParams.Instance.GetCurrentServer().Name;
 		Game.Do("server lost");
 		Assert.Contains("adminMsgPanel(Clone)/messageLabel  \"Connection to poker server is lost!\\nPress OK to reconnect...\"", Game.Screen);
 		Game.Do("send adminMsgPanel(Clone) OnClickOk", "wait 1");
 		Assert.Equal("MainLobby", Application.loadedLevelName);
 		Assert.NotSame(lost, SmartFox.Connection);
 		Assert.True(SmartFox.Connection.IsConnected());
+		Assert.Equal(lost.port, SmartFox.Connection.port);
+		Assert.Contains("MainLobby/currentServerLabel  \"" + server + "\"", Game.Screen);
 		Assert.Empty(Engine.Exceptions);
 	}
 
