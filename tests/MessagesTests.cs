@@ -24,6 +24,7 @@ public class MessagesTests
 		Assert.True(SmartFox.Connection.IsConnected());
 		Assert.Equal(lost.port, SmartFox.Connection.port);
 		Assert.Contains("MainLobby/currentServerLabel  \"" + server + "\"", Game.Screen);
+		Assert.Contains("MainLobby/chipsPackages0/chipsAmountLabel  \"200,000 Chips\"", Game.Screen);
 		Assert.Empty(Engine.Exceptions);
 	}
 

@@ -39,6 +39,7 @@ public class AdminMessagePanel : BasicPanel
 	{
 		if(_isConnectionLost)
 		{
+			StoreController.Instance.IsSyncronized = false;
 			Application.LoadLevel("Login");
 			return;
 		}
