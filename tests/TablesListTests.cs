@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -177,6 +178,29 @@ public class TablesListTests
 		Assert.DoesNotContain("\"4 / 9\"", Game.AllCopies);
 		Assert.Contains("gridViewItem(Clone)/playersLabel  \"0 / 9\"", Game.AllCopies);
 		Assert.Equal(5, Rows().Length);
+	}
+
+	// the server's amounts have a dot decimal, whatever the device's locale
+	[Fact]
+	public void AmountsWithADotDecimalReadTheSameOnACommaDecimalDevice()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			OpenTablesList();
+			Game.Do("server xml {\"_cmd\":\"displayRoomList\",\"rooms\":{\"0\":\"Penny Ante,40,0,50,0,0.5,1,Challenge,0,0,100.5,9,0,0,0\"}}",
+				"server str roomInfo%1%40%Penny%1500.5%%3%90100%2000.5");
+
+			string screen = Game.Screen;
+			Assert.Contains("tablePreview(Clone)/stakesLabel  \"$0.5 / $1\"", screen);
+			Assert.Contains("tablePreview(Clone)/maxBuyinLabel  \"Max BuyIn: $100.5\"", screen);
+			Assert.Contains("tablePreview(Clone)/sits3/playerView/chipsLabel  \"$1.5K\"", screen);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]

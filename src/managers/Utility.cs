@@ -70,7 +70,11 @@ public static class Utility
 
 	public static string CreateMD5Hash(string input)
 	{
-		byte[] hash = MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(input ?? string.Empty));
+		byte[] hash;
+		using (MD5 md5 = MD5.Create())
+		{
+			hash = md5.ComputeHash(Encoding.UTF8.GetBytes(input ?? string.Empty));
+		}
 		StringBuilder sb = new StringBuilder();
 		foreach (byte b in hash)
 		{

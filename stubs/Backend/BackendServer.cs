@@ -1,4 +1,4 @@
-// Stand-in for the game's PHP web back end (http://www.poker-backend.example/api/maf_poker/...): answers the client's
+// Stand-in for the game's PHP web back end (https://www.poker-backend.example/api/maf_poker/...): answers the client's
 // WWW requests in process, in the XML the client reads (root <xml>, lists of <item> or singular child names),
 // from what the request carries and the players, buddies, servers and packages it holds in memory.
 using System;
@@ -80,7 +80,7 @@ namespace BackendStandIn
 			return Convert.ToBase64String(mac);
 		}
 
-		// GET http://host/api/maf_poker/<method>/<key>/<value>/... or POST .../<method>/format/xml with form fields
+		// GET https://host/api/maf_poker/<method>/<key>/<value>/... or POST .../<method>/format/xml with form fields
 		private static byte[] Answer(string url, IDictionary<string, string> form)
 		{
 			string[] parts = new Uri(url).AbsolutePath.Split('/');

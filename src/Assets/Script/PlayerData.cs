@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 
@@ -183,11 +184,11 @@ public class PlayerData : IDestroyable {
 		double tmp2 = 0;
 		
 		Name = name;
-		if(double.TryParse(chips, out tmp2)) _chips = tmp2;
+		if(double.TryParse(chips, NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _chips = tmp2;
 		_avatar = avatar;
-		if(double.TryParse(sit, out tmp2)) _sit = (int)tmp2;
+		if(double.TryParse(sit, NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _sit = (int)tmp2;
 		if(int.TryParse(userId, out tmp1)) _userId = tmp1;
-		if(double.TryParse(balance, out tmp2)) _balance = tmp2;
+		if(double.TryParse(balance, NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _balance = tmp2;
 		
 		if(onUpdate != null) onUpdate();
 	}
@@ -250,45 +251,45 @@ public class PlayerData : IDestroyable {
 		
 		if(fields.Length == 6) {
 			Name = fields[0].ToString();
-	    	if(double.TryParse(fields[1], out tmp2)) _chips = tmp2;
+	    	if(double.TryParse(fields[1], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _chips = tmp2;
 	    	_avatar = fields[2].ToString();
-	    	if(double.TryParse(fields[3], out tmp2)) _sit = (int)tmp2;
+	    	if(double.TryParse(fields[3], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _sit = (int)tmp2;
 	    	if(int.TryParse(fields[4], out tmp1)) _userId = tmp1;
-	    	if(double.TryParse(fields[5], out tmp2)) _balance = tmp2;
+	    	if(double.TryParse(fields[5], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _balance = tmp2;
 		} else if(fields.Length == 16) {
 			Name = fields[0].ToString();
 			if(int.TryParse(fields[1], out tmp1)) _userId = tmp1;
-			if(double.TryParse(fields[2], out tmp2)) _chips = tmp2;
-			if(double.TryParse(fields[3], out tmp2)) _sit = (int)tmp2;
+			if(double.TryParse(fields[2], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _chips = tmp2;
+			if(double.TryParse(fields[3], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _sit = (int)tmp2;
 			_avatar = fields[4].ToString();
-			if(double.TryParse(fields[5], out tmp2)) _balance = tmp2;
+			if(double.TryParse(fields[5], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _balance = tmp2;
 			if(int.TryParse(fields[6], out tmp1)) _countryId = tmp1;
 			if(int.TryParse(fields[7], out tmp1)) _isVIP = (tmp1 == 1);
-			if(double.TryParse(fields[8], out tmp2)) _xp = tmp2;
+			if(double.TryParse(fields[8], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _xp = tmp2;
 			_clubName = fields[9].ToString();
-			if(double.TryParse(fields[10], out tmp2)) _headsUpWins = (int)tmp2;
+			if(double.TryParse(fields[10], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _headsUpWins = (int)tmp2;
 			_fbID = fields[11].ToString();
-			if(double.TryParse(fields[12], out tmp2)) _clubMemebersCount = (int)tmp2;
-			if(double.TryParse(fields[13], out tmp2)) _clubRank = (int)tmp2;
-			if(double.TryParse(fields[14], out tmp2)) _clubLevel = (int)tmp2;
+			if(double.TryParse(fields[12], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _clubMemebersCount = (int)tmp2;
+			if(double.TryParse(fields[13], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _clubRank = (int)tmp2;
+			if(double.TryParse(fields[14], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _clubLevel = (int)tmp2;
 			if(int.TryParse(fields[15], out tmp1)) _clubConsec = tmp1;
 		} else if(fields.Length == 18) {
-			if(double.TryParse(fields[0], out tmp2)) _sit = (int)tmp2;
+			if(double.TryParse(fields[0], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _sit = (int)tmp2;
 			Name = fields[1].ToString();
-			if(double.TryParse(fields[2], out tmp2)) _chips = tmp2;
+			if(double.TryParse(fields[2], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _chips = tmp2;
 			_avatar = fields[3].ToString();
-			if(double.TryParse(fields[4], out tmp2)) _balance = tmp2;
+			if(double.TryParse(fields[4], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _balance = tmp2;
 			if(int.TryParse(fields[5], out tmp1)) _userId = tmp1;
 			
 			if(int.TryParse(fields[6], out tmp1)) _countryId = tmp1;
 			if(int.TryParse(fields[7], out tmp1)) _isVIP = (tmp1 == 1);
-			if(double.TryParse(fields[8], out tmp2)) _xp = tmp2;
+			if(double.TryParse(fields[8], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _xp = tmp2;
 			_clubName = fields[9].ToString();
-			if(double.TryParse(fields[10], out tmp2)) _headsUpWins = (int)tmp2;
+			if(double.TryParse(fields[10], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _headsUpWins = (int)tmp2;
 			_fbID = fields[11].ToString();
-			if(double.TryParse(fields[12], out tmp2)) _clubMemebersCount = (int)tmp2;
-			if(double.TryParse(fields[13], out tmp2)) _clubRank = (int)tmp2;
-			if(double.TryParse(fields[14], out tmp2)) _clubLevel = (int)tmp2;
+			if(double.TryParse(fields[12], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _clubMemebersCount = (int)tmp2;
+			if(double.TryParse(fields[13], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _clubRank = (int)tmp2;
+			if(double.TryParse(fields[14], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _clubLevel = (int)tmp2;
 			if(int.TryParse(fields[15], out tmp1)) _clubConsec = tmp1;
 			if(int.TryParse(fields[16], out tmp1)) IsSitOut = (tmp1 == 1);
 			if(int.TryParse(fields[17], out tmp1)) IsRebuy = (tmp1 == 1);

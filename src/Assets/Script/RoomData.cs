@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class RoomData : IDestroyable {
 	
@@ -104,10 +105,10 @@ public class RoomData : IDestroyable {
 		_usersCount = int.Parse(tmp[2]);
 		_maxUsers = int.Parse(tmp[3]);
 		_playersCount = int.Parse(tmp[4]);
-		_smallBlind = double.Parse(tmp[5]);
-		_bigBlind = double.Parse(tmp[6]);
+		_smallBlind = double.Parse(tmp[5], CultureInfo.InvariantCulture);
+		_bigBlind = double.Parse(tmp[6], CultureInfo.InvariantCulture);
 		_type = tmp[7];
-		_maxBuyIn = double.Parse(tmp[10]);
+		_maxBuyIn = double.Parse(tmp[10], CultureInfo.InvariantCulture);
 		_maxPlayers = int.Parse(tmp[11]);
 		_fastRoom = string.IsNullOrEmpty(tmp[14]) ? 0 : int.Parse(tmp[14]);
 		

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using SmartFoxClientAPI;
 using SmartFoxClientAPI.Data;
 
@@ -128,7 +129,7 @@ public class RoomList : MonoBehaviour {
                     UserData user = UserList.Instance.MyProfile;
                     
                     if(user != null) {
-                    	user.Points = double.Parse(fields[2]);
+                    	user.Points = double.Parse(fields[2], CultureInfo.InvariantCulture);
                     }
                     
                     break;

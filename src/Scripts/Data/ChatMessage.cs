@@ -14,7 +14,7 @@ public class ChatMessage : IDestroyable
 	private string _message;
 	private string _senderName;
 	private int _type;
-	private Time _time;
+	private float _time;
 
 	// Constructor
 	public ChatMessage(string message, string senderName, int type)
@@ -22,11 +22,11 @@ public class ChatMessage : IDestroyable
 		this._message = message;
 		this._senderName = senderName;
 		this._type = type;
-        this._time = new Time();
+        this._time = UnityEngine.Time.time;
 	}
 
 	// Properties
-	public Time Time
+	public float Time
 	{
 		get { return this._time; }
 	}

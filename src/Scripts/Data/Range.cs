@@ -1,4 +1,5 @@
 using System.Xml;
+using System.Globalization;
 
 public class Range : IXMLDeserializable
 {
@@ -61,9 +62,9 @@ public class Range : IXMLDeserializable
     {
 		if (data == null) return;
 
-		this._step = double.Parse(data.Attributes.GetNamedItem("step").Value);
-		this._min = double.Parse(data.Attributes.GetNamedItem("min").Value);
-		this._max = double.Parse(data.Attributes.GetNamedItem("max").Value);
+		this._step = double.Parse(data.Attributes.GetNamedItem("step").Value, CultureInfo.InvariantCulture);
+		this._min = double.Parse(data.Attributes.GetNamedItem("min").Value, CultureInfo.InvariantCulture);
+		this._max = double.Parse(data.Attributes.GetNamedItem("max").Value, CultureInfo.InvariantCulture);
 
 		if (this._max == 0 && this._max < this._min)
 		{

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using SmartFoxClientAPI;
 using SmartFoxClientAPI.Data;
 using UnityEngine;
@@ -367,11 +368,11 @@ public class TableData : IDestroyable {
 
             switch (cmd) {
                 case "turnChanged":
-                    _dealerSit = (int)double.Parse(fields[2]);
+                    _dealerSit = (int)double.Parse(fields[2], CultureInfo.InvariantCulture);
                     if(onSetDealer != null) onSetDealer(_dealerSit);
                     break;
                 case "markTurn":
-                    sitNum = (int)double.Parse(fields[2]);
+                    sitNum = (int)double.Parse(fields[2], CultureInfo.InvariantCulture);
                     SetActivePlayer(sitNum);
                     if(onMarkTurn != null) onMarkTurn(sitNum);
                     break;
@@ -383,21 +384,21 @@ public class TableData : IDestroyable {
                 case "call":
                 case "raise":
                 case "allin":
-                    sitNum = (int)double.Parse(fields[2]);
-                    betAmount = double.Parse(fields[3]);
-                    newBalance = double.Parse(fields[4]);
+                    sitNum = (int)double.Parse(fields[2], CultureInfo.InvariantCulture);
+                    betAmount = double.Parse(fields[3], CultureInfo.InvariantCulture);
+                    newBalance = double.Parse(fields[4], CultureInfo.InvariantCulture);
                     OnPlayerAction(cmd, sitNum, betAmount, newBalance);
                     break;
                 case "fold":
-                    sitNum = (int)double.Parse(fields[2]);
+                    sitNum = (int)double.Parse(fields[2], CultureInfo.InvariantCulture);
                     OnPlayerAction(cmd, sitNum);
                     break;
                 case "makePot":
                     SetActivePlayer(-1);
                     _autoOptionsAllowed = false;
-                    int count = (int)double.Parse(fields[2]);
+                    int count = (int)double.Parse(fields[2], CultureInfo.InvariantCulture);
                     double[] amounts = new double[count];
-                    for (int i = 0; i < count; i++) amounts[i] = double.Parse(fields[3 + i]);
+                    for (int i = 0; i < count; i++) amounts[i] = double.Parse(fields[3 + i], CultureInfo.InvariantCulture);
                     OnMakePot(count, amounts);
                     break;
                 case "flop":
@@ -489,7 +490,7 @@ public class TableData : IDestroyable {
         if(_players.ContainsKey(sit)) {
             _activePlayer = _players[sit];
             _activePlayer.IsActive = true;
-        }
+        } else _activePlayer = null;
 
         if (onSetActivePlayer != null) onSetActivePlayer(sit);
     }
@@ -595,7 +596,7 @@ public class TableData : IDestroyable {
         if (fields == null) {
             return;
         }
-        int dealtSit = (int)double.Parse(fields[2]);
+        int dealtSit = (int)double.Parse(fields[2], CultureInfo.InvariantCulture);
 
         int offset = 4;
         List<int> cnt = new List<int>();
@@ -609,7 +610,7 @@ public class TableData : IDestroyable {
             }
         }
 
-        int startDealSit = (int)double.Parse(fields[7]);
+        int startDealSit = (int)double.Parse(fields[7], CultureInfo.InvariantCulture);
         cnt.Add(dealtSit < startDealSit ? dealtSit + 10 : dealtSit);
 
         foreach (KeyValuePair<int, PlayerData> kvp in _players) {
@@ -731,7 +732,7 @@ public class TableData : IDestroyable {
             return;
         }
         int sit = System.Int32.Parse(fields[2]);
-        double newBalance = double.Parse(fields[3]);
+        double newBalance = double.Parse(fields[3], CultureInfo.InvariantCulture);
         if (_players.ContainsKey(sit)) {
             PlayerData player = _players[sit];
             if (player != null) {
@@ -754,7 +755,7 @@ public class TableData : IDestroyable {
         int uid = System.Int32.Parse(fields[2]);
         string winHand = fields[3];
         int sit = System.Int32.Parse(fields[5]);
-        double newBalance = double.Parse(fields[6]);
+        double newBalance = double.Parse(fields[6], CultureInfo.InvariantCulture);
         int offset = 4;
         string[] winCards = new string[offset];
         System.Array.Copy(fields, 7, winCards, 0, offset);
@@ -814,9 +815,9 @@ public class TableData : IDestroyable {
         switch (cmd) {
             case "raiseOption":
                 if (fields.Length < 5) return;
-                amount = double.Parse(fields[2]);
-                minRaise = double.Parse(fields[3]);
-                maxRaise = double.Parse(fields[4]);
+                amount = double.Parse(fields[2], CultureInfo.InvariantCulture);
+                minRaise = double.Parse(fields[3], CultureInfo.InvariantCulture);
+                maxRaise = double.Parse(fields[4], CultureInfo.InvariantCulture);
 
                 double chips = my.Chips;
                 maxRaise = System.Math.Min(maxRaise, chips); //Если у линка не хватает фишек для рейза, то устанавливается его сумма
@@ -859,7 +860,7 @@ public class TableData : IDestroyable {
                 }
                 break;
             case "callOption":
-                amount = double.Parse(fields[2]);
+                amount = double.Parse(fields[2], CultureInfo.InvariantCulture);
                 if (opts[3] == "1") {
                     SendGameAction("c", amount);
                     return;

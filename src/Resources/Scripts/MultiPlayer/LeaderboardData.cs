@@ -1,5 +1,6 @@
 using System;
 using System.Xml;
+using System.Globalization;
 using SmartFoxClientAPI.Data;
 using SmartFoxClientAPI.Util;
 
@@ -95,7 +96,7 @@ public class LeaderboardData : IDestroyable
         _id = data.GetString("id");
         _userName = data.GetString("username");
         _avatar = data.GetString("pic");
-        _points = double.Parse(data.GetString("points"));
+        _points = double.Parse(data.GetString("points"), CultureInfo.InvariantCulture);
         _countryId = data.GetString("cid");
     }
 
@@ -107,7 +108,7 @@ public class LeaderboardData : IDestroyable
         _id = XmlUtil.GetString(data, "./player_id");
         _userName = XmlUtil.GetString(data, "./username");
         _avatar = XmlUtil.GetString(data, "./pic");
-        _points = double.Parse(XmlUtil.GetString(data, "./points"));
+        _points = double.Parse(XmlUtil.GetString(data, "./points"), CultureInfo.InvariantCulture);
         _countryId = XmlUtil.GetString(data, "./countryId");
     }
 

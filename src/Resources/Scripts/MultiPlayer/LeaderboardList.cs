@@ -65,11 +65,12 @@ public class LeaderboardList : MonoBehaviour
             {
             if (!_lists.ContainsKey(type))
             {
-                _lists.Add(TYPE_COUNTRY, new Dictionary<int, LeaderboardData>());
-
                 UserData uData = UserList.Instance.MyProfile;
                 if (uData != null)
+                {
+                    _lists.Add(TYPE_COUNTRY, new Dictionary<int, LeaderboardData>());
                     BackendController.Instance.SendLeaderboardCountryTopRequest(uData.CountryId);
+                }
             }
         }
         else if (type == TYPE_FRIENDS)
@@ -86,7 +87,7 @@ public class LeaderboardList : MonoBehaviour
             return null;
         }
 
-        return _lists[type];
+        return _lists.ContainsKey(type) ? _lists[type] : null;
     }
 
     private void OnExtensionResponse(object data, string type)

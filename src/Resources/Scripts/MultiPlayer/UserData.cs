@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using SmartFoxClientAPI.Data;
 
@@ -68,7 +69,7 @@ public class UserData : IDestroyable
         {
             double avatarId = 0;
             double.TryParse(_fbID, out avatarId);
-            return (avatarId >= 5e14) ? string.Empty : "http://graph.facebook.com/" + _fbID + "/picture";
+            return (string.IsNullOrEmpty(_fbID) || avatarId >= 5e14) ? string.Empty : "http://graph.facebook.com/" + _fbID + "/picture";
         }
     }
 
@@ -217,7 +218,7 @@ public class UserData : IDestroyable
         _userId = (int)pData.GetNumber("id");
         Name = pData.GetString("n");
 
-        _points = double.Parse(pData.GetString("b"));
+        _points = double.Parse(pData.GetString("b"), CultureInfo.InvariantCulture);
         _countryId = pData.GetString("cid");
         _country = pData.GetString("c");
         _isVIP = pData.GetString("vip") == "1";
@@ -225,9 +226,10 @@ public class UserData : IDestroyable
         _avatar = pData.GetString("p");
         _fbID = pData.GetString("fbid");
         _consecDays = pData.GetString("consec");
-        _xp = (int)(double.Parse(pData.GetString("pr")));
+        _xp = (int)(double.Parse(pData.GetString("pr"), CultureInfo.InvariantCulture));
         
         string[] tmpArr = pData.GetString("myachi").Split(',');
+        _achievs.Clear();
         for (int i = 0; i < tmpArr.Length; ++i)
         {
             if (string.IsNullOrEmpty(tmpArr[i]))

@@ -22,7 +22,7 @@ public class BackendController : MonoBehaviour
 	public event OnFBMobileMergeResponseDelegate onFBMobileMergeResponse;		
 
 
-	private const string BACKEND_SEVICE_URL = "http://www.poker-backend.example/api/maf_poker/";
+	private const string BACKEND_SEVICE_URL = "https://www.poker-backend.example/api/maf_poker/";
 	private static BackendController _instance = null;
 	
 	private string _modifyingBuddyId = string.Empty;
@@ -286,6 +286,10 @@ public class BackendController : MonoBehaviour
 	
 	private IEnumerator WaitForModifyBuddyResponsed(WWW www)
 	{
+		// this request's buddy, before another request sets the fields again
+		string buddyId = _modifyingBuddyId;
+		string action = _modifyingBuddyAction;
+		
 		// wait for response
 	    yield return www;
 		
@@ -304,15 +308,15 @@ public class BackendController : MonoBehaviour
 				if (buddyUpdate != null)
 				{
 					int result = int.Parse(XmlUtil.GetString(rootNode, "./buddyUpdate"));
-					if (!string.IsNullOrEmpty(_modifyingBuddyId) && !string.IsNullOrEmpty(_modifyingBuddyAction))
+					if (!string.IsNullOrEmpty(buddyId) && !string.IsNullOrEmpty(action))
 					{
-						if (_modifyingBuddyAction == "delete")
+						if (action == "delete")
 						{
-							BuddyList.Instance.RemoveBuddy(_modifyingBuddyId);
+							BuddyList.Instance.RemoveBuddy(buddyId);
 						}
-						else if (_modifyingBuddyAction == "add")
+						else if (action == "add")
 						{
-							UserData user = UserList.Instance.GetUserData(_modifyingBuddyId);
+							UserData user = UserList.Instance.GetUserData(buddyId);
 							if (user != null)
 							{								
 								BuddyData buddy = new BuddyData(user);

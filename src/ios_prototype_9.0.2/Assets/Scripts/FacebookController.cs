@@ -101,7 +101,7 @@ public class FacebookController : MonoBehaviourGUI
 	
 	public void Login()
 	{
-		string[] readPermissions = new string[] { "public_profile, email, user_friends" };
+		string[] readPermissions = new string[] { "public_profile", "email", "user_friends" };
 		FacebookAndroid.loginWithReadPermissions(readPermissions);
 	}
 	

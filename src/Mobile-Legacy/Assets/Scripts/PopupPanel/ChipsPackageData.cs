@@ -1,4 +1,5 @@
 using System.Xml;
+using System.Globalization;
 using SmartFoxClientAPI.Util;
 
 // <package><id/><chips/><price/></package> of the back end's paymentPackages
@@ -47,7 +48,7 @@ public class ChipsPackageData : IDestroyable, IXMLDeserializable
 		if (data == null) return;
 
 		this._id = XmlUtil.GetString(data, "./id");
-		this._chips = double.Parse(XmlUtil.GetString(data, "./chips"));
+		this._chips = double.Parse(XmlUtil.GetString(data, "./chips"), CultureInfo.InvariantCulture);
 		this._price = XmlUtil.GetString(data, "./price");
 	}
 

@@ -1,4 +1,5 @@
 using System.Xml;
+using System.Globalization;
 using SmartFoxClientAPI.Util;
 
 // The back end's dailyBonus node
@@ -55,7 +56,7 @@ public class DailyBonusData : IDestroyable, IXMLDeserializable
 	private static double GetNumber(XmlNode data, string path)
 	{
 		string value = XmlUtil.GetString(data, path);
-		return string.IsNullOrEmpty(value) ? 0 : double.Parse(value);
+		return string.IsNullOrEmpty(value) ? 0 : double.Parse(value, CultureInfo.InvariantCulture);
 	}
 
 	public void DeserializeXML(XmlNode data)
