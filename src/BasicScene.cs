@@ -64,7 +64,7 @@ public class BasicScene : MonoBehaviour {
 	
 	protected virtual void Update() {	
 		#if UNITY_ANDROID
-		if(Application.platform==RuntimePlatform.Android && Input.GetKey(KeyCode.Escape)) {
+		if(Application.platform==RuntimePlatform.Android && Input.GetKeyDown(KeyCode.Escape)) {
 			OnClickBack();
 		}
 		#endif

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using BackendStandIn;
 using Prime31;
+using SmartFoxStandIn;
 using UnityEngine;
 using Xunit;
 
@@ -90,6 +91,23 @@ public class LoginTests
 	}
 
 	[Fact]
+	public void AFailedConnectionSaysSoAndTheGuestCanTryAgain()
+	{
+		Game.Start();
+		GameServer.StopAll();
+		Game.Do("send Login OnClickNorsalinConnect", "type Login/guestLoginPanel/nameInput Eve", "send Login/guestLoginPanel OnClickOk", "wait 2");
+
+		string screen = Game.Screen;
+		Assert.Contains("Login/statusLabel  \"Connect to poker server is failed!", screen);
+		Assert.DoesNotContain("Login/progressIndicator", screen);
+		Assert.Contains("Login/connectNorsalinButton  [button]", screen);
+
+		Game.Do("send Login OnClickNorsalinConnect");
+		Assert.Contains("Login/guestLoginPanel/nameInput", Game.Screen);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void FacebookLoginGoesThroughTheSignInToTheLobbyAndIsRemembered()
 	{
 		Game.LoginWithFacebook();
@@ -116,7 +134,7 @@ public class LoginTests
 		long chips = BackendServer.Players.Where(p => p.DeviceId == deviceId || p.FbId == FacebookAccount.Id).Sum(p => p.Chips);
 
 		Game.Do("send MainLobby OnClickInviteFriends");
-		Assert.Contains("facebookConnectPanel(Clone)/messageLabel  \"To use this feature you must log in with Facebook!\"", Game.Screen);
+		Assert.Contains("facebookConnectPanel(Clone)/messageLabel  \"If you wish to play with your friends, you must connect with Facebook!\"", Game.Screen);
 		Game.Do("send facebookConnectPanel(Clone) OnClickFBConnect", "wait 2");
 
 		Assert.Equal("MainLobby", Application.loadedLevelName);

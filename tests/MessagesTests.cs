@@ -99,7 +99,7 @@ public class MessagesTests
 	{
 		Game.LoginAsGuest("Bob");
 		Game.Do("send MainLobby OnClickInviteFriends");
-		Assert.Contains("facebookConnectPanel(Clone)/messageLabel  \"To use this feature you must log in with Facebook!\"", Game.Screen);
+		Assert.Contains("facebookConnectPanel(Clone)/messageLabel  \"If you wish to play with your friends, you must connect with Facebook!\"", Game.Screen);
 		Assert.DoesNotContain(Engine.DeviceLog, l => l.StartsWith("Facebook apprequests"));
 
 		Game.LoginWithFacebook();

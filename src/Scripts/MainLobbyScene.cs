@@ -145,6 +145,7 @@ public class MainLobbyScene : BasicScene {
 		RoomList.Instance.onUpdate -= this.OnRoomsListUpdated;
 		
 		GameParams.Instance.onUpdateNotifications -= this.OnUpdateNotifications;
+		StoreController.Instance.onSyncronized -= this.OnUpdateChipsPackages;
 		
 		EtceteraAndroidManager.notificationReceivedEvent -= this.OnNotificationReceived;
 		
@@ -397,6 +398,10 @@ public class MainLobbyScene : BasicScene {
 		
 		UserData profile = UserList.Instance.MyProfile;
 		if (profile == null) {
+			if (playNowButton != null) {
+				playNowButton.isEnabled = true;
+			}
+			EtceteraAndroid.hideProgressDialog();
 			return;
 		}
 		
@@ -441,6 +446,11 @@ public class MainLobbyScene : BasicScene {
 				GameParams.Instance.NavigationPath.Add("MainLobby");
 				GameParams.Instance.IsAutoPlay = true;
 				SmartFox.Connection.JoinRoom(_roomToPlayNow.Name);
+			} else {
+				if (playNowButton != null) {
+					playNowButton.isEnabled = true;
+				}
+				EtceteraAndroid.hideProgressDialog();
 			}
 			_roomToPlayNow = null;
 		} else {

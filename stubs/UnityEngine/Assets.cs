@@ -194,7 +194,7 @@ namespace UnityEngine
 			return new RenderTexture(width, height);
 		}
 
-		public void Release()
+		public static void ReleaseTemporary(RenderTexture temp)
 		{
 		}
 	}

@@ -31,6 +31,12 @@ namespace UnityEngine
 			return _down.Contains(key);
 		}
 
+		// a key is held for one frame only, so the frame it is held is the frame it went down
+		public static bool GetKeyDown(KeyCode key)
+		{
+			return _down.Contains(key);
+		}
+
 		public static Vector3 mousePosition
 		{
 			get { return Engine.PointerPosition; }

@@ -265,11 +265,23 @@ public class LoginScene : MonoBehaviour
     {
         if (success) {
             _statusMessage = "You are connected to poker server!\nPlease wait...";
+            UserList.Instance.onSetMyProfile -= OnSetMyProfile;
             UserList.Instance.onSetMyProfile += OnSetMyProfile;
             SFSController.Instance.onLoginStatus += OnLoginStatus;
             SFSController.Instance.Login();
         } else {
             _statusMessage = "Connect to poker server is failed!\n" + error;
+
+            if (progressIndicator != null) {
+                NGUITools.SetActive(progressIndicator.gameObject, false);
+            }
+
+            if (connectFBButton != null) {
+                NGUITools.SetActive(connectFBButton.gameObject, true);
+            }
+            if (connectNorsalinButton != null) {
+                NGUITools.SetActive(connectNorsalinButton.gameObject, true);
+            }
         }
     }
 

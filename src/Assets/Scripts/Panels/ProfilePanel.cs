@@ -191,7 +191,7 @@ public class ProfilePanel : BasicPanel {
 		if (levelLabel != null)
 			levelLabel.text = level.ToString();
 		
-		if (level < GameConfig.xpLevels.Count)
+		if (level + 1 < GameConfig.xpLevels.Count)
 		{
 			if (levelNameLabel != null)
 				levelNameLabel.text = GameConfig.xpLevels[level].Value;
@@ -315,17 +315,14 @@ public class ProfilePanel : BasicPanel {
 		if (userToView == null)
 			return;
 		
-		// if request success -> show needed one
-		if (result == 1)
-		{
-			bool isBuddy = BuddyList.Instance.IsMyBuddy(userToView.FbID);
+		// show needed one (a failed request leaves the buddy list as it was, so the user can try again)
+		bool isBuddy = BuddyList.Instance.IsMyBuddy(userToView.FbID);
 
-			if (addBuddyButton != null)
-				NGUITools.SetActive(addBuddyButton.gameObject, !isBuddy);
-			
-			if (removeBuddyButton != null)
-				NGUITools.SetActive(removeBuddyButton.gameObject, isBuddy);
-		}
+		if (addBuddyButton != null)
+			NGUITools.SetActive(addBuddyButton.gameObject, !isBuddy);
+		
+		if (removeBuddyButton != null)
+			NGUITools.SetActive(removeBuddyButton.gameObject, isBuddy);
 	}
 	
 	private void OnClickClose()

@@ -54,6 +54,8 @@ public class GiftsTab : BasicProfileTab
 	
 	protected override void OnDestroy()
 	{
+		GiftsList.Instance.onUpdate -= this.UpdateView;
+		
 		int count = _tiles.Count;
 		for (int i = 0; i < count; i++)
 		{

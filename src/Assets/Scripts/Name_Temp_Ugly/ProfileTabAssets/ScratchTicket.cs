@@ -54,6 +54,7 @@ public class ScratchTicket : MonoBehaviour {
 	void OnDestroy()
 	{
 		Destroy(_brushInst);
+		Destroy(_stencilTex);
 		
 		_stencilTex = null;
 		_brushTex = null;
@@ -115,7 +116,7 @@ public class ScratchTicket : MonoBehaviour {
 		stencilTex.ReadPixels(new Rect(0.0f, 0.0f, stencilTexWidth, stencilTexHeight), 0, 0, true);
 		stencilTex.Apply();
 		RenderTexture.active = null;
-		tObj.Release();
+		RenderTexture.ReleaseTemporary(tObj);
 	}
 	
 	private void OnPress(bool isPressed)

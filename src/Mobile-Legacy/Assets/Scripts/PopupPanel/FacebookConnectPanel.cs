@@ -22,7 +22,7 @@ public class FacebookConnectPanel : BasicPanel
 	{
 		if(messageLabel != null)
 		{
-			messageLabel.text = "To use this feature you must log in with Facebook!";
+			messageLabel.text = _message;
 		}
 	}
 	

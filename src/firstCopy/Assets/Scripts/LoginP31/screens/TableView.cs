@@ -83,7 +83,7 @@ public class TableView : MonoBehaviour
 
 		set
 		{
-			if (_data != null && !_data.Equals(value))
+			if (_data != null)
 			{
 				RemoveSubsriptions();
 			}

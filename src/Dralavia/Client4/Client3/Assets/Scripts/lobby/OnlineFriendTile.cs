@@ -33,6 +33,7 @@ public class OnlineFriendTile : MonoBehaviour {
 	
 	private void OnDestroy()
 	{
+		BackendController.Instance.onModifyBuddyResponse -= OnModifyBuddyResponse;
 		if (avatar != null)
 		{
 			avatar.imageURL = string.Empty;
