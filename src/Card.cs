@@ -13,7 +13,7 @@ public class BaseCardView : MonoBehaviour
         get { return _data; }
         set
         {
-            if (_data != null && !_data.Equals(value))
+            if (_data != null)
             {
                 _data.onUpdate -= UpdateView;
             }
@@ -53,8 +53,8 @@ public class BaseCardView : MonoBehaviour
                 }
                 else
                 {
-                    uiSprite.alpha = 0.3f;
                     uiSprite.color = Color.grey;
+                    uiSprite.alpha = 0.3f;
                 }
             }
             else

@@ -16,7 +16,7 @@ public class ChipsPileView : MonoBehaviour
 	{
 		get {return _data;}
 		set {
-			if(_data != null && !_data.Equals(value)) {
+			if(_data != null) {
 				_data.onUpdate -= UpdateView;
 			}
 

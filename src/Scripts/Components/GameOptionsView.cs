@@ -162,6 +162,7 @@ public class GameOptionsView : MonoBehaviour
 
 		if (raiseSlider != null) {
 			raiseSlider.sliderValue = 0;
+			OnSliderChange();
 			Invoke ("OnSliderChange", 0.5f);
 		}
 

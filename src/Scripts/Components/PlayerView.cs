@@ -14,7 +14,7 @@ public class PlayerView : MonoBehaviour
 		get {return _data;}
 		set {
 
-			if(_data != null && !_data.Equals(value)) 
+			if(_data != null) 
 			{
 				_data.onUpdateChips -= OnUpdateChips;
 			}

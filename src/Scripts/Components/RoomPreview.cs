@@ -18,6 +18,7 @@ public class RoomPreview:MonoBehaviour
 			if(_data != null)
 			{
 				_data.onUpdate -= UpdateView;
+				_data.onPlayersCountUpdate -= OnPlayersCountUpdate;
 			}
 			_data = value;
 			UpdateView();

@@ -63,6 +63,7 @@ public class Avatar : UnityEngine.MonoBehaviour
 	{
 		if (!String.IsNullOrEmpty(_imageURL))
 		{
+			string url = _imageURL;
 			UnityEngine.WWW loadingImage = null;
 
 			try
@@ -78,7 +79,7 @@ public class Avatar : UnityEngine.MonoBehaviour
 			{
 				yield return loadingImage;
 
-				if (loadingImage.error == null)
+				if (loadingImage.error == null && url == _imageURL)
 				{
 					TextureLoadManager manager = TextureLoadManager.FindTextureLoadManager();
 					TextureLoadManager.TextureUnwrapper unwrapper = manager.CreateTextureUnwrapper(loadingImage);

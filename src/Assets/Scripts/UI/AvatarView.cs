@@ -85,7 +85,7 @@ public class AvatarView : UnityEngine.MonoBehaviour
 			{
 				yield return loadingImage;
 
-				if (loadingImage.error == null)
+				if (loadingImage.error == null && url == _imageURL)
 				{
 					TextureLoadManager manager = TextureLoadManager.FindTextureLoadManager();
 					TextureLoadManager.TextureUnwrapper unwrapper = manager.CreateTextureUnwrapper(loadingImage);

@@ -18,6 +18,7 @@ public class ColumnHeader : UnityEngine.MonoBehaviour
 		{
 			_direction = value;
 
+			_selected = false; // so that Selected shows the direction set here instead of turning it
 			Selected = true;
 		}
 	}

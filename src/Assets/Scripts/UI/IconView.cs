@@ -62,7 +62,7 @@ public class IconView : UnityEngine.MonoBehaviour
 			{
 				yield return loadingImage;
 
-				if (loadingImage.error == null)
+				if (loadingImage.error == null && url == _imageURL)
 				{
 					TextureLoadManager manager = TextureLoadManager.FindTextureLoadManager();
 					TextureLoadManager.TextureUnwrapper unwrapper = manager.CreateTextureUnwrapper(loadingImage);

@@ -39,7 +39,7 @@ public class SitView : MonoBehaviour
 		get{return _data;}
         set
         {
-			if(_data != null && !_data.Equals(value))
+			if(_data != null)
 			{
 				_data.onLastAction -= OnLastAction;
 			}
@@ -70,7 +70,7 @@ public class SitView : MonoBehaviour
 	
 	void OnDestroy()
 	{
-		CancelInvoke("OnHideAction");
+		CancelInvoke("OnHideGameAction");
 		CancelInvoke("ShowNextReward");
 		
 		this._rewardsQueue = null;
@@ -104,7 +104,7 @@ public class SitView : MonoBehaviour
 		if(_data == null)
 			return;
 		
-		CancelInvoke("OnHideAction");
+		CancelInvoke("OnHideGameAction");
 		if(action == string.Empty)
 		{
 			OnHideGameAction();
