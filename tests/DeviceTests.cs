@@ -5,7 +5,6 @@ using Xunit;
 
 public class DeviceTests
 {
-	// job 25
 	[Fact]
 	public void MoreGamesListsTheMakersGamesEachOpeningItsStorePage()
 	{
@@ -23,7 +22,6 @@ public class DeviceTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// job 27
 	[Fact]
 	public void PicturesAreLoadedByUrlAndAMissingOneKeepsTheDefault()
 	{
@@ -42,7 +40,6 @@ public class DeviceTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// job 28
 	[Fact]
 	public void CursorFollowsThePointerAndMemoryIsCollectedEvery30Frames()
 	{

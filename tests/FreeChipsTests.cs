@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// jobs 14 to 16: free chips, the hourly lottery, the jackpot winner
+// free chips, the hourly lottery, the jackpot winner
 public class FreeChipsTests
 {
 	static string Push(string json)
@@ -93,7 +93,6 @@ public class FreeChipsTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// job 15
 	[Fact]
 	public void HourlyLotterySafeIsPickedAndTheCreditsAreWon()
 	{
@@ -111,7 +110,6 @@ public class FreeChipsTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// job 16
 	[Fact]
 	public void JackpotWinnerIsShownTenSecondsLater()
 	{

@@ -15,7 +15,6 @@ public class HandRankingTests
 		return hand.Cards.Select(c => c.Value).ToArray();
 	}
 
-	// job 26
 	[Fact]
 	public void TheTablesWinnerIsAnnouncedWithTheHandNamed()
 	{

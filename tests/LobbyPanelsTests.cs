@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// jobs 17 to 21: leaderboard, online friends, change server, settings, buy chips; and the rules they rest on
+// leaderboard, online friends, change server, settings, buy chips; and the rules they rest on
 public class LobbyPanelsTests
 {
 	const string Servers = "MainLobby/serversPanel/grid/serverTile(Clone)";
@@ -14,7 +14,6 @@ public class LobbyPanelsTests
 		return index == 0 ? path : path + "#" + index;
 	}
 
-	// job 17
 	[Fact]
 	public void LeaderboardShowsFriendsWorldAndCountryTops()
 	{
@@ -39,7 +38,7 @@ public class LobbyPanelsTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// job 18: buddies come with the Facebook login; Vito sits at Royal Casino on Las Vegas
+	// buddies come with the Facebook login; Vito sits at Royal Casino on Las Vegas
 	[Fact]
 	public void OnlineFriendsAreListedWithTheirServerRemovedAndJoinedAtTheirTable()
 	{
@@ -62,7 +61,6 @@ public class LobbyPanelsTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// job 19
 	[Fact]
 	public void AnotherServerReconnectsThroughTheLoginTheSameOneSaysSo()
 	{
@@ -82,7 +80,6 @@ public class LobbyPanelsTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// job 20
 	[Fact]
 	public void SettingsOpenTheirServicesToggleSoundAndVibrationAndLogInWithFacebook()
 	{
@@ -112,7 +109,7 @@ public class LobbyPanelsTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// job 21: the billing stand-in answers unpaid
+	// the billing stand-in answers unpaid
 	[Fact]
 	public void BuyChipsListsPackagesWithPricesAndAnUnpaidPurchaseIsRefused()
 	{

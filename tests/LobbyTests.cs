@@ -78,9 +78,9 @@ public class LobbyTests
 		Assert.Contains(room.Name, new[] { "Little Italy", "Speakeasy", "Brooklyn" });
 		Assert.Equal(55000 - room.MaxBuyIn, UserList.Instance.MyProfile.Points);
 		string screen = Game.Screen;
-		string sit = Regex.Match(screen, "(GameRoom/tableView/sits\\d/playerView/)nameLabel  \"Rick\"").Groups[1].Value;
-		Assert.NotEqual(string.Empty, sit);
-		Assert.Contains(sit + "chipsLabel  \"$" + Utility.NumberFormatRound(room.MaxBuyIn) + "\"", screen);
+		string playerView = Regex.Match(screen, "(GameRoom/tableView/sits\\d/playerView/)nameLabel  \"Rick\"").Groups[1].Value;
+		Assert.NotEqual(string.Empty, playerView);
+		Assert.Contains(playerView + "chipsLabel  \"$" + Utility.NumberFormatRound(room.MaxBuyIn) + "\"", screen);
 		Assert.Equal(new[] { "MainLobby" }, GameParams.Instance.NavigationPath);
 		Assert.Empty(Engine.Exceptions);
 	}

@@ -4,7 +4,6 @@ using Xunit;
 
 public class MessagesTests
 {
-	// job 22
 	[Fact]
 	public void AdminMessageIsShownAndALostConnectionLeadsBackThroughTheLogin()
 	{
@@ -39,7 +38,7 @@ public class MessagesTests
 		Assert.Null(SmartFox.Connection);
 	}
 
-	// issue 6's rule: a panel with a transition stays until the transition has played back, then closes
+	// a panel with a transition stays until the transition has played back, then closes
 	[Fact]
 	public void PanelClosesOnlyWhenItsTransitionHasPlayedBack()
 	{
@@ -60,7 +59,6 @@ public class MessagesTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// job 23
 	[Fact]
 	public void BackKeyReturnsToThePreviousSceneAndFromATableLeavesTheRoom()
 	{
@@ -93,7 +91,6 @@ public class MessagesTests
 		Assert.Contains("quit", Engine.DeviceLog);
 	}
 
-	// job 24
 	[Fact]
 	public void GuestsAreAskedToConnectWithFacebookAndFacebookUsersGetTheInviteDialog()
 	{

@@ -32,10 +32,10 @@ public class TableSocialTests
 	public void OnlyTheTablesRoomAndItsPlayersReachTheChat()
 	{
 		Table.Sit();
-		int player = Table.Data.Players[Table.Other].UserId;
-		SFSEvent.onPublicMessage("Another room", new User(player, "x"), Table.Room + 1);
-		SFSEvent.onPublicMessage("A watcher", new User(player + 1000, "y"), Table.Room);
-		SFSEvent.onPublicMessage("  ", new User(player, "x"), Table.Room);
+		int userId = Table.Data.Players[Table.Other].UserId;
+		SFSEvent.onPublicMessage("Another room", new User(userId, "x"), Table.Room + 1);
+		SFSEvent.onPublicMessage("A watcher", new User(userId + 1000, "y"), Table.Room);
+		SFSEvent.onPublicMessage("  ", new User(userId, "x"), Table.Room);
 		Game.Do("wait 1");
 		Assert.Empty(Table.Data.ChatData.Messages);
 		Assert.DoesNotContain("chatBubble", Game.AllCopies);

@@ -52,11 +52,11 @@ public class TableTests
 		Table.Sit();
 		int free = Enumerable.Range(0, Table.Data.RoomData.MaxPlayers).First(s => !Table.Data.Players.ContainsKey(s));
 		Game.Do("send GameRoom OnClickStandUp", "send " + Table.Seat(free) + " OnPlayClick");
-		string panel = Game.AllCopies;
+		string screen = Game.AllCopies;
 		double balance = UserList.Instance.MyProfile.Points;
-		Assert.Contains("GameRoom/buyinPanel/balanceLabel  \"$" + Utility.NumberFormat(balance) + "\"", panel);
-		Assert.Contains("GameRoom/buyinPanel/minBuyinLabel  \"$" + Utility.NumberFormat(Table.Data.RoomData.MinBuyIn, 0) + "\"", panel);
-		Assert.Contains("GameRoom/buyinPanel/maxBuyinLabel  \"$" + Utility.NumberFormat(Table.Data.RoomData.MaxBuyIn, 0) + "\"", panel);
+		Assert.Contains("GameRoom/buyinPanel/balanceLabel  \"$" + Utility.NumberFormat(balance) + "\"", screen);
+		Assert.Contains("GameRoom/buyinPanel/minBuyinLabel  \"$" + Utility.NumberFormat(Table.Data.RoomData.MinBuyIn, 0) + "\"", screen);
+		Assert.Contains("GameRoom/buyinPanel/maxBuyinLabel  \"$" + Utility.NumberFormat(Table.Data.RoomData.MaxBuyIn, 0) + "\"", screen);
 
 		Game.Do("slide GameRoom/buyinPanel/amountSlider 0", "send GameRoom/buyinPanel OnClickBuyin");
 		Assert.Equal(free, Table.Data.MyPlayer().Sit);
@@ -281,7 +281,7 @@ public class TableTests
 		Table.Sit();
 		Table.Str("dealHoles%{0}%{1}%14%1%13%1%{2}", "markTurn%{0}%{1}", "callOption%{0}%100");
 		Assert.Contains(Options, Game.AllCopies);
-		Game.Do("wait " + (Table.Data.RoomData.FastRoom == 1 ? 10 : 15));
+		Game.Do("wait " + (Table.Data.RoomData.FastRoom == GameConfig.ROOM_SPEED_FAST ? 10 : 15));
 		Assert.DoesNotContain(Options, Game.AllCopies);
 		Assert.DoesNotContain("GameRoom/tableView/turnTimer  (TurnTimerView)", Game.AllCopies);
 	}
