@@ -80,19 +80,19 @@ namespace BackendStandIn
 		// a size x size RGB PNG: a disc on a background, colours taken from the seed
 		private static byte[] Png(string seed, int size)
 		{
-			byte[] c = MD5.HashData(Encoding.UTF8.GetBytes(seed));
+			byte[] colors = MD5.HashData(Encoding.UTF8.GetBytes(seed));
 			byte[] raw = new byte[size * (size * 3 + 1)];
-			float r = size / 2f;
+			float radius = size / 2f;
 			for (int y = 0; y < size; y++)
 			{
 				int row = y * (size * 3 + 1);
 				for (int x = 0; x < size; x++)
 				{
-					float dx = x + 0.5f - r, dy = y + 0.5f - r;
-					int o = (dx * dx + dy * dy < r * r * 0.5f) ? 3 : 0;
-					raw[row + 1 + x * 3] = c[o];
-					raw[row + 2 + x * 3] = c[o + 1];
-					raw[row + 3 + x * 3] = c[o + 2];
+					float dx = x + 0.5f - radius, dy = y + 0.5f - radius;
+					int o = (dx * dx + dy * dy < radius * radius * 0.5f) ? 3 : 0;
+					raw[row + 1 + x * 3] = colors[o];
+					raw[row + 2 + x * 3] = colors[o + 1];
+					raw[row + 3 + x * 3] = colors[o + 2];
 				}
 			}
 

@@ -29,7 +29,7 @@ public static class GoogleIAB
 {
 	private static string _publicKey;
 	private static bool _paid;
-	private static int _orders;
+	private static int _orderCount;
 	private static readonly Dictionary<string, GooglePurchase> _owned = new Dictionary<string, GooglePurchase>();
 
 	// stub-only: whether the device's purchases are paid (default false)
@@ -70,8 +70,8 @@ public static class GoogleIAB
 			return;
 		}
 
-		_orders++;
-		string orderId = "GPA.3301-2015-0714-" + _orders.ToString("00000");
+		_orderCount++;
+		string orderId = "GPA.3301-2015-0714-" + _orderCount.ToString("00000");
 		GooglePurchase purchase = new GooglePurchase { productId = sku, orderId = orderId };
 		purchase.originalJson = JsonSerializer.Serialize(new { orderId = orderId, productId = sku });
 		purchase.signature = BackendServer.PurchaseSignature(_publicKey, purchase.originalJson);

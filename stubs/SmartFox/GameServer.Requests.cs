@@ -59,8 +59,8 @@ namespace SmartFoxStandIn
 					Send(user, TopPlayers((int)p.GetNumber("min"), (int)p.GetNumber("max")));
 					break;
 				case "br":
-					string[] name = p.GetString("username").Split('_');   // firstName_playerId_0
-					string playerId = name[name.Length - 2];
+					string[] nameParts = p.GetString("username").Split('_');   // firstName_playerId_0
+					string playerId = nameParts[nameParts.Length - 2];
 					ServerUser buddy = _users.FirstOrDefault(u => u.Player != null && u.Player.Id == playerId || u.FbId == playerId);
 					Str(user, "friendsroom", roomId, buddy != null && buddy.Room != null && !buddy.Room.IsLobby ? buddy.Room.Id : -1);
 					break;
@@ -295,13 +295,13 @@ namespace SmartFoxStandIn
 			}
 		}
 
-		private static void NoteSeat(ServerRoom room, string[] f, int sit, int bet, int chips)
+		private static void NoteSeat(ServerRoom room, string[] f, int sitField, int betField, int chipsField)
 		{
-			if (f.Length <= chips) return;
-			Seat s = SeatAt(room, f[sit]);
+			if (f.Length <= chipsField) return;
+			Seat s = SeatAt(room, f[sitField]);
 			if (s == null) return;
-			if (bet >= 0) s.Bet = ServerRoom.Num(f[bet]);
-			s.Chips = ServerRoom.Num(f[chips]);
+			if (betField >= 0) s.Bet = ServerRoom.Num(f[betField]);
+			s.Chips = ServerRoom.Num(f[chipsField]);
 		}
 
 		private static Seat SeatAt(ServerRoom room, string field)

@@ -337,8 +337,7 @@ namespace UnityEngine
 			}
 			try
 			{
-				object result = chosen.Invoke(target, args);
-				IEnumerator routine = result as IEnumerator;
+				IEnumerator routine = chosen.Invoke(target, args) as IEnumerator;
 				MonoBehaviour mb = target as MonoBehaviour;
 				if (routine != null && mb != null)
 					mb.StartCoroutine(routine);

@@ -117,11 +117,11 @@ namespace UnityEngine
 			{
 				if (c is Transform)
 					continue;
-				Component cc = copy.AddComponentQuietly(c.GetType());
+				Component componentCopy = copy.AddComponentQuietly(c.GetType());
 				Behaviour b = c as Behaviour;
 				if (b != null)
-					((Behaviour)cc)._enabled = b._enabled;
-				map[c] = cc;
+					((Behaviour)componentCopy)._enabled = b._enabled;
+				map[c] = componentCopy;
 			}
 			foreach (Transform child in source.transform._children)
 			{
@@ -167,12 +167,12 @@ namespace UnityEngine
 			}
 			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
 			{
-				Type et = type.GetGenericArguments()[0];
+				Type elementType = type.GetGenericArguments()[0];
 				IList copy = (IList)Activator.CreateInstance(type);
 				foreach (object element in (IList)value)
 				{
 					object item;
-					TryCopyValue(element, et, map, out item);
+					TryCopyValue(element, elementType, map, out item);
 					copy.Add(item);
 				}
 				result = copy;
