@@ -35,25 +35,25 @@ public class AutoOptionsView : MonoBehaviour
         }
         _stopHandling = true;
         var aOptions = _myPlayer.AutoOptions;
-        if (foldCbx != null && foldCbx.isChecked != (aOptions[0] == "1"))
+        if (foldCbx != null && foldCbx.isChecked != (aOptions[GameConfig.GA_AUTO_OPTION_FOLD] == "1"))
         {
-            foldCbx.isChecked = aOptions[0] == "1";
+            foldCbx.isChecked = aOptions[GameConfig.GA_AUTO_OPTION_FOLD] == "1";
         }
-        if (checkCbx != null && checkCbx.isChecked != (aOptions[1] == "1"))
+        if (checkCbx != null && checkCbx.isChecked != (aOptions[GameConfig.GA_AUTO_OPTION_CHECK] == "1"))
         {
-            checkCbx.isChecked = aOptions[1] == "1";
+            checkCbx.isChecked = aOptions[GameConfig.GA_AUTO_OPTION_CHECK] == "1";
         }
-        if (checkFoldCbx != null && checkFoldCbx.isChecked != (aOptions[2] == "1"))
+        if (checkFoldCbx != null && checkFoldCbx.isChecked != (aOptions[GameConfig.GA_AUTO_OPTION_CHK_FLD] == "1"))
         {
-            checkFoldCbx.isChecked = aOptions[2] == "1";
+            checkFoldCbx.isChecked = aOptions[GameConfig.GA_AUTO_OPTION_CHK_FLD] == "1";
         }
-        if (callAnyCbx != null && callAnyCbx.isChecked != (aOptions[3] == "1"))
+        if (callAnyCbx != null && callAnyCbx.isChecked != (aOptions[GameConfig.GA_AUTO_OPTION_CALL_ANY] == "1"))
         {
-            callAnyCbx.isChecked = aOptions[3] == "1";
+            callAnyCbx.isChecked = aOptions[GameConfig.GA_AUTO_OPTION_CALL_ANY] == "1";
         }
-        if (allInCbx != null && allInCbx.isChecked != (aOptions[4] == "1"))
+        if (allInCbx != null && allInCbx.isChecked != (aOptions[GameConfig.GA_AUTO_OPTION_ALL_IN] == "1"))
         {
-            allInCbx.isChecked = aOptions[4] == "1";
+            allInCbx.isChecked = aOptions[GameConfig.GA_AUTO_OPTION_ALL_IN] == "1";
         }
         _stopHandling = false;
     }
@@ -69,23 +69,23 @@ public class AutoOptionsView : MonoBehaviour
         var index = -1;
         if (checkbox.Equals(foldCbx))
         {
-            index = 0;
+            index = GameConfig.GA_AUTO_OPTION_FOLD;
         }
         else if (checkbox.Equals(checkCbx))
         {
-            index = 1;
+            index = GameConfig.GA_AUTO_OPTION_CHECK;
         }
         else if (checkbox.Equals(checkFoldCbx))
         {
-            index = 2;
+            index = GameConfig.GA_AUTO_OPTION_CHK_FLD;
         }
         else if (checkbox.Equals(callAnyCbx))
         {
-            index = 3;
+            index = GameConfig.GA_AUTO_OPTION_CALL_ANY;
         }
         else if (checkbox.Equals(allInCbx))
         {
-            index = 4;
+            index = GameConfig.GA_AUTO_OPTION_ALL_IN;
         }
         if (_myPlayer != null)
         {

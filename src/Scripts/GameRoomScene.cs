@@ -255,14 +255,14 @@ public class GameRoomScene : BasicScene
 				NGUITools.SetActive (tableInfoBar, true);
 			}
 			
-			if (options.ContainsKey(6)) {
+			if (options.ContainsKey(GameConfig.GA_OPTION_REBUY)) {
 				if (buyinPanel != null) {
 					buyinPanel.ActionType = "rebuy";
 					buyinPanel.Data = _tableData.RoomData;
 					buyinPanel.SitNumber = player.Sit;
 					NGUITools.SetActive(buyinPanel.gameObject, true);
 				}
-			} else if (options.ContainsKey(7)) {
+			} else if (options.ContainsKey(GameConfig.GA_OPTION_BUY_CHIPS)) {
 				ShowLowBalancePanel();
 			}
 		} else {

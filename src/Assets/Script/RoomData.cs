@@ -87,7 +87,7 @@ public class RoomData : IDestroyable {
 	}
 	
 	public string FormatedSpeed() {
-		return _fastRoom == 1 ? "Fast" : "Normal";
+		return _fastRoom == GameConfig.ROOM_SPEED_FAST ? "Fast" : "Normal";
 	}
 	
 	/*
@@ -137,7 +137,7 @@ public class RoomData : IDestroyable {
 			PlayerData p = new PlayerData();
 			
 			p.SetData(f);
-			p.IsFastTable = (_fastRoom == 1);
+			p.IsFastTable = (_fastRoom == GameConfig.ROOM_SPEED_FAST);
 			
 			if(!_players.ContainsKey(p.Sit)) _players.Add(p.Sit, p);
 			else _players[p.Sit] = p;

@@ -481,7 +481,7 @@ public class BackendController : MonoBehaviour
 				
 				XmlNode countryTop = XmlUtil.GetSingleNode(rootNode, "./countryTop");
 				
-				LeaderboardList.Instance.DeserializeTopPlayers(countryTop, 2);	
+				LeaderboardList.Instance.DeserializeTopPlayers(countryTop, LeaderboardList.TYPE_COUNTRY);	
 			}
 			catch (System.Exception ex) 
 			{
@@ -537,7 +537,7 @@ public class BackendController : MonoBehaviour
 				
 				XmlNode friendsTop = XmlUtil.GetSingleNode(rootNode, "./friendsTop");
 				
-				LeaderboardList.Instance.DeserializeTopPlayers(friendsTop, 0);					
+				LeaderboardList.Instance.DeserializeTopPlayers(friendsTop, LeaderboardList.TYPE_FRIENDS);					
 			}
 			catch (System.Exception ex) 
 			{

@@ -59,7 +59,7 @@ public class SmallLobby2 : BasicScene
             {
                 if (widget.name == "Label" && widget is UILabel)
                 {
-                    (widget as UILabel).text = roomSpeed == 0 ? "Normal" : "Fast";
+                    (widget as UILabel).text = roomSpeed == GameConfig.ROOM_SPEED_NORMAL ? "Normal" : "Fast";
                 }
             }
         }
@@ -283,9 +283,9 @@ public class SmallLobby2 : BasicScene
     void OnClickRoomSpeed()
     {
         int speed = (int) GameParams.Instance.GetPreference("room_speed");
-        speed = speed == 0 ? 1 : 0;
+        speed = speed == GameConfig.ROOM_SPEED_NORMAL ? GameConfig.ROOM_SPEED_FAST : GameConfig.ROOM_SPEED_NORMAL;
         var roomSpeedLabel = roomSpeedButton.gameObject.GetComponentInChildren<UILabel>();
-        if (roomSpeedLabel != null) roomSpeedLabel.text = speed == 0 ? "Normal" : "Fast";
+        if (roomSpeedLabel != null) roomSpeedLabel.text = speed == GameConfig.ROOM_SPEED_NORMAL ? "Normal" : "Fast";
         GameParams.Instance.SetPreference("room_speed", speed);
         if (_sceneInited) OnRoomListUpdate();
     }

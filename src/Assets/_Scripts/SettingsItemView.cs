@@ -33,11 +33,11 @@ public class SettingsItemView : MonoBehaviour
 		if(nameLabel != null)
 		{
 			string prefix = string.Empty;
-			if(_type == 4)
+			if(_type == GameConfig.SETTINGS_TYPE_SOUND)
 			{
 				prefix = GameParams.Instance.GetPreference("sounds").ToString() == "1" ? " On" : " Off";
 			}
-			else if(_type == 6)
+			else if(_type == GameConfig.SETTINGS_TYPE_VIBRATE)
 			{
 				prefix = GameParams.Instance.GetPreference("vibration").ToString() == "1" ? " On" : " Off";
 			}

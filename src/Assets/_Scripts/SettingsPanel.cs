@@ -59,21 +59,21 @@ public class SettingsPanel : BasicBar
 		
 		
 		IList<int> settings = new List<int>();
-		settings.Add(0);
-		settings.Add(1);
-		settings.Add(2);
+		settings.Add(GameConfig.SETTINGS_TYPE_GAMES);
+		settings.Add(GameConfig.SETTINGS_TYPE_FEEDBACK);
+		settings.Add(GameConfig.SETTINGS_TYPE_RATE_US);
 		if(GameParams.Instance.IsFBUser())
 		{
-			settings.Add(3);
+			settings.Add(GameConfig.SETTINGS_TYPE_LIKE_US);
 		}
 		else
 		{
-			settings.Add(5);
+			settings.Add(GameConfig.SETTINGS_TYPE_FACEBOOK);
 		}
-		settings.Add(4);
+		settings.Add(GameConfig.SETTINGS_TYPE_SOUND);
 		if(SystemInfo.supportsVibration)
 		{
-			settings.Add(6);
+			settings.Add(GameConfig.SETTINGS_TYPE_VIBRATE);
 		}
 		
 		for(int i = 0; i < settings.Count; i++)
@@ -142,7 +142,7 @@ public class SettingsPanel : BasicBar
 		
 		switch(item.Type)
 		{
-			case 1:
+			case GameConfig.SETTINGS_TYPE_FEEDBACK:
 				
 				// send email
 				string subject = "Mobile App feedback from ";
@@ -157,7 +157,7 @@ public class SettingsPanel : BasicBar
 				
 				break;
 				
-			case 2:
+			case GameConfig.SETTINGS_TYPE_RATE_US:
 
 				// rate managment
 				string ratetitle = "Do you like Poker Mafia?";
@@ -166,14 +166,14 @@ public class SettingsPanel : BasicBar
 				
 				break;
 				
-			case 3:
+			case GameConfig.SETTINGS_TYPE_LIKE_US:
 				
 				// like page
 				LikeUs("100000000000001");
 				
 				break;
 				
-			case 4:
+			case GameConfig.SETTINGS_TYPE_SOUND:
 				
 				// swap sounds
 				bool sounds = GameParams.Instance.GetPreference("sounds").ToString() == "1" ? true : false;
@@ -189,7 +189,7 @@ public class SettingsPanel : BasicBar
 				
 				break;
 				
-			case 5:
+			case GameConfig.SETTINGS_TYPE_FACEBOOK:
 				// logout
 				StoreController.Instance.IsSyncronized = false;
 				
@@ -199,7 +199,7 @@ public class SettingsPanel : BasicBar
 				
 				break;
 				
-			case 6:
+			case GameConfig.SETTINGS_TYPE_VIBRATE:
 				
 				// vibration
 				bool vibration = GameParams.Instance.GetPreference("vibration").ToString() == "1" ? true : false;
@@ -214,7 +214,7 @@ public class SettingsPanel : BasicBar
 				
 				break;
 			
-			case 0:
+			case GameConfig.SETTINGS_TYPE_GAMES:
 				
 				PromotionController.Instance.ShowGamesList();
 				

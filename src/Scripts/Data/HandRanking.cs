@@ -95,7 +95,7 @@ public class HandRanking : MonoBehaviour
 					
 					// 1 HI
 					// LO -> LO Combination
-					if (HiLo == 1 || (HiLo == 0 && hand.Rank == CCK_LO_COMBINATION))
+					if (HiLo == C_HI || (HiLo == C_LO && hand.Rank == CCK_LO_COMBINATION))
 					{
 						hands.Add(hand);
 					}
@@ -106,7 +106,7 @@ public class HandRanking : MonoBehaviour
                 HandData hand = new HandData(userCardCombinations[i]);
 				DetectCombination(hand, HiLo);
 				
-				if (HiLo == 1 || (HiLo == 0 && hand.Rank == CCK_LO_COMBINATION))
+				if (HiLo == C_HI || (HiLo == C_LO && hand.Rank == CCK_LO_COMBINATION))
 				{
 					hands.Add(hand);
 				}
@@ -206,7 +206,7 @@ public class HandRanking : MonoBehaviour
                 {
                     isStraight = true;
                 }
-                else if(cards[0].Value == CV_ACE && cards[1].Value == 5 && cards[2].Value == 4 && cards[3].Value == 3 && cards[4].Value == 2)
+                else if(cards[0].Value == CV_ACE && cards[1].Value == CV_5 && cards[2].Value == CV_4 && cards[3].Value == CV_3 && cards[4].Value == CV_2)
                 {
                     isStraight = true;
                     cards.Add(cards[0]);
@@ -229,11 +229,11 @@ public class HandRanking : MonoBehaviour
             }
             else if(HiLo == C_LO)
             {
-                if(cards[0].Value < 9)
+                if(cards[0].Value < CV_9)
                 {
                 	hand.Rank = CCK_LO_COMBINATION;	// Lo-Combination, ACE fails but win the rest
                 }
-                else if(cards[0].Value == CV_ACE && cards[1].Value < 9)
+                else if(cards[0].Value == CV_ACE && cards[1].Value < CV_9)
                 {
                 	hand.Rank = CCK_LO_COMBINATION;
                     cards.Add(cards[0]);
@@ -289,7 +289,7 @@ public class HandRanking : MonoBehaviour
 					ret = CC_LESS;
 					break;
 				}
-                else if(cardA.Value == cardA.Value)
+                else if(cardA.Value == cardB.Value)
                 {
                     if(cardA.Suit > cardB.Suit)
                     {
@@ -326,17 +326,17 @@ public class HandRanking : MonoBehaviour
 			
 			switch(hand.Rank)
 			{
-			    case 0: combination += ", " + CardValueToString(cards[0].Value) + " high"; break;
-			    case 1: combination += ", " + CardsPluralForm(cards[0]); break;
-			    case 2: combination += ", " + CardsPluralForm(cards[0]) + " and " + CardsPluralForm(cards[2]); break;
-			    case 3: combination += ", " + CardsPluralForm(cards[0]); break;
-			    case 4: combination += ", " + CardValueToString(cards[cards.Count - 1].Value) + " to " + CardValueToString(cards[0].Value); break;
-			    case 5: combination += ", " + CardValueToString(cards[0].Value) + " high"; break;
-			    case 6: combination += ", " + CardsPluralForm(cards[0]) + " full of " + CardsPluralForm(cards[3]); break;
-			    case 7: combination += ", " + CardsPluralForm(cards[0]); break;
-			    case 8: combination += ", " + CardValueToString(cards[0].Value) + " high"; break;
+			    case CCK_HIGH_CARD: combination += ", " + CardValueToString(cards[0].Value) + " high"; break;
+			    case CCK_ONE_PAIR: combination += ", " + CardsPluralForm(cards[0]); break;
+			    case CCK_TWO_PAIR: combination += ", " + CardsPluralForm(cards[0]) + " and " + CardsPluralForm(cards[2]); break;
+			    case CCK_3_OF_A_KIND: combination += ", " + CardsPluralForm(cards[0]); break;
+			    case CCK_STRAIGHT: combination += ", " + CardValueToString(cards[cards.Count - 1].Value) + " to " + CardValueToString(cards[0].Value); break;
+			    case CCK_FLUSH: combination += ", " + CardValueToString(cards[0].Value) + " high"; break;
+			    case CCK_FULL_HOUSE: combination += ", " + CardsPluralForm(cards[0]) + " full of " + CardsPluralForm(cards[3]); break;
+			    case CCK_4_OF_A_KIND: combination += ", " + CardsPluralForm(cards[0]); break;
+			    case CCK_STRAIGHT_FLUSH: combination += ", " + CardValueToString(cards[0].Value) + " high"; break;
 
-			    case 10: combination = cards[0].Value + "," + cards[1].Value + "," + cards[2].Value + "," + cards[3].Value + ","
+			    case CCK_LO_COMBINATION: combination = cards[0].Value + "," + cards[1].Value + "," + cards[2].Value + "," + cards[3].Value + ","
 				    + ((cards[4].Value == CV_ACE) ? "A" : cards[4].Value + ""); break;
 			}
 		}
@@ -347,7 +347,7 @@ public class HandRanking : MonoBehaviour
     private static string CardsPluralForm(Card data)
     {
         string cardsPluralForm = string.Empty;
-        if(data.Value != 6)
+        if(data.Value != CV_6)
             cardsPluralForm = CardValueToString(data.Value) + "s";
         else 
             cardsPluralForm = CardValueToString(data.Value) + "es";

@@ -233,7 +233,7 @@ public class TableData : IDestroyable {
                 //Создание файла об очередном сиденьи
                 PlayerData newData = new PlayerData();
                 newData.SetData(tmp);
-                newData.IsFastTable = _roomData != null && _roomData.FastRoom == 1;
+                newData.IsFastTable = _roomData != null && _roomData.FastRoom == GameConfig.ROOM_SPEED_FAST;
 
                 //Добавление информации о сиденьи в словарь
                 if (!_players.ContainsKey(newData.Sit)) _players.Add(newData.Sit, newData);
@@ -270,7 +270,7 @@ public class TableData : IDestroyable {
             //Создание файла об очередном линке
             PlayerData newData = new PlayerData();
             newData.SetData(tmp);
-            newData.IsFastTable = _roomData != null && _roomData.FastRoom == 1;
+            newData.IsFastTable = _roomData != null && _roomData.FastRoom == GameConfig.ROOM_SPEED_FAST;
 
             //Добавление информации о линке в словарь
             int sit = newData.Sit;
@@ -444,12 +444,12 @@ public class TableData : IDestroyable {
                                 }
                                 if (onSetGameOptions != null) {
                                     IDictionary<int, GameOptionData> dic = new Dictionary<int, GameOptionData>();
-                                    dic.Add(7, new GameOptionData(7));
+                                    dic.Add(GameConfig.GA_OPTION_BUY_CHIPS, new GameOptionData(GameConfig.GA_OPTION_BUY_CHIPS));
                                     onSetGameOptions(dic);
                                 }
                             } else if (onSetGameOptions != null) {
                                 IDictionary<int, GameOptionData> dic = new Dictionary<int, GameOptionData>();
-                                dic.Add(6, new GameOptionData(6));
+                                dic.Add(GameConfig.GA_OPTION_REBUY, new GameOptionData(GameConfig.GA_OPTION_REBUY));
                                 onSetGameOptions(dic);
                             }
                         }
@@ -550,7 +550,7 @@ public class TableData : IDestroyable {
         //Формирование новых банков
         for (int i = 0; i < cnt; i++) {
 
-            int potNum = 3 + i;
+            int potNum = GameConfig.POT_START_ID + i;
             if (_pots.ContainsKey(potNum)) {
                 pot = _pots[potNum];
                 pot.Amount = amounts[i];
@@ -677,11 +677,11 @@ public class TableData : IDestroyable {
                 playerData.Xp = level;
             }
 
-            if(onShowPlayerReward != null) onShowPlayerReward(new PlayerRewardData(1, points, sit));
+            if(onShowPlayerReward != null) onShowPlayerReward(new PlayerRewardData(PlayerRewardData.REWARD_TYPE_XP, points, sit));
 
             UserData user = UserList.Instance.GetUserData(uid);
             if (user != null) {
-                if(!user.Stats.ContainsKey(inx) && onShowPlayerReward != null) onShowPlayerReward(new PlayerRewardData(3, inx, sit));
+                if(!user.Stats.ContainsKey(inx) && onShowPlayerReward != null) onShowPlayerReward(new PlayerRewardData(PlayerRewardData.REWARD_TYPE_STATS, inx, sit));
                 user.UpdateStats(inx, newVote);
                 user.Xp = level;
             }
@@ -696,7 +696,7 @@ public class TableData : IDestroyable {
         
         if (onShowPlayerReward != null) {
             for (int i = 0; i < achData.AchievIds.Count; i++) {
-                onShowPlayerReward(new PlayerRewardData(2, achData.AchievIds[i], achData.SitNum, i));
+                onShowPlayerReward(new PlayerRewardData(PlayerRewardData.REWARD_TYPE_ACHIEV_UNLOCK, achData.AchievIds[i], achData.SitNum, i));
             }
         }
     }
@@ -822,22 +822,22 @@ public class TableData : IDestroyable {
                 double chips = my.Chips;
                 maxRaise = System.Math.Min(maxRaise, chips); //Если у линка не хватает фишек для рейза, то устанавливается его сумма
 
-                var option = amount > 0 ? new GameOptionData(1, amount) : new GameOptionData(2);
+                var option = amount > 0 ? new GameOptionData(GameConfig.GA_OPTION_CALL, amount) : new GameOptionData(GameConfig.GA_OPTION_CHECK);
 
-                if(opts[4] == "1"){
+                if(opts[GameConfig.GA_AUTO_OPTION_ALL_IN] == "1"){
                     SendGameAction("a", -1);
                     return;
-                } else if (option.Type == 1 && opts[3] == "1") {
+                } else if (option.Type == GameConfig.GA_OPTION_CALL && opts[GameConfig.GA_AUTO_OPTION_CALL_ANY] == "1") {
                     SendGameAction("c", amount);
                     return;
-                } else if (option.Type == 2) {
-                    if(opts[2] == "1" || opts[1] == "1") {
+                } else if (option.Type == GameConfig.GA_OPTION_CHECK) {
+                    if(opts[GameConfig.GA_AUTO_OPTION_CHK_FLD] == "1" || opts[GameConfig.GA_AUTO_OPTION_CHECK] == "1") {
                         SendGameAction("c", amount);
                         return;
                     }
                 }
 
-                if (opts[2] == "1" || opts[0] == "1") {
+                if (opts[GameConfig.GA_AUTO_OPTION_CHK_FLD] == "1" || opts[GameConfig.GA_AUTO_OPTION_FOLD] == "1") {
                     SendGameAction("f", -1);
                     return;
                 }
@@ -852,27 +852,27 @@ public class TableData : IDestroyable {
                     }
 
                     IDictionary<int, GameOptionData> dic = new Dictionary<int, GameOptionData>();
-                    dic.Add(0, new GameOptionData(0));
+                    dic.Add(GameConfig.GA_OPTION_FOLD, new GameOptionData(GameConfig.GA_OPTION_FOLD));
                     dic.Add(option.Type, option);
-                    dic.Add(3, new GameOptionData(3, minRaise, maxRaise, _roomData.BigBlind, betAmount));
-                    dic.Add(4, new GameOptionData(4, chips));
+                    dic.Add(GameConfig.GA_OPTION_RAISE, new GameOptionData(GameConfig.GA_OPTION_RAISE, minRaise, maxRaise, _roomData.BigBlind, betAmount));
+                    dic.Add(GameConfig.GA_OPTION_ALLIN, new GameOptionData(GameConfig.GA_OPTION_ALLIN, chips));
                     onSetGameOptions(dic);
                 }
                 break;
             case "callOption":
                 amount = double.Parse(fields[2], CultureInfo.InvariantCulture);
-                if (opts[3] == "1") {
+                if (opts[GameConfig.GA_AUTO_OPTION_CALL_ANY] == "1") {
                     SendGameAction("c", amount);
                     return;
-                } else if (opts[2] == "1" || opts[0] == "1") {
+                } else if (opts[GameConfig.GA_AUTO_OPTION_CHK_FLD] == "1" || opts[GameConfig.GA_AUTO_OPTION_FOLD] == "1") {
                     SendGameAction("f", -1);
                     return;
                 }
 
                 if (onSetGameOptions != null) {
                     IDictionary<int, GameOptionData> dic = new Dictionary<int, GameOptionData>();
-                    dic.Add(0, new GameOptionData(0));
-                    dic.Add(1, new GameOptionData(1, amount));
+                    dic.Add(GameConfig.GA_OPTION_FOLD, new GameOptionData(GameConfig.GA_OPTION_FOLD));
+                    dic.Add(GameConfig.GA_OPTION_CALL, new GameOptionData(GameConfig.GA_OPTION_CALL, amount));
                     onSetGameOptions(dic);
                 }
                 break;
@@ -980,7 +980,7 @@ public class TableData : IDestroyable {
                 foreach (KeyValuePair<int, PlayerData> kvp in _players) {
                     if (kvp.Value.UserId == userId) {
                         if (_chatData != null) {
-                            _chatData.AddMessage(new ChatMessage(message, kvp.Value.Name, 2));
+                            _chatData.AddMessage(new ChatMessage(message, kvp.Value.Name, ChatMessage.MESSAGE_TYPE_PLAYER));
                         }
                         onChatMessage(message, kvp.Key);
                         break;

@@ -35,7 +35,7 @@ public class LeaderboardPanel : BasicBar
 		}
 		else
 		{
-			if(_lbType ==2 || _lbType == 0)
+			if(_lbType == LeaderboardList.TYPE_COUNTRY || _lbType == LeaderboardList.TYPE_FRIENDS)
 			{
 			if(onFBConnectAlert != null) onFBConnectAlert("If you wish to see best players, you must connect with Facebook!");
 			

@@ -91,7 +91,7 @@ public class TableView : MonoBehaviour
 
 			if (_data != null && turnTimer != null)
 			{
-				turnTimer.TimeForTurn = _data.RoomData.FastRoom == 1 ? 11 : 16;
+				turnTimer.TimeForTurn = _data.RoomData.FastRoom == GameConfig.ROOM_SPEED_FAST ? GameConfig.TURN_TIME_FAST : GameConfig.TURN_TIME_NORMAL;
 			}
 			
 			UpdateView();
@@ -536,7 +536,7 @@ public class TableView : MonoBehaviour
                 if (newElem != null)
                 {
                     NGUITools.SetActive(newElem, true);
-					int potPositionNum = items.Key - 3;
+					int potPositionNum = items.Key - GameConfig.POT_START_ID;
 					if (potPositionNum >= 0 && potPositionNum < potPositions.Count)
 					{
 						newElem.transform.localPosition = potPositions[potPositionNum];
@@ -793,7 +793,7 @@ public class TableView : MonoBehaviour
 				    {
 				        chat.maxLineWidth = 200;
 				        chat.Duration = 4;
-				        chat.Message = sit.Data.Name + " won the " + (pot.Data.Index == 3 ? "main" : "side") + " pot" + (isDefault ? " by default" : (string.IsNullOrEmpty(_lastWinningHand) ? string.Empty : " with [17C406]" + _lastWinningHand)) + ".";
+				        chat.Message = sit.Data.Name + " won the " + (pot.Data.Index == GameConfig.POT_START_ID ? "main" : "side") + " pot" + (isDefault ? " by default" : (string.IsNullOrEmpty(_lastWinningHand) ? string.Empty : " with [17C406]" + _lastWinningHand)) + ".";
 				    }
                     Vector3 pos = dealer.gameObject.transform.localPosition;
                     newElem.transform.localPosition = pos;
@@ -837,7 +837,7 @@ public class TableView : MonoBehaviour
 		{
 			sits[data.SitNum].OnShowPlayerReward(data);
 
-			if (data.Type == 2 && this.audio != null && achievUnlockSound != null)
+			if (data.Type == PlayerRewardData.REWARD_TYPE_ACHIEV_UNLOCK && this.audio != null && achievUnlockSound != null)
 			{
 				this.audio.PlayOneShot(achievUnlockSound);
 			}

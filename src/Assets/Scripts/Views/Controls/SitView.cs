@@ -201,7 +201,7 @@ public class SitView : MonoBehaviour
 		_lastRewardMs = nowMs;
 		switch(data.Type)
 		{
-		case 1://Xp
+		case PlayerRewardData.REWARD_TYPE_XP:
 			
 			if(rewardXP != null)
 			{
@@ -218,7 +218,7 @@ public class SitView : MonoBehaviour
 			}
 			
 			break;
-		case 2://Achievment
+		case PlayerRewardData.REWARD_TYPE_ACHIEV_UNLOCK:
 			
 			if(rewardAchiev != null)
 			{
@@ -235,7 +235,7 @@ public class SitView : MonoBehaviour
 			}
 			
 			break;
-		case 3://Stats
+		case PlayerRewardData.REWARD_TYPE_STATS:
 			
 			if(rewardStats != null)
 			{
