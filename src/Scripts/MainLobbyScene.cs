@@ -92,7 +92,7 @@ public class MainLobbyScene : BasicScene {
 					UserData me = UserList.Instance.MyProfile;
 					if (me != null) {
 						string message = me.Name + ", " + randomMessages[symbolNum];
-						int eventNum = EtceteraAndroid.scheduleNotification(dailyBonus.TimeLeft * 60, "Daily Bonus", message, message, string.Empty, -1);
+						EtceteraAndroid.scheduleNotification(dailyBonus.TimeLeft * 60, "Daily Bonus", message, message, string.Empty, -1);
 					}
 				}
 				

@@ -34,8 +34,7 @@ public class ScratchTicketInfoBar : MonoBehaviour
 	
 		if(_prize == 0 && SmartFox.Connection != null && SmartFox.Connection.IsConnected())
 		{
-			System.DateTime ticketDate = GameParams.Instance.ScratchTicketTime;
-			System.TimeSpan sub = System.DateTime.Now.Subtract(ticketDate);
+			System.TimeSpan sub = System.DateTime.Now.Subtract(GameParams.Instance.ScratchTicketTime);
 			
 			if(progressBar != null)
 			{

@@ -132,8 +132,7 @@ public class ScratchTicketPanel : BasicPanel
 							sprite.alpha = 0;
 						}
 						
-						Vector3 cell = ticketPads[i].gameObject.transform.localPosition;
-						go.transform.localPosition = cell;
+						go.transform.localPosition = ticketPads[i].gameObject.transform.localPosition;
 					}
 				}
 			}

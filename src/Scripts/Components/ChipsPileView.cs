@@ -57,7 +57,7 @@ public class ChipsPileView : MonoBehaviour
 				Transform amountTransform = amountLabel.transform;
 
 				Vector3 amountScale = amountTransform.localScale;
-				Vector3 size = (Vector3)amountLabel.relativeSize;
+				Vector3 size = amountLabel.relativeSize;
 				size.x *= amountScale.x;
 				size.y *= amountScale.y;
 				size.x += backgroundSprite.border.x;

@@ -633,14 +633,14 @@ public class TableData : IDestroyable {
     public void OnTCards(SFSObject data) {
         if(data == null) return;
 
-        var it = (System.Collections.IEnumerator)data.Keys().GetEnumerator();
+        var it = data.Keys().GetEnumerator();
         while (it.MoveNext()) {
             var key = it.Current.ToString();
             var sfsCard = data.GetObj(key);
 
             var col = -1;
             var num = -1;
-            var cardDataIt = (System.Collections.IEnumerator)sfsCard.Keys().GetEnumerator();
+            var cardDataIt = sfsCard.Keys().GetEnumerator();
             while (cardDataIt.MoveNext()) {
                	var field = cardDataIt.Current.ToString();
                 var value = (int)sfsCard.GetNumber(field);

@@ -183,7 +183,7 @@ public class ProfilePanel : BasicPanel {
 		// club
 		if (clubNameLabel != null)
 		{
-			clubNameLabel.text = string.Format("Club: [{0}][{1}]", Utility.ColorToHex((Color32)_player.GetClubColor()), userToView.ClubName);
+			clubNameLabel.text = string.Format("Club: [{0}][{1}]", Utility.ColorToHex(_player.GetClubColor()), userToView.ClubName);
 		}
 		
 		// level

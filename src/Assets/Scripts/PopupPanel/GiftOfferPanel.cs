@@ -79,8 +79,7 @@ public class GiftOfferPanel : BasicPanel
 			obj.PutList("giverName", new List<string>(){_data.GiverName});
 
             System.Collections.ArrayList userIds = new System.Collections.ArrayList();
-            int roomId = GameParams.Instance.CurrentGameRoomId;
-            Room r = SmartFox.Connection.GetRoom(roomId);
+            Room r = SmartFox.Connection.GetRoom(GameParams.Instance.CurrentGameRoomId);
             if (r != null)
             {
                 Hashtable users = r.GetUserList();

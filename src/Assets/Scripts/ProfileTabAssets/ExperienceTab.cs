@@ -23,8 +23,7 @@ public class ExperienceTab : BasicProfileTab {
 		if (tmpScr != null)
 			tmpScr.Id = 0;
 	
-		IDictionary<int, KeyValuePair<int, string>> stats = GameConfig.xpStats;
-		foreach (KeyValuePair<int, KeyValuePair<int, string>> stat in stats)
+		foreach (KeyValuePair<int, KeyValuePair<int, string>> stat in GameConfig.xpStats)
 		{
 			if (stat.Key < 1 || stat.Key > 15)
 				continue;

@@ -97,8 +97,7 @@ public class GiftsTab : BasicProfileTab
 				continue;
 
 		
-			IDictionary<int, GiftData> items = categories[c].Items;
-			foreach(KeyValuePair<int, GiftData> pair in items)
+			foreach(KeyValuePair<int, GiftData> pair in categories[c].Items)
 			{
 				GameObject go = NGUITools.AddChild(grid.gameObject, giftTile.gameObject);
 				if (go != null)

@@ -71,8 +71,7 @@ public class RoomTypeSelector : UnityEngine.MonoBehaviour
 		UnityEngine.Vector3 moveTo = gridPanel.gameObject.transform.localPosition;
 		moveTo.x = _startX - idx*grid.cellWidth;
 		
-		UnityEngine.GameObject gridPanelObject = gridPanel.gameObject;
-		SpringPanel sp = SpringPanel.Begin(gridPanelObject, moveTo, 12f);
+		SpringPanel sp = SpringPanel.Begin(gridPanel.gameObject, moveTo, 12f);
 		sp.onFinished = onFinished;
 
 		_roomType = _types[idx];

@@ -97,8 +97,7 @@ public class TableViewList : TablesList
 			UnityEngine.Vector3 moveHome = tableViewPanel.gameObject.transform.localPosition;
 			moveHome.x = 0;
 
-			UnityEngine.GameObject panelObject = tableViewPanel.gameObject;
-			SpringPanel.Begin(panelObject, moveHome, 50f);
+			SpringPanel.Begin(tableViewPanel.gameObject, moveHome, 50f);
 		}
 	}
 
@@ -203,8 +202,7 @@ public class TableViewList : TablesList
 		UnityEngine.Vector3 moveToCenter = tableViewPanel.gameObject.transform.localPosition;
 		moveToCenter.x = -newIdx*tableViewGrid.cellWidth;
 
-		UnityEngine.GameObject panelObject = tableViewPanel.gameObject;
-		SpringPanel sp = SpringPanel.Begin(panelObject, moveToCenter, 10f);
+		SpringPanel sp = SpringPanel.Begin(tableViewPanel.gameObject, moveToCenter, 10f);
 		sp.onFinished = onFinished;
 	}
 }

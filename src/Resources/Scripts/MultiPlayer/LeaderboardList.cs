@@ -118,7 +118,7 @@ public class LeaderboardList : MonoBehaviour
         foreach (object key in keys)
         {
             string tmpKey = key.ToString();
-            SFSObject pData = (SFSObject)data.GetObj(tmpKey);
+            SFSObject pData = data.GetObj(tmpKey);
             LeaderboardData lData = new LeaderboardData(pData);
             int dataKey = int.Parse(tmpKey) + 1;
             lData.Range = dataKey;

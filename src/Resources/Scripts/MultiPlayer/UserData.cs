@@ -103,7 +103,7 @@ public class UserData : IDestroyable
         set
         {
             _name = value;
-            _shortName = (string.IsNullOrEmpty(_name)) ? string.Empty : _name.Split(' ')[0].ToString();
+            _shortName = (string.IsNullOrEmpty(_name)) ? string.Empty : _name.Split(' ')[0];
         }
     }
 
@@ -240,7 +240,7 @@ public class UserData : IDestroyable
 
         if (data.Get("stats") != null)
         {
-            SFSObject sObj = (SFSObject)data.GetObj("stats");
+            SFSObject sObj = data.GetObj("stats");
             ICollection keys = sObj.Keys();
             foreach (object key in keys)
             {

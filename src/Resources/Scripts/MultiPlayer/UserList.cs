@@ -78,7 +78,7 @@ public class UserList : MonoBehaviour
                 case "gp":
                     if (dataObj.Get("player") != null)
                     {
-                        SFSObject pObj = (SFSObject)dataObj.GetObj("player");
+                        SFSObject pObj = dataObj.GetObj("player");
                         if (pObj.Get("id") != null)
                         {
                             int uid = (int)pObj.GetNumber("id");

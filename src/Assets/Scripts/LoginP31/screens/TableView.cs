@@ -526,8 +526,7 @@ public class TableView : MonoBehaviour
 		this._betPiles.Clear();
 		
 		// Create chips pile for each pot, excluding updates
-		IDictionary<int, ChipsPileData> _pots = _data.Pots;
-		foreach (var items in _pots)
+		foreach (var items in _data.Pots)
 		{
 			if (!_potPiles.ContainsKey(items.Key) && chipsPile != null)
 			{
@@ -887,9 +886,7 @@ public class TableView : MonoBehaviour
                     start.z = GIFT_Z_ORDER;
                     tp.from = start;
 
-                    Vector3 pos = newElem.transform.localPosition;
-                    pos = start;
-                    newElem.transform.localPosition = pos;
+                    newElem.transform.localPosition = start;
                 }
 
                 if (to != null)

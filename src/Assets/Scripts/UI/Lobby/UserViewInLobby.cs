@@ -41,8 +41,7 @@ public class UserViewInLobby : UnityEngine.MonoBehaviour
         }
         if (balanceLabel != null)
         {
-            string money = "$" + Utility.NumberFormat(_data.Points);
-            balanceLabel.text = money;
+            balanceLabel.text = "$" + Utility.NumberFormat(_data.Points);
         }
         if (avatar != null)
         {
@@ -58,7 +57,7 @@ public class UserViewInLobby : UnityEngine.MonoBehaviour
         }
         if (levelProgressBar != null)
         {
-            levelProgressBar.sliderValue = (float)_data.Xp / (float)GameConfig.xpLevels[_data.Level + 1].Key;
+            levelProgressBar.sliderValue = (float)_data.Xp / GameConfig.xpLevels[_data.Level + 1].Key;
         }
     }
 }

@@ -12,9 +12,7 @@ public class AchievementTab : BasicProfileTab {
 	protected override void Start()
 	{
 		if(grid == null || tileView == null || panel == null) return;
-		IDictionary<int, string> dict = GameConfig.achievements;
-		
-		foreach(KeyValuePair<int, string> item in dict)
+		foreach(KeyValuePair<int, string> item in GameConfig.achievements)
 		{
 			GameObject go = NGUITools.AddChild(grid.gameObject, tileView.gameObject);
 			if(go != null)
