@@ -42,10 +42,10 @@ public class BaseCardView : MonoBehaviour
             if (IsOpen)
             {
                 uiSprite.spriteName = _data.GetSpriteName();
-                var sc = uiSprite.gameObject.transform.localScale;
-                sc.x = 69;
-                sc.y = 100;
-                uiSprite.gameObject.transform.localScale = sc;
+                var scale = uiSprite.gameObject.transform.localScale;
+                scale.x = 69;
+                scale.y = 100;
+                uiSprite.gameObject.transform.localScale = scale;
                 if (_data.IsWinning)
                 {
                     uiSprite.alpha = 1f;

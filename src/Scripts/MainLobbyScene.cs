@@ -87,11 +87,11 @@ public class MainLobbyScene : BasicScene {
 						"get a chip package and get back in the game!",
 						"go and get your chips back!"
 					};
-					int symbolNum = UnityEngine.Random.Range(0, randomMessages.Length);
+					int messageIndex = UnityEngine.Random.Range(0, randomMessages.Length);
 					
 					UserData me = UserList.Instance.MyProfile;
 					if (me != null) {
-						string message = me.Name + ", " + randomMessages[symbolNum];
+						string message = me.Name + ", " + randomMessages[messageIndex];
 						EtceteraAndroid.scheduleNotification(dailyBonus.TimeLeft * 60, "Daily Bonus", message, message, string.Empty, -1);
 					}
 				}
@@ -209,7 +209,7 @@ public class MainLobbyScene : BasicScene {
 		Vector3 pos = new Vector3(0, Mathf.RoundToInt(-Screen.height * 0.5f * pixelSize + 70), 0);
 		
 		bool isShortButton = (Screen.width * pixelSize) < 1190;
-		GameObject observedObject = isShortButton ? friendsShortButton : friendsLongButton;
+		GameObject friendsButton = isShortButton ? friendsShortButton : friendsLongButton;
 		if (friendsShortButton != null) {
 			NGUITools.SetActive(friendsShortButton, isShortButton);
 		}
@@ -220,7 +220,7 @@ public class MainLobbyScene : BasicScene {
 		GameObject[] controls = new GameObject[]{
 			userView,
 			balanceView,
-			observedObject,
+			friendsButton,
 			inviteButton,
 			settingsButton
 		};
@@ -255,10 +255,10 @@ public class MainLobbyScene : BasicScene {
 			}
 			settingsPanelTip.transform.localPosition = pos;
 		}
-		if (observedObject != null && friendsPanelTip != null) {
+		if (friendsButton != null && friendsPanelTip != null) {
 			pos = friendsPanelTip.transform.localPosition;
-			if (observedObject != null) {
-				pos.x = observedObject.transform.localPosition.x;
+			if (friendsButton != null) {
+				pos.x = friendsButton.transform.localPosition.x;
 			}
 			friendsPanelTip.transform.localPosition = pos;
 		}

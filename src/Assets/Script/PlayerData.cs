@@ -180,15 +180,15 @@ public class PlayerData : IDestroyable {
 		Set player's data using text strings as parameters
 	 */
 	public void SetData(string name, string chips, string avatar, string sit, string userId, string balance) {
-		int tmp1 = 0;
-		double tmp2 = 0;
+		int intValue = 0;
+		double doubleValue = 0;
 		
 		Name = name;
-		if(double.TryParse(chips, NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _chips = tmp2;
+		if(double.TryParse(chips, NumberStyles.Any, CultureInfo.InvariantCulture, out doubleValue)) _chips = doubleValue;
 		_avatar = avatar;
-		if(double.TryParse(sit, NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _sit = (int)tmp2;
-		if(int.TryParse(userId, out tmp1)) _userId = tmp1;
-		if(double.TryParse(balance, NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _balance = tmp2;
+		if(double.TryParse(sit, NumberStyles.Any, CultureInfo.InvariantCulture, out doubleValue)) _sit = (int)doubleValue;
+		if(int.TryParse(userId, out intValue)) _userId = intValue;
+		if(double.TryParse(balance, NumberStyles.Any, CultureInfo.InvariantCulture, out doubleValue)) _balance = doubleValue;
 		
 		if(onUpdate != null) onUpdate();
 	}
@@ -246,53 +246,53 @@ public class PlayerData : IDestroyable {
 	 */
 	public void SetData(string[] fields) {
 		if(fields == null) return;
-		int tmp1 = 0;
-		double tmp2 = 0;
+		int intValue = 0;
+		double doubleValue = 0;
 		
 		if(fields.Length == 6) {
 			Name = fields[0].ToString();
-	    	if(double.TryParse(fields[1], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _chips = tmp2;
+	    	if(double.TryParse(fields[1], NumberStyles.Any, CultureInfo.InvariantCulture, out doubleValue)) _chips = doubleValue;
 	    	_avatar = fields[2].ToString();
-	    	if(double.TryParse(fields[3], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _sit = (int)tmp2;
-	    	if(int.TryParse(fields[4], out tmp1)) _userId = tmp1;
-	    	if(double.TryParse(fields[5], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _balance = tmp2;
+	    	if(double.TryParse(fields[3], NumberStyles.Any, CultureInfo.InvariantCulture, out doubleValue)) _sit = (int)doubleValue;
+	    	if(int.TryParse(fields[4], out intValue)) _userId = intValue;
+	    	if(double.TryParse(fields[5], NumberStyles.Any, CultureInfo.InvariantCulture, out doubleValue)) _balance = doubleValue;
 		} else if(fields.Length == 16) {
 			Name = fields[0].ToString();
-			if(int.TryParse(fields[1], out tmp1)) _userId = tmp1;
-			if(double.TryParse(fields[2], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _chips = tmp2;
-			if(double.TryParse(fields[3], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _sit = (int)tmp2;
+			if(int.TryParse(fields[1], out intValue)) _userId = intValue;
+			if(double.TryParse(fields[2], NumberStyles.Any, CultureInfo.InvariantCulture, out doubleValue)) _chips = doubleValue;
+			if(double.TryParse(fields[3], NumberStyles.Any, CultureInfo.InvariantCulture, out doubleValue)) _sit = (int)doubleValue;
 			_avatar = fields[4].ToString();
-			if(double.TryParse(fields[5], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _balance = tmp2;
-			if(int.TryParse(fields[6], out tmp1)) _countryId = tmp1;
-			if(int.TryParse(fields[7], out tmp1)) _isVIP = (tmp1 == 1);
-			if(double.TryParse(fields[8], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _xp = tmp2;
+			if(double.TryParse(fields[5], NumberStyles.Any, CultureInfo.InvariantCulture, out doubleValue)) _balance = doubleValue;
+			if(int.TryParse(fields[6], out intValue)) _countryId = intValue;
+			if(int.TryParse(fields[7], out intValue)) _isVIP = (intValue == 1);
+			if(double.TryParse(fields[8], NumberStyles.Any, CultureInfo.InvariantCulture, out doubleValue)) _xp = doubleValue;
 			_clubName = fields[9].ToString();
-			if(double.TryParse(fields[10], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _headsUpWins = (int)tmp2;
+			if(double.TryParse(fields[10], NumberStyles.Any, CultureInfo.InvariantCulture, out doubleValue)) _headsUpWins = (int)doubleValue;
 			_fbID = fields[11].ToString();
-			if(double.TryParse(fields[12], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _clubMemebersCount = (int)tmp2;
-			if(double.TryParse(fields[13], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _clubRank = (int)tmp2;
-			if(double.TryParse(fields[14], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _clubLevel = (int)tmp2;
-			if(int.TryParse(fields[15], out tmp1)) _clubConsec = tmp1;
+			if(double.TryParse(fields[12], NumberStyles.Any, CultureInfo.InvariantCulture, out doubleValue)) _clubMemebersCount = (int)doubleValue;
+			if(double.TryParse(fields[13], NumberStyles.Any, CultureInfo.InvariantCulture, out doubleValue)) _clubRank = (int)doubleValue;
+			if(double.TryParse(fields[14], NumberStyles.Any, CultureInfo.InvariantCulture, out doubleValue)) _clubLevel = (int)doubleValue;
+			if(int.TryParse(fields[15], out intValue)) _clubConsec = intValue;
 		} else if(fields.Length == 18) {
-			if(double.TryParse(fields[0], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _sit = (int)tmp2;
+			if(double.TryParse(fields[0], NumberStyles.Any, CultureInfo.InvariantCulture, out doubleValue)) _sit = (int)doubleValue;
 			Name = fields[1].ToString();
-			if(double.TryParse(fields[2], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _chips = tmp2;
+			if(double.TryParse(fields[2], NumberStyles.Any, CultureInfo.InvariantCulture, out doubleValue)) _chips = doubleValue;
 			_avatar = fields[3].ToString();
-			if(double.TryParse(fields[4], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _balance = tmp2;
-			if(int.TryParse(fields[5], out tmp1)) _userId = tmp1;
+			if(double.TryParse(fields[4], NumberStyles.Any, CultureInfo.InvariantCulture, out doubleValue)) _balance = doubleValue;
+			if(int.TryParse(fields[5], out intValue)) _userId = intValue;
 			
-			if(int.TryParse(fields[6], out tmp1)) _countryId = tmp1;
-			if(int.TryParse(fields[7], out tmp1)) _isVIP = (tmp1 == 1);
-			if(double.TryParse(fields[8], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _xp = tmp2;
+			if(int.TryParse(fields[6], out intValue)) _countryId = intValue;
+			if(int.TryParse(fields[7], out intValue)) _isVIP = (intValue == 1);
+			if(double.TryParse(fields[8], NumberStyles.Any, CultureInfo.InvariantCulture, out doubleValue)) _xp = doubleValue;
 			_clubName = fields[9].ToString();
-			if(double.TryParse(fields[10], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _headsUpWins = (int)tmp2;
+			if(double.TryParse(fields[10], NumberStyles.Any, CultureInfo.InvariantCulture, out doubleValue)) _headsUpWins = (int)doubleValue;
 			_fbID = fields[11].ToString();
-			if(double.TryParse(fields[12], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _clubMemebersCount = (int)tmp2;
-			if(double.TryParse(fields[13], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _clubRank = (int)tmp2;
-			if(double.TryParse(fields[14], NumberStyles.Any, CultureInfo.InvariantCulture, out tmp2)) _clubLevel = (int)tmp2;
-			if(int.TryParse(fields[15], out tmp1)) _clubConsec = tmp1;
-			if(int.TryParse(fields[16], out tmp1)) IsSitOut = (tmp1 == 1);
-			if(int.TryParse(fields[17], out tmp1)) IsRebuy = (tmp1 == 1);
+			if(double.TryParse(fields[12], NumberStyles.Any, CultureInfo.InvariantCulture, out doubleValue)) _clubMemebersCount = (int)doubleValue;
+			if(double.TryParse(fields[13], NumberStyles.Any, CultureInfo.InvariantCulture, out doubleValue)) _clubRank = (int)doubleValue;
+			if(double.TryParse(fields[14], NumberStyles.Any, CultureInfo.InvariantCulture, out doubleValue)) _clubLevel = (int)doubleValue;
+			if(int.TryParse(fields[15], out intValue)) _clubConsec = intValue;
+			if(int.TryParse(fields[16], out intValue)) IsSitOut = (intValue == 1);
+			if(int.TryParse(fields[17], out intValue)) IsRebuy = (intValue == 1);
 		} else
 			return;
 		

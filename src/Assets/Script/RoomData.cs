@@ -96,21 +96,21 @@ public class RoomData : IDestroyable {
 	public void Deserialize(string data) {
 		if(string.IsNullOrEmpty(data)) return;
 		
-		string[] tmp = data.Split(',');
+		string[] attributes = data.Split(',');
 		
-		if(tmp.Length < 15) throw new Exception("Incorrect number of attributes in Room data!");
+		if(attributes.Length < 15) throw new Exception("Incorrect number of attributes in Room data!");
 		
-		_name = tmp[0];
-		_id = int.Parse(tmp[1]);
-		_usersCount = int.Parse(tmp[2]);
-		_maxUsers = int.Parse(tmp[3]);
-		_playersCount = int.Parse(tmp[4]);
-		_smallBlind = double.Parse(tmp[5], CultureInfo.InvariantCulture);
-		_bigBlind = double.Parse(tmp[6], CultureInfo.InvariantCulture);
-		_type = tmp[7];
-		_maxBuyIn = double.Parse(tmp[10], CultureInfo.InvariantCulture);
-		_maxPlayers = int.Parse(tmp[11]);
-		_fastRoom = string.IsNullOrEmpty(tmp[14]) ? 0 : int.Parse(tmp[14]);
+		_name = attributes[0];
+		_id = int.Parse(attributes[1]);
+		_usersCount = int.Parse(attributes[2]);
+		_maxUsers = int.Parse(attributes[3]);
+		_playersCount = int.Parse(attributes[4]);
+		_smallBlind = double.Parse(attributes[5], CultureInfo.InvariantCulture);
+		_bigBlind = double.Parse(attributes[6], CultureInfo.InvariantCulture);
+		_type = attributes[7];
+		_maxBuyIn = double.Parse(attributes[10], CultureInfo.InvariantCulture);
+		_maxPlayers = int.Parse(attributes[11]);
+		_fastRoom = string.IsNullOrEmpty(attributes[14]) ? 0 : int.Parse(attributes[14]);
 		
 		_minBuyIn = _bigBlind * 10;
 	}

@@ -281,10 +281,10 @@ public class BackendController : MonoBehaviour
 		string url = BACKEND_SEVICE_URL + "modifyBuddies/" + "format/xml";			
 		WWW www = new WWW(url, form);		
 	
-		StartCoroutine(WaitForModifyBuddyResponsed(www));		
+		StartCoroutine(WaitForModifyBuddyResponse(www));		
 	}
 	
-	private IEnumerator WaitForModifyBuddyResponsed(WWW www)
+	private IEnumerator WaitForModifyBuddyResponse(WWW www)
 	{
 		// this request's buddy, before another request sets the fields again
 		string buddyId = _modifyingBuddyId;

@@ -22,10 +22,10 @@ public class ChatShortcutView : MonoBehaviour
     {
         if (shortcutButton != null)
         {
-            var labels = shortcutButton.GetComponentInChildren<UILabel>();
-            if (labels != null)
+            var label = shortcutButton.GetComponentInChildren<UILabel>();
+            if (label != null)
             {
-                labels.text = _shortcut;
+                label.text = _shortcut;
             }
         }
     }

@@ -262,8 +262,8 @@ public class SmallLobby2 : BasicScene
         var index = GameParams.sitsNumItems.IndexOf(sitsValue);
         index = (index == -1 || index == GameParams.sitsNumItems.Count - 1) ? 0 : index + 1;
         sitsValue = GameParams.sitsNumItems[index];
-        var roomsNumLabel = roomSitsButton.gameObject.GetComponentInChildren<UILabel>();
-        if (roomsNumLabel != null) roomsNumLabel.text = sitsValue;
+        var roomSitsLabel = roomSitsButton.gameObject.GetComponentInChildren<UILabel>();
+        if (roomSitsLabel != null) roomSitsLabel.text = sitsValue;
         GameParams.Instance.SetPreference("room_sits", sitsValue);
         if (_sceneInited) OnRoomListUpdate();
     }

@@ -32,16 +32,16 @@ public class SettingsItemView : MonoBehaviour
 		
 		if(nameLabel != null)
 		{
-			string prefix = string.Empty;
+			string suffix = string.Empty;
 			if(_type == GameConfig.SETTINGS_TYPE_SOUND)
 			{
-				prefix = GameParams.Instance.GetPreference("sounds").ToString() == "1" ? " On" : " Off";
+				suffix = GameParams.Instance.GetPreference("sounds").ToString() == "1" ? " On" : " Off";
 			}
 			else if(_type == GameConfig.SETTINGS_TYPE_VIBRATE)
 			{
-				prefix = GameParams.Instance.GetPreference("vibration").ToString() == "1" ? " On" : " Off";
+				suffix = GameParams.Instance.GetPreference("vibration").ToString() == "1" ? " On" : " Off";
 			}
-			nameLabel.text = GameConfig.settingLabels.ContainsKey(_type) ? GameConfig.settingLabels[_type] + prefix : string.Empty;
+			nameLabel.text = GameConfig.settingLabels.ContainsKey(_type) ? GameConfig.settingLabels[_type] + suffix : string.Empty;
 		}
 		
 		if(icon != null && GameConfig.settingIcons.ContainsKey(_type))

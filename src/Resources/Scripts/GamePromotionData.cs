@@ -76,36 +76,36 @@ public class GamePromotionData : IXMLDeserializable
         if(data == null)
             return;
 
-        XmlNode tmp = data.SelectSingleNode("./gameId");
-        if (tmp != null)
+        XmlNode node = data.SelectSingleNode("./gameId");
+        if (node != null)
             _id = data.SelectSingleNode("./gameId").InnerText;
 
-        tmp = data.SelectSingleNode("./gameName");
-        if (tmp != null)
+        node = data.SelectSingleNode("./gameName");
+        if (node != null)
             _name = data.SelectSingleNode("./gameName").InnerText;
 
-        tmp = data.SelectSingleNode("./iosUrl");
-        if (tmp != null)
+        node = data.SelectSingleNode("./iosUrl");
+        if (node != null)
             _appleStoreUrl = data.SelectSingleNode("./iosUrl").InnerText;
 
-        tmp = data.SelectSingleNode("./googleUrl");
-        if (tmp != null)
+        node = data.SelectSingleNode("./googleUrl");
+        if (node != null)
             _googleStoreUrl = data.SelectSingleNode("./googleUrl").InnerText;
 
-        tmp = data.SelectSingleNode("./picSmall");
-        if (tmp != null)
+        node = data.SelectSingleNode("./picSmall");
+        if (node != null)
             _iconUrlx1 = data.SelectSingleNode("./picSmall").InnerText;
 
-        tmp = data.SelectSingleNode("./picMed");
-        if (tmp != null)
+        node = data.SelectSingleNode("./picMed");
+        if (node != null)
             _iconUrlx2 = data.SelectSingleNode("./picMed").InnerText;
 
-        tmp = data.SelectSingleNode("./picBig");
-        if (tmp != null)
+        node = data.SelectSingleNode("./picBig");
+        if (node != null)
             _iconUrlx4 = data.SelectSingleNode("./picBig").InnerText;
 
-        tmp = data.SelectSingleNode("./state");
-        if (tmp != null)
+        node = data.SelectSingleNode("./state");
+        if (node != null)
             int.TryParse(data.SelectSingleNode("./state").InnerText, out _state);
 
     }

@@ -79,12 +79,12 @@ public class CardData : IDestroyable
 	{
 		if (string.IsNullOrEmpty(data)) return;
 
-		string[] hand = data.Split('-');
+		string[] parts = data.Split('-');
 		
-		if (hand.Length > 1)
+		if (parts.Length > 1)
 		{
-			this.Suit = int.Parse(hand[0]) - 1;
-			this.Value = int.Parse(hand[1]);
+			this.Suit = int.Parse(parts[0]) - 1;
+			this.Value = int.Parse(parts[1]);
 		}
 	}
 

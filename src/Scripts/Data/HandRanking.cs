@@ -132,12 +132,12 @@ public class HandRanking : MonoBehaviour
 
                 if(remain.Count >= (num -1))
                 {
-                    IList<IList<CardData>> tmp = GetCombinations(remain, num-1);
+                    IList<IList<CardData>> subCombinations = GetCombinations(remain, num-1);
 
-                    for(int k = 0; k < tmp.Count; k++)
+                    for(int k = 0; k < subCombinations.Count; k++)
                     {
-                        tmp[k].Add(cards[i]);
-                        combinations.Add(tmp[k]);
+                        subCombinations[k].Add(cards[i]);
+                        combinations.Add(subCombinations[k]);
                     }
                 }
             }

@@ -599,7 +599,7 @@ public class TableData : IDestroyable {
         int dealtSit = (int)double.Parse(fields[2], CultureInfo.InvariantCulture);
 
         int offset = 4;
-        List<int> cnt = new List<int>();
+        List<int> dealOrder = new List<int>();
 
         string[] handCards = new string[offset];
         System.Array.Copy(fields, 3, handCards, 0, offset);
@@ -611,18 +611,18 @@ public class TableData : IDestroyable {
         }
 
         int startDealSit = (int)double.Parse(fields[7], CultureInfo.InvariantCulture);
-        cnt.Add(dealtSit < startDealSit ? dealtSit + 10 : dealtSit);
+        dealOrder.Add(dealtSit < startDealSit ? dealtSit + 10 : dealtSit);
 
         foreach (KeyValuePair<int, PlayerData> kvp in _players) {
             if (kvp.Key != dealtSit && kvp.Value != null && !kvp.Value.IsSitOut && !kvp.Value.IsRebuy) {
                 kvp.Value.SetCards(2);
-                cnt.Add(kvp.Key < startDealSit ? kvp.Key + 10 : kvp.Key);
+                dealOrder.Add(kvp.Key < startDealSit ? kvp.Key + 10 : kvp.Key);
             }
         }
-        cnt.Sort();
+        dealOrder.Sort();
         if (onSetPlayerCards != null) {
-            for (int i = 0; i < cnt.Count; i++) {
-                onSetPlayerCards(cnt[i] >= 10 ? cnt[i] - 10 : cnt[i], (i + 1) * 0.15f, cnt.Count);
+            for (int i = 0; i < dealOrder.Count; i++) {
+                onSetPlayerCards(dealOrder[i] >= 10 ? dealOrder[i] - 10 : dealOrder[i], (i + 1) * 0.15f, dealOrder.Count);
             }
         }
     }
@@ -669,7 +669,7 @@ public class TableData : IDestroyable {
         int points = (int)data.GetNumber("pt");
         int level = (int)data.GetNumber("pr");
         int inx = (int)data.GetNumber("inx");
-        string newVote = data.GetString("nv");
+        string newStatValue = data.GetString("nv");
 
         if (_players.ContainsKey(sit)) {
             PlayerData playerData = _players[sit];
@@ -682,7 +682,7 @@ public class TableData : IDestroyable {
             UserData user = UserList.Instance.GetUserData(uid);
             if (user != null) {
                 if(!user.Stats.ContainsKey(inx) && onShowPlayerReward != null) onShowPlayerReward(new PlayerRewardData(PlayerRewardData.REWARD_TYPE_STATS, inx, sit));
-                user.UpdateStats(inx, newVote);
+                user.UpdateStats(inx, newStatValue);
                 user.Xp = level;
             }
         }
@@ -752,7 +752,7 @@ public class TableData : IDestroyable {
         if (fields == null || fields.Length < 11) {
             return;
         }
-        int uid = System.Int32.Parse(fields[2]);
+        int potNum = System.Int32.Parse(fields[2]);
         string winHand = fields[3];
         int sit = System.Int32.Parse(fields[5]);
         double newBalance = double.Parse(fields[6], CultureInfo.InvariantCulture);
@@ -769,16 +769,16 @@ public class TableData : IDestroyable {
 
                 //Выигрышная комбинация
                 HandData hand = new HandData(winHand);
-                int[] cnt = new int[hand.CardValues.Count];
-                hand.CardValues.CopyTo(cnt, 0);
+                int[] handValues = new int[hand.CardValues.Count];
+                hand.CardValues.CopyTo(handValues, 0);
 
                 //Формирование списка карт из хоула
                 IList<CardData> cards = player.Cards;
                 foreach (CardData card in cards) {
-                    for (int k = 0; k < cnt.Length; k++) {
-                        if (cnt[k] != 0 && card.Value == cnt[k]) {
+                    for (int k = 0; k < handValues.Length; k++) {
+                        if (handValues[k] != 0 && card.Value == handValues[k]) {
                             hand.Cards.Add(card);
-                            cnt[k] = 0;
+                            handValues[k] = 0;
                             break;
                         }
                     }
@@ -786,17 +786,17 @@ public class TableData : IDestroyable {
                 
                 //Формирование списка карт из обшуих карт
                 foreach (KeyValuePair<int, CardData> kvp in _communityCards) {
-                    for (int k = 0; k < cnt.Length; k++) {
-                        if (cnt[k] != 0 && kvp.Value.Value == cnt[k]) {
+                    for (int k = 0; k < handValues.Length; k++) {
+                        if (handValues[k] != 0 && kvp.Value.Value == handValues[k]) {
                             hand.Cards.Add(kvp.Value);
-                            cnt[k] = 0;
+                            handValues[k] = 0;
                             break;
                         }
                     }
                 }
                 if(onSetWinningHand != null) onSetWinningHand(hand);
             }
-            if (_pots.ContainsKey(uid) && onSetWinnerPot != null) onSetWinnerPot(sit, uid, false);
+            if (_pots.ContainsKey(potNum) && onSetWinnerPot != null) onSetWinnerPot(sit, potNum, false);
         }
     }
 
@@ -931,10 +931,10 @@ public class TableData : IDestroyable {
 
         if (_players.ContainsKey(giftOffer.GiverSitNum)) {
             PlayerData my = MyPlayer();
-            PlayerData loserGift = _players[giftOffer.GiverSitNum];
-            if (my != null && loserGift != null) {
-                giftOffer.GiverName = loserGift.Name;
-                giftOffer.GiverUserId = loserGift.UserId;
+            PlayerData giver = _players[giftOffer.GiverSitNum];
+            if (my != null && giver != null) {
+                giftOffer.GiverName = giver.Name;
+                giftOffer.GiverUserId = giver.UserId;
                 giftOffer.ReceiverSitNum = my.Sit;
                 if (onGetGiftOffer != null) onGetGiftOffer(giftOffer);
             }

@@ -342,7 +342,7 @@ public class SFSController : MonoBehaviour {
         } else if (type == "xml") {
             UserData myProfile = UserList.Instance.MyProfile;
             
-            string userNamesHash = string.Empty;
+            string bonusCardsData = string.Empty;
             SFSObject serverResponse = (SFSObject)data;
             string cmd = serverResponse.GetString("_cmd");
             switch(cmd) {
@@ -385,9 +385,9 @@ public class SFSController : MonoBehaviour {
                 }
                 break;
             case CMD_ON_BONUS_CARD:
-                userNamesHash = serverResponse.GetString("nh");
+                bonusCardsData = serverResponse.GetString("nh");
                 if(myProfile != null) {
-                    myProfile.DeserializeBonusCards(userNamesHash);
+                    myProfile.DeserializeBonusCards(bonusCardsData);
                 }
 
                 bool awarded = (int)serverResponse.GetNumber("aw") == 1;
@@ -403,10 +403,10 @@ public class SFSController : MonoBehaviour {
                 }
                 break;
             case CMD_ON_CASH_OUT:
-                userNamesHash = serverResponse.GetString("nh");
+                bonusCardsData = serverResponse.GetString("nh");
 
                 if( myProfile != null ) {
-                    myProfile.DeserializeBonusCards(userNamesHash);
+                    myProfile.DeserializeBonusCards(bonusCardsData);
                 }
 
                 double reward = serverResponse.GetNumber("chips");

@@ -8,18 +8,18 @@ public class FadePanel : MonoBehaviour
 	
 	private const float _DURATION = 2.0f;
 	
-	private TweenAlpha _ta;
+	private TweenAlpha _tweenAlpha;
 	
 	private void Awake()
 	{
 		// Requiers TweenAlpha component
-		_ta = gameObject.GetComponentInChildren<TweenAlpha>();
+		_tweenAlpha = gameObject.GetComponentInChildren<TweenAlpha>();
 		
-		if(_ta != null)
+		if(_tweenAlpha != null)
 		{
-			_ta.duration = _DURATION;
+			_tweenAlpha.duration = _DURATION;
 	
-			_ta.onFinished += new UITweener.OnFinished(OnFadeFinished);
+			_tweenAlpha.onFinished += new UITweener.OnFinished(OnFadeFinished);
 		}
 	}
 	
@@ -30,10 +30,10 @@ public class FadePanel : MonoBehaviour
 	
 	private void OnDestroy()
 	{
-		if(_ta != null)
+		if(_tweenAlpha != null)
 		{
-			_ta.onFinished -= new UITweener.OnFinished(OnFadeFinished);
-			_ta = null;
+			_tweenAlpha.onFinished -= new UITweener.OnFinished(OnFadeFinished);
+			_tweenAlpha = null;
 		}
 	}
 	
@@ -49,23 +49,23 @@ public class FadePanel : MonoBehaviour
 	
 	public void FadeIn()
 	{
-		if(_ta != null)
+		if(_tweenAlpha != null)
 		{
-			_ta.from = 1.0f;
-			_ta.to = 0.0f;
-			_ta.Reset();
-			_ta.enabled = true;
+			_tweenAlpha.from = 1.0f;
+			_tweenAlpha.to = 0.0f;
+			_tweenAlpha.Reset();
+			_tweenAlpha.enabled = true;
 		}
 	}
 	
 	public void FadeOut()
 	{
-		if(_ta != null)
+		if(_tweenAlpha != null)
 		{
-			_ta.from = 0.0f;
-			_ta.to = 1.0f;
-			_ta.Reset();
-			_ta.enabled = true;
+			_tweenAlpha.from = 0.0f;
+			_tweenAlpha.to = 1.0f;
+			_tweenAlpha.Reset();
+			_tweenAlpha.enabled = true;
 		}
 	}
 }

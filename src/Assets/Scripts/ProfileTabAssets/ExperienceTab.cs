@@ -19,9 +19,9 @@ public class ExperienceTab : BasicProfileTab {
 		Vector3 origPos = expView.transform.localPosition;
 		
 		_expViews.Add(expView.gameObject);
-		ExperienceView tmpScr = expView.GetComponent<ExperienceView>();
-		if (tmpScr != null)
-			tmpScr.Id = 0;
+		ExperienceView view = expView.GetComponent<ExperienceView>();
+		if (view != null)
+			view.Id = 0;
 	
 		foreach (KeyValuePair<int, KeyValuePair<int, string>> stat in GameConfig.xpStats)
 		{
@@ -36,9 +36,9 @@ public class ExperienceTab : BasicProfileTab {
 				pos.y = origPos.y + row * -73;
 				go.transform.localPosition = pos;
 				
-				tmpScr = go.GetComponent<ExperienceView>();
-				if (tmpScr != null)
-					tmpScr.Id = stat.Key;
+				view = go.GetComponent<ExperienceView>();
+				if (view != null)
+					view.Id = stat.Key;
 				
 				_expViews.Add(go);
 				
@@ -86,11 +86,11 @@ public class ExperienceTab : BasicProfileTab {
 			if (go == null)
 				continue;
 			
-			ExperienceView scr = go.GetComponent<ExperienceView>();
-			if (scr != null)
+			ExperienceView view = go.GetComponent<ExperienceView>();
+			if (view != null)
 			{
-				int id = scr.Id;
-				scr.Won = (_data != null && _data.Stats.ContainsKey(id)) ? _data.Stats[id] : "0";
+				int id = view.Id;
+				view.Won = (_data != null && _data.Stats.ContainsKey(id)) ? _data.Stats[id] : "0";
 			}
 		}
 	}

@@ -83,10 +83,10 @@ public class ScratchTicket : MonoBehaviour {
 	{
 		int stencilTexWidth = stencilTex.width;
 		int stencilTexHeight = stencilTex.height;
-		RenderTexture tObj = RenderTexture.GetTemporary(stencilTexWidth, stencilTexHeight, 0, RenderTextureFormat.Default);
+		RenderTexture renderTex = RenderTexture.GetTemporary(stencilTexWidth, stencilTexHeight, 0, RenderTextureFormat.Default);
 		
-		Graphics.Blit(stencilTex, tObj);
-		RenderTexture.active = tObj;
+		Graphics.Blit(stencilTex, renderTex);
+		RenderTexture.active = renderTex;
 		
 		if(_lastSpot.Equals(Vector2.zero))
 			_lastSpot = brushPosition;
@@ -116,7 +116,7 @@ public class ScratchTicket : MonoBehaviour {
 		stencilTex.ReadPixels(new Rect(0.0f, 0.0f, stencilTexWidth, stencilTexHeight), 0, 0, true);
 		stencilTex.Apply();
 		RenderTexture.active = null;
-		RenderTexture.ReleaseTemporary(tObj);
+		RenderTexture.ReleaseTemporary(renderTex);
 	}
 	
 	private void OnPress(bool isPressed)

@@ -19,17 +19,17 @@ public class GridViewList : TablesList
 
 		if(gridViewPanel != null && background != null)
 		{
-			UnityEngine.Vector3 bgScale = background.transform.localScale;
-			bgScale.y = UnityEngine.Mathf.RoundToInt(UnityEngine.Screen.height * ratio - 176f);
-			background.transform.localScale = bgScale;
+			UnityEngine.Vector3 scale = background.transform.localScale;
+			scale.y = UnityEngine.Mathf.RoundToInt(UnityEngine.Screen.height * ratio - 176f);
+			background.transform.localScale = scale;
 
-			foreach(UISprite ds in delimiters)
+			foreach(UISprite delimiter in delimiters)
 			{
-				if(ds != null)
+				if(delimiter != null)
 				{
-					bgScale = ds.transform.localScale;
-					bgScale.y = UnityEngine.Mathf.RoundToInt(UnityEngine.Screen.height * ratio - 215f);
-					ds.transform.localScale = bgScale;
+					scale = delimiter.transform.localScale;
+					scale.y = UnityEngine.Mathf.RoundToInt(UnityEngine.Screen.height * ratio - 215f);
+					delimiter.transform.localScale = scale;
 				}
 			}
 

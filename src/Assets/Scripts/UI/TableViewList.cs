@@ -75,15 +75,15 @@ public class TableViewList : TablesList
 		{
 			if (child.centeredObject != null)
 			{
-				RoomPreview rData = child.centeredObject.GetComponent<RoomPreview>();
-				if (rData != null)
+				RoomPreview centeredPreview = child.centeredObject.GetComponent<RoomPreview>();
+				if (centeredPreview != null)
 				{
-					if (rData.Index == _selectedIdx)
+					if (centeredPreview.Index == _selectedIdx)
 					{
 						return;
 					}
 
-					_selectedIdx = rData.Index;
+					_selectedIdx = centeredPreview.Index;
 					UpdateList();
 				}
 			}

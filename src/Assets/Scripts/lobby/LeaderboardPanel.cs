@@ -89,10 +89,10 @@ public class LeaderboardPanel : BasicBar
 		if (hintLabel != null) NGUITools.SetActive(hintLabel.gameObject, false);
 		if(progressIndicator != null) NGUITools.SetActive(progressIndicator, false);
 		
-		IDictionary<int, LeaderboardData> appList = LeaderboardList.Instance.GetList(_lbType);
-		if (appList == null) return;
+		IDictionary<int, LeaderboardData> list = LeaderboardList.Instance.GetList(_lbType);
+		if (list == null) return;
 		
-		if(appList.Count == 0)
+		if(list.Count == 0)
 		{
 			if (GameParams.Instance.IsFBUser())
 			{
@@ -123,7 +123,7 @@ public class LeaderboardPanel : BasicBar
 		
 		gridPanel.ResetPosition();
 		
-		foreach (KeyValuePair<int, LeaderboardData> item in appList)
+		foreach (KeyValuePair<int, LeaderboardData> item in list)
 		{
 			_lbData.Add(item.Value);
 		}

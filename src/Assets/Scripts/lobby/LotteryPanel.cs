@@ -156,10 +156,10 @@ public class LotteryPanel : BasicPanel
 			NGUITools.SetActive(chips.gameObject, false);
 		}
 		
-		UserData data = UserList.Instance.MyProfile;
-		if(_data!=null && data != null)
+		UserData profile = UserList.Instance.MyProfile;
+		if(_data!=null && profile != null)
 		{
-			data.Points = _data.Balance;
+			profile.Points = _data.Balance;
 		}
 	}
 	

@@ -64,8 +64,8 @@ public class FriendsList : MonoBehaviour
         int count = friendsDatas.Count;
         for (int i = 0; i < count; ++i)
         {
-            FriendData bData = new FriendData(friendsDatas[i]);
-            _friends.Add(bData.UserId, bData);
+            FriendData friendData = new FriendData(friendsDatas[i]);
+            _friends.Add(friendData.UserId, friendData);
         }
     }
 }

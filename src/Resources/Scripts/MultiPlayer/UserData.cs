@@ -228,14 +228,14 @@ public class UserData : IDestroyable
         _consecDays = pData.GetString("consec");
         _xp = (int)(double.Parse(pData.GetString("pr"), CultureInfo.InvariantCulture));
         
-        string[] tmpArr = pData.GetString("myachi").Split(',');
+        string[] achievIds = pData.GetString("myachi").Split(',');
         _achievs.Clear();
-        for (int i = 0; i < tmpArr.Length; ++i)
+        for (int i = 0; i < achievIds.Length; ++i)
         {
-            if (string.IsNullOrEmpty(tmpArr[i]))
+            if (string.IsNullOrEmpty(achievIds[i]))
                 continue;
             
-            _achievs.Add(int.Parse(tmpArr[i]));
+            _achievs.Add(int.Parse(achievIds[i]));
         }
 
         if (data.Get("stats") != null)
@@ -274,14 +274,14 @@ public class UserData : IDestroyable
         if (string.IsNullOrEmpty(data))
             return;
 
-        string[] tmpArr = data.Split(',');
-        for (int i = 0; i < tmpArr.Length; ++i)
+        string[] cardCodes = data.Split(',');
+        for (int i = 0; i < cardCodes.Length; ++i)
         {
-            if (string.IsNullOrEmpty(tmpArr[i]))
+            if (string.IsNullOrEmpty(cardCodes[i]))
                 continue;
 
             CardData cData = new CardData();
-            cData.DeserializeBonusCard(tmpArr[i]);
+            cData.DeserializeBonusCard(cardCodes[i]);
             if(cData.IsValid())
                 _bonusCards.Add(cData);
         }
